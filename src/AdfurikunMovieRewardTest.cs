@@ -22,6 +22,8 @@ public class AdfurikunMovieRewardTest : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        movieRewardUtility = GameObject.Find("AdfurikunMovieRewardUtility").GetComponent<AdfurikunMovieRewardUtility>();
+        movieRewardUtility.setMovieRewardSrcObject(gameObject);
     }
     void OnDestroy()
     {

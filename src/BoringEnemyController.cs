@@ -475,7 +475,7 @@ public class BoringEnemyController : CharacterBaseController
                 // This is the distance travelled forward from the last cell. At 36 or less (half a
                 // cell) the enemy snaps back, otherwise it snaps one full cell (72) ahead. For
                 // example, facing right with a base of 0 at X 40, it snaps to 72.
-                float positionRightDistance = (Direction == DirectionState.RIGHT) ? transform.localPosition.x - movePrevPositionX : movePrevPositionX - transform.localPosition.x;
+                float positionRightDistance = (Direction == CharacterBaseController.Dir.Right) ? transform.localPosition.x - movePrevPositionX : movePrevPositionX - transform.localPosition.x;
 
                 //半マス以下なら
                 if (positionRightDistance <= 36)
@@ -486,7 +486,7 @@ public class BoringEnemyController : CharacterBaseController
                 else
                 {
 
-                    float diff = (Direction == DirectionState.RIGHT) ? 36 * 2 : -36 * 2;
+                    float diff = (Direction == CharacterBaseController.Dir.Right) ? 36 * 2 : -36 * 2;
                     transform.SetPositionX(movePrevPositionX + diff);
                 }
 
@@ -508,12 +508,12 @@ public class BoringEnemyController : CharacterBaseController
                      CrushDirection == ConstValues.GameConst.MoveDir.Left)
                 {
 
-                    Animator.Play(Direction == DirectionState.RIGHT ? AnimationHash.CrushSide2_Right : AnimationHash.CrushSide2_Left);
+                    Animator.Play(Direction == CharacterBaseController.Dir.Right ? AnimationHash.CrushSide2_Right : AnimationHash.CrushSide2_Left);
                 }
                 else
                 {
 
-                    Animator.Play(Direction == DirectionState.RIGHT ? AnimationHash.Crush2_Right : AnimationHash.Crush2_Left);
+                    Animator.Play(Direction == CharacterBaseController.Dir.Right ? AnimationHash.Crush2_Right : AnimationHash.Crush2_Left);
                 }
 
                 break;

@@ -2391,7 +2391,7 @@ public class CharacterBaseController : MonoBehaviour
     /// Every probe moves the collider by move in checkDir, tests, then moves it back by -move;
     /// callers rely on the transform being unchanged afterwards.
     /// </summary>
-    public bool IsHitFixedBlock(ConstValues.GameConst.MoveDir checkDir, float move)
+    public bool IsHitFixedBlock(ConstValues.GameConst.MoveDir checkDir, float move = 1f)
     {
         bool isHit = false;
 
@@ -2414,7 +2414,7 @@ public class CharacterBaseController : MonoBehaviour
         return isHit;
     }
 
-    protected BlockData GetHitFixedBlock(ConstValues.GameConst.MoveDir checkDir, float move)
+    protected BlockData GetHitFixedBlock(ConstValues.GameConst.MoveDir checkDir, float move = 1f)
     {
         BlockData hitBlock = null;
         bool isCloseFlag = false;
@@ -2439,7 +2439,7 @@ public class CharacterBaseController : MonoBehaviour
         return hitBlock;
     }
 
-    protected BlockData GetHitForciblyBlock(ConstValues.GameConst.MoveDir checkDir, float move)
+    protected BlockData GetHitForciblyBlock(ConstValues.GameConst.MoveDir checkDir, float move = 1f)
     {
         BlockData hitBlock = null;
 
@@ -2516,7 +2516,7 @@ public class CharacterBaseController : MonoBehaviour
         return isHit;
     }
 
-    protected BlockData GetHitOperationBlock(ConstValues.GameConst.MoveDir checkDir, float move)
+    protected BlockData GetHitOperationBlock(ConstValues.GameConst.MoveDir checkDir, float move = 1f)
     {
         BlockData hitBlockData = null;
 

@@ -159,7 +159,7 @@ public class CharacterSelectController : CommonPopupController
             return;
         }
 
-        scrollFixedController.Move(1, ScrollFixedController.Dir.Right);
+        scrollFixedController.Move(1, ScrollFixedController.Dir.Left);
 
         int next = prevCurrentIndex + 1;
 
@@ -187,7 +187,7 @@ public class CharacterSelectController : CommonPopupController
             return;
         }
 
-        scrollFixedController.Move(1, ScrollFixedController.Dir.Left);
+        scrollFixedController.Move(1, ScrollFixedController.Dir.Right);
 
         int next = prevCurrentIndex - 1;
 

@@ -744,7 +744,7 @@ public class CharacterSnapBaseController : CharacterBaseController
                 // Distance left to the next row boundary; e.g. a fraction of 0.25 gives (1 - 0.25)
                 // * 72 = 54.
                 float offset = (1.0f - decimalPointPart2) * 72;
-                offset = PieceController.ToRoundDown(offset, 2);
+                offset = ToRoundDown(offset, 2);
                 SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, offset);
                 blockData = GetHitFixedBlock((Direction == Dir.Right) ? ConstValues.GameConst.MoveDir.Right : ConstValues.GameConst.MoveDir.Left, 1);
                 if (blockData == null)
@@ -790,7 +790,7 @@ public class CharacterSnapBaseController : CharacterBaseController
                         {
                             continue;
                         }
-                        if (!SingletonMonoBehaviour<StageManager>.Instance.IsCheckCollisionBlock(checkBlockData))
+                        if (!IsCheckCollisionBlock(checkBlockData))
                         {
                             continue;
                         }

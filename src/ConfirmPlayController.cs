@@ -37,7 +37,7 @@ public class ConfirmPlayController : SSPopupController
     {
         graphicRaycaster.enabled = false;
 
-        TransitionManager.Instance.TransitionMap.StepTo(TransitionMap.Status.LoadStage);
+        TransitionManager.Instance.TransitionMap.StepTo(TransitionMap.Status.Play);
     }
 
     protected override void OnClickNoButton()

@@ -42,7 +42,7 @@ public class ConfirmRetire : SSPopupController
         if (!ApplicationManager.Instance.UserData.IsReleasedInterstitial)
         {
             gameOverCount = ApplicationManager.Instance.UserData.GameOverCount + 1;
-            isShowInterstitial = ApplicationManager.Instance.UserData.AddInterstitialCount(isClear: false);
+            isShowInterstitial = ApplicationManager.Instance.UserData.AddInterstitialCount(isGameClear: false);
         }
 
         ApplicationManager.Instance.Retention("gameover_stage_" + StageManager.Instance.AreaID + "_" + StageManager.Instance.StageID);

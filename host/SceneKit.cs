@@ -1,0 +1,129 @@
+// Stand-in for Unity's scene files: a small kit the host's scene builders use to make objects in code.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class SceneKit
+{
+	/// <summary>A GameObject under parent (keeping local values), active or not.</summary>
+	public static GameObject Obj(string name, Transform parent = null, bool active = true)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.SetParent(parent, false);
+		}
+		go.SetActive(active);
+		return go;
+	}
+
+	/// <summary>A UI object: a GameObject with a RectTransform.</summary>
+	public static GameObject Rect(string name, Transform parent = null, bool active = true)
+	{
+		GameObject go = Obj(name, parent, active);
+		if (go.GetComponent<RectTransform>() == null)
+		{
+			go.AddComponent<RectTransform>();
+		}
+		return go;
+	}
+
+	/// <summary>A root canvas whose GraphicRaycaster decides whether taps reach the buttons under it.</summary>
+	public static Canvas Canvas(string name, Transform parent = null)
+	{
+		GameObject go = Rect(name, parent);
+		Canvas canvas = go.AddComponent<Canvas>();
+		go.AddComponent<GraphicRaycaster>();
+		return canvas;
+	}
+
+	/// <summary>A CustomButton with an Image (its target graphic) and a child Text holding the label.</summary>
+	public static CustomButton Button(Transform parent, string name, string label = null)
+	{
+		GameObject go = Rect(name, parent);
+		Image image = go.AddComponent<Image>();
+		CustomButton button = go.AddComponent<CustomButton>();
+		button.targetGraphic = image;
+		Text(go.transform, "Text", label ?? name);
+		return button;
+	}
+
+	public static Text Text(Transform parent, string name, string text = "")
+	{
+		Text t = Rect(name, parent).AddComponent<Text>();
+		t.text = text;
+		return t;
+	}
+
+	public static Image Image(Transform parent, string name)
+	{
+		return Rect(name, parent).AddComponent<Image>();
+	}
+
+	public static Animator Animator(GameObject go)
+	{
+		return go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
+	}
+
+	public static T Add<T>(GameObject go) where T : Component
+	{
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// A popup as the popup bases expect it: a root under parent with its own Canvas and GraphicRaycaster holding
+	/// the controller T, and a "Window" child (hidden by the controller at start) with an Animator that plays "Enter"
+	/// and "Exit"; an SSPopupController also gets a "Content" Text and, when asked, "YesButton" / "NoButton".
+	/// </summary>
+	public static T Popup<T>(Transform parent, string name, bool yes = true, bool no = false) where T : CommonPopupController
+	{
+		Canvas canvas = Canvas(name, parent);
+		T popup = canvas.gameObject.AddComponent<T>();
+		GameObject window = Rect("Window", canvas.transform);
+		Set(popup, "window", window);
+		Set(popup, "animator", Animator(window));
+		if (popup is SSPopupController)
+		{
+			Set(popup, "content", Text(window.transform, "Content"));
+			if (yes) Set(popup, "yesButton", Button(window.transform, "YesButton", "Yes"));
+			if (no) Set(popup, "noButton", Button(window.transform, "NoButton", "No"));
+		}
+		return popup;
+	}
+
+	/// <summary>Fills a serialized field, as Unity's loader does.</summary>
+	public static void Set(object target, string field, object value)
+	{
+		EngineHost.Set(target, field, value);
+	}
+
+	/// <summary>The three ad utilities every scene holds, found by name by the game.</summary>
+	public static void AdUtilities()
+	{
+		Obj("AdfurikunUtility").AddComponent<AdfurikunUtility>();
+		Obj("AdfurikunMovieRewardUtility").AddComponent<AdfurikunMovieRewardUtility>();
+		Obj("AdfurikunMovieInterstitialUtility").AddComponent<AdfurikunMovieInterstitialUtility>();
+	}
+
+	/// <summary>
+	/// Registers a blank art placeholder for Resources.Load(path): an AudioClip for sound paths (BGM/SE/Sound),
+	/// a Sprite for sprite paths, else a prefab of a plain GameObject (backgrounds and the like).
+	/// </summary>
+	public static void Blank(string path)
+	{
+		string name = path.Substring(path.LastIndexOf('/') + 1);
+		string upper = path.ToUpperInvariant();
+		if (upper.StartsWith("BGM") || upper.StartsWith("SE") || upper.Contains("SOUND"))
+		{
+			EngineHost.RegisterResource(path, new AudioClip(name));
+		}
+		else if (upper.Contains("SPRITE"))
+		{
+			EngineHost.RegisterResource(path, new Sprite());
+		}
+		else
+		{
+			EngineHost.RegisterPrefab(path, () => Obj(name));
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// レビューのお願い：YESでストアを開く。どちらでも閉じてステージセレクトへ
+/// </summary>
+public class ReviewController : SSPopupController
+{
+    /// <summary>ストアのURL</summary>
+    [SerializeField]
+    private string storeURL;
+
+    /// <summary>
+    /// Shown once: the saved flag stops UserData.SaveClearStageData asking again.
+    /// </summary>
+    public void Open()
+    {
+        ApplicationManager.Instance.UserData.IsShowReview = true;
+        DataManager.SaveData();
+
+        OpenWindow();
+    }
+
+    protected override void YesButtonAnimationFinished()
+    {
+        Application.OpenURL(storeURL);
+
+        NextTransitionMap = TransitionMap.Status.StageSelect;
+
+        CloseWindow();
+    }
+
+    protected override void NoButtonAnimationFinished()
+    {
+        NextTransitionMap = TransitionMap.Status.StageSelect;
+
+        CloseWindow();
+    }
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+
+/// <summary>
+/// 地べたを歩くエネミーコントローラー（Walking、Destruction）
+/// </summary>
+public class WalkingEnemyController : CharacterBaseController {
+	/// <summary>変形SE</summary>
+	[SerializeField]
+	private AudioClip seCrush;
+
+	/// <summary>
+	/// 初期化
+	/// </summary>
+	private void Start() {
+		base.Start();
+		WalkSpeed = 2f;
+		FallSpeed = 0.5f;
+		SeCrush_ = seCrush;
+	}
+
+	/// <summary>
+	/// 更新（ワープに触れたらワープ開始）
+	/// </summary>
+	public override void update() {
+		if (IsHitWarp()) {
+			SetState(Status.WarpIn);
+			return;
+		}
+
+		base.update();
+	}
+
+	/// <summary>
+	/// 攻撃された時の処理
+	/// </summary>
+	public override void Strike() {
+		// 消滅エフェクト生成
+		SingletonMonoBehaviour<StageManager>.Instance.CreateEffect(DisappearanceEffect, transform.localPosition);
+
+		// 倒した敵カウント更新
+		SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.StrikeEnemy(CharacterType);
+
+		// BONUSスコアを加算
+		SingletonMonoBehaviour<StageManager>.Instance.AddScore(100, false);
+
+		SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount--;
+		if (SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount <= 0) {
+			SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount = 0;
+		}
+
+		SingletonMonoBehaviour<EnemyManager>.Instance.Delete(ID);
+	}
+
+	/// <summary>
+	/// 変形状態になったらの処理
+	/// </summary>
+	protected override void Crushed() {
+		base.Crushed();
+		Strike();
+	}
+
+	/// <summary>
+	/// 死亡処理
+	/// </summary>
+	protected override void CharacterDead() {
+		base.CharacterDead();
+		Strike();
+	}
+}

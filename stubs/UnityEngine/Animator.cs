@@ -1,0 +1,220 @@
+// Stand-in of the Unity engine: Animator (named states of a fixed 0.5 s clip, parameters) and AnimatorStateInfo.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>The state a layer is in: its hashes and how far it has played (1 = one clip length).</summary>
+	public struct AnimatorStateInfo
+	{
+		internal int m_Hash;
+		internal float m_NormalizedTime;
+		internal float m_Length;
+		internal float m_Speed;
+
+		public int fullPathHash { get { return m_Hash; } }
+		public int shortNameHash { get { return m_Hash; } }
+		public int nameHash { get { return m_Hash; } }
+		public int tagHash { get { return 0; } }
+		public float normalizedTime { get { return m_NormalizedTime; } }
+		public float length { get { return m_Length; } }
+		public float speed { get { return m_Speed; } }
+		public float speedMultiplier { get { return 1f; } }
+		public bool loop { get { return false; } }
+
+		/// <summary>Whether the state is the one of that name.</summary>
+		public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
+
+		public bool IsTag(string tag) { return false; }
+	}
+
+	/// <summary>
+	/// Plays named states: Play enters a state, whose normalizedTime then grows by deltaTime * speed / 0.5 each frame
+	/// while the Animator is active and enabled (every clip is 0.5 s long). Parameters are stored; a trigger named like a
+	/// state plays that state.
+	/// </summary>
+	public class Animator : Behaviour
+	{
+		/// <summary>The length of every clip, in seconds.</summary>
+		public const float ClipLength = 0.5f;
+
+		private static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
+
+		[SerializeField] private float m_Speed = 1f;
+		private int m_StateHash;
+		private float m_NormalizedTime;
+		private bool m_HasState;
+		private Dictionary<int, float> m_Floats = new Dictionary<int, float>();
+		private Dictionary<int, int> m_Ints = new Dictionary<int, int>();
+		private Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
+		private HashSet<int> m_Triggers = new HashSet<int>();
+		// Whose state this is (a copy made by Instantiate starts afresh) and the frame of the last update.
+		private int m_OwnerId;
+		private int m_LastUpdateFrame = -1;
+
+		public float speed { get { return m_Speed; } set { m_Speed = value; } }
+		public bool applyRootMotion { get; set; }
+		public bool keepAnimatorControllerStateOnDisable { get; set; }
+		public int layerCount { get { return 1; } }
+		public bool isInitialized { get { return true; } }
+
+		/// <summary>The name of the current state (null before any Play), for debugging.</summary>
+		public string currentStateName
+		{
+			get
+			{
+				if (!m_HasState) return null;
+				string n;
+				return s_Names.TryGetValue(m_StateHash, out n) ? n : m_StateHash.ToString();
+			}
+		}
+
+		/// <summary>FNV-1a of the UTF-16 code units: the same number for the same name in every run.</summary>
+		public static int StringToHash(string name)
+		{
+			unchecked
+			{
+				uint h = 2166136261;
+				foreach (char c in name ?? string.Empty)
+				{
+					h ^= c;
+					h *= 16777619;
+				}
+				int hash = (int)h;
+				if (name != null)
+				{
+					lock (s_Names) s_Names[hash] = name;
+				}
+				return hash;
+			}
+		}
+
+		public void Play(string stateName) { Play(StringToHash(stateName), -1, float.NegativeInfinity); }
+		public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, float.NegativeInfinity); }
+		public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
+		public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
+		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
+
+		/// <summary>
+		/// Enters the state at normalizedTime. Without a time (negative infinity, the default) a new state starts at 0 and
+		/// the state already playing goes on, as in Unity. The layer is ignored (one layer).
+		/// </summary>
+		public void Play(int stateNameHash, int layer, float normalizedTime)
+		{
+			EnsureFresh();
+			bool same = m_HasState && m_StateHash == stateNameHash;
+			m_StateHash = stateNameHash;
+			m_HasState = true;
+			if (!float.IsNegativeInfinity(normalizedTime)) m_NormalizedTime = normalizedTime;
+			else if (!same) m_NormalizedTime = 0f;
+		}
+
+		public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity)
+		{
+			Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / ClipLength);
+		}
+
+		/// <summary>There are no blends: the state is entered at once.</summary>
+		public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
+		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
+		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateName, layer, normalizedTimeOffset); }
+		public void CrossFade(int stateHashName, float normalizedTransitionDuration) { Play(stateHashName); }
+		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer) { Play(stateHashName, layer); }
+		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateHashName, layer, normalizedTimeOffset); }
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			EnsureFresh();
+			AnimatorStateInfo info = new AnimatorStateInfo();
+			info.m_Hash = m_HasState ? m_StateHash : 0;
+			info.m_NormalizedTime = m_NormalizedTime;
+			info.m_Length = ClipLength;
+			info.m_Speed = m_Speed;
+			return info;
+		}
+
+		/// <summary>There are no transitions: the next state is always empty.</summary>
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+
+		public bool IsInTransition(int layerIndex) { return false; }
+
+		/// <summary>Advances the current state by deltaTime seconds at the Animator's speed.</summary>
+		public void Update(float deltaTime)
+		{
+			if (m_HasState) m_NormalizedTime += deltaTime * m_Speed / ClipLength;
+		}
+
+		protected internal override void EngineUpdate()
+		{
+			base.EngineUpdate();
+			EnsureFresh();
+			Update(Time.deltaTime);
+			m_LastUpdateFrame = Time.frameCount;
+		}
+
+		/// <summary>Back to no state, parameters cleared.</summary>
+		public void Rebind()
+		{
+			m_HasState = false;
+			m_StateHash = 0;
+			m_NormalizedTime = 0f;
+			m_Floats = new Dictionary<int, float>();
+			m_Ints = new Dictionary<int, int>();
+			m_Bools = new Dictionary<int, bool>();
+			m_Triggers = new HashSet<int>();
+		}
+
+		/// <summary>
+		/// As Unity does, a copy made by Instantiate starts without state, and an Animator that was disabled or inactive
+		/// (it missed a frame's update) starts again, unless keepAnimatorControllerStateOnDisable is set.
+		/// </summary>
+		private void EnsureFresh()
+		{
+			if (m_OwnerId != GetInstanceID())
+			{
+				m_OwnerId = GetInstanceID();
+				m_LastUpdateFrame = -1;
+				Rebind();
+			}
+			else if (m_LastUpdateFrame >= 0 && Time.frameCount - m_LastUpdateFrame > 1)
+			{
+				m_LastUpdateFrame = -1;
+				if (!keepAnimatorControllerStateOnDisable) Rebind();
+			}
+		}
+
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+
+		/// <summary>Sets the trigger and plays the state of the same name (a state-named trigger leads to its state).</summary>
+		public void SetTrigger(int id)
+		{
+			EnsureFresh();
+			m_Triggers.Add(id);
+			Play(id, -1, 0f);
+		}
+
+		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
+		public void ResetTrigger(int id) { EnsureFresh(); m_Triggers.Remove(id); }
+
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+		public void SetBool(int id, bool value) { EnsureFresh(); m_Bools[id] = value; }
+		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+		/// <summary>The bool, or whether the trigger of that name is set.</summary>
+		public bool GetBool(int id) { EnsureFresh(); bool v; return (m_Bools.TryGetValue(id, out v) && v) || m_Triggers.Contains(id); }
+
+		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+		public void SetInteger(int id, int value) { EnsureFresh(); m_Ints[id] = value; }
+		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+		public int GetInteger(int id) { EnsureFresh(); int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
+
+		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+		public void SetFloat(int id, float value) { EnsureFresh(); m_Floats[id] = value; }
+		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
+		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+		public float GetFloat(int id) { EnsureFresh(); float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
+
+		public override string ToString()
+		{
+			return base.ToString() + " state=" + (currentStateName ?? "none") + " t=" + m_NormalizedTime.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
+		}
+	}
+}
