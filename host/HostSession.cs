@@ -20,6 +20,11 @@ public class HostSession
 	/// <summary>Starts the player: settings, scene builders, prefabs, then the Title scene and a few frames.</summary>
 	public void Boot(string dataPath, bool offline = false)
 	{
+		// A player still running (an earlier session in the same process) ends first, so its objects leave static events.
+		if (EngineHost.AllObjects().Any())
+		{
+			EngineHost.Quit();
+		}
 		EngineHost.Reset();
 		EngineHost.PersistentDataPath = dataPath;
 		EngineHost.InternetReachable = !offline;
@@ -112,27 +117,19 @@ public class HostSession
 		}
 	}
 
-	/// <summary>A touch from the screen centre moving length pixels in steps of step pixels a frame, then released.</summary>
+	/// <summary>A touch from the screen centre moving length pixels in steps of step pixels a frame, released, then 0.5 s of frames.</summary>
 	private static void Gesture(Vector2 dir, float length, float step)
 	{
-		float elapsed = 0f;
 		EngineHost.TouchBegin(Centre);
 		EngineHost.Step();
-		elapsed += Time.deltaTime;
 		for (float moved = 0f; moved < length;)
 		{
 			moved = Math.Min(length, moved + step);
 			EngineHost.TouchMove(Centre + dir * moved);
 			EngineHost.Step();
-			elapsed += Time.deltaTime;
 		}
 		EngineHost.TouchEnd();
-		EngineHost.Step();
-		elapsed += Time.deltaTime;
-		if (elapsed < CommandSeconds)
-		{
-			EngineHost.Run(CommandSeconds - elapsed);
-		}
+		EngineHost.Run(CommandSeconds);
 	}
 
 	/// <summary>up, down, left, right and diagonals (upleft, downright, …) in screen coordinates (y up).</summary>

@@ -103,8 +103,9 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 		if (UserData == null)
 		{
 			UserData = new UserData();
-			DataManager.SaveData();
 		}
+		// Until the character select picks one, the selection is the character in use (coin shortage reads it).
+		SelectCharacterData = UserData.CurrentCharacter;
 
 		CheckTimeDefacing(UserData.ConsumedLifeTime);
 		UserData.SetLifeRecoveryTime();
@@ -134,7 +135,6 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 		if (pause)
 		{
 			PauseStartTime = DateTime.Now.ToString();
-			DataManager.SaveData();
 		}
 		else if (!string.IsNullOrEmpty(PauseStartTime))
 		{

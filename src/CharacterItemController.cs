@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections;
 
 /// <summary>
 /// One character card of the character select scroll: name, a lock while the character is not playable,
@@ -26,7 +27,7 @@ public class CharacterItemController : MonoBehaviour
     private GameObject selectedObject;
 
     /// <summary>
-    /// Plays "Release" when the character is released.
+    /// Plays "Release" when the character is released; its end returns the map to the character select.
     /// </summary>
     [SerializeField]
     private Animator animator;
@@ -65,8 +66,20 @@ public class CharacterItemController : MonoBehaviour
 
     public void PlayAnimationRelease()
     {
+        StartCoroutine(PlayRelease());
+    }
+
+    private IEnumerator PlayRelease()
+    {
+        animator.Play("Release");
+
+        // A frame passes so the animator has entered the state before the wait reads it.
+        yield return null;
+
+        yield return new WaitForAnimation(animator, 0);
+
         lockObject.SetActive(false);
 
-        animator.Play("Release");
+        TransitionManager.Instance.TransitionMap.StepTo(TransitionMap.Status.CharacterSelect);
     }
 }

@@ -27,7 +27,7 @@ public class EnemyGeneratorManager : SingletonMonoBehaviour<EnemyGeneratorManage
 		foreach (StageJsonData.GeneratorJson data in SingletonMonoBehaviour<StageManager>.Instance.JsonData.enemyGenerators) {
 			GameObject obj = new GameObject("EnemyGenerator");
 			obj.transform.SetParent(SingletonMonoBehaviour<StageManager>.Instance.BlockCanvas, false);
-			obj.transform.localPosition = new Vector2(data.x * 72f - 576f, data.y * -72f + 695f);
+			obj.transform.localPosition = StageManager.GetCellPosition(data.x, data.y);
 
 			EnemyGeneratorController generator = obj.AddComponent<EnemyGeneratorController>();
 			generator.Setup((CharacterBaseController.Type)data.type, data.interval, data.max);

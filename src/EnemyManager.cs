@@ -61,7 +61,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 		disappearanceEffect = Resources.Load("Effect/Disappearance") as GameObject;
 
 		foreach (StageJsonData.EnemyJson enemy in SingletonMonoBehaviour<StageManager>.Instance.JsonData.enemies) {
-			CharacterBaseController ctrl = Create((CharacterBaseController.Type)enemy.type, new Vector2(enemy.x * 72f - 576f, enemy.y * -72f + 695f), null);
+			CharacterBaseController ctrl = Create((CharacterBaseController.Type)enemy.type, StageManager.GetCellPosition(enemy.x, enemy.y), null);
 			if (enemy.dir == (int)CharacterBaseController.Dir.Left) {
 				ctrl.Direction = CharacterBaseController.Dir.Left;
 				ctrl.MoveDirection = ConstValues.GameConst.MoveDir.Left;

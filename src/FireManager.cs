@@ -18,7 +18,7 @@ public class FireManager : SingletonMonoBehaviour<FireManager> {
 		foreach (StageJsonData.PositionJson fire in SingletonMonoBehaviour<StageManager>.Instance.JsonData.fires) {
 			GameObject obj = Instantiate(prefab) as GameObject;
 			obj.transform.SetParent(SingletonMonoBehaviour<StageManager>.Instance.BlockCanvas, false);
-			obj.transform.localPosition = new Vector2(fire.x * 72f - 576f, fire.y * -72f + 695f);
+			obj.transform.localPosition = StageManager.GetCellPosition(fire.x, fire.y);
 
 			BoundCollision boundCollision = obj.GetComponent<BoundCollision>();
 			boundCollision.UpdateCollision();

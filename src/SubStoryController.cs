@@ -53,7 +53,7 @@ public class SubStoryController : CommonPopupController
 			SubStoryData subStoryData = userData.SubStoryDataList[SubStoryData.GetScenarioID(i)];
 
 			subStoryButtons[i].interactable = subStoryData.IsRelased;
-			subStoryButtons[i].GetComponentInChildren<Text>().text = subStoryData.Title;
+			subStoryButtons[i].GetComponentInChildren<Text>(true).text = subStoryData.Title;
 		}
 
 		graphicRaycaster.enabled = false;

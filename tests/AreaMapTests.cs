@@ -37,7 +37,13 @@ public class AreaMapTests
 	static GameObject Find(string path) { return GameObject.Find(path); }
 	static string Text(string path) { return Find(path).GetComponent<Text>().text; }
 	static bool Interactable(string path) { return Find(path).GetComponent<Selectable>().interactable; }
-	static bool Tap(HostSession session, string path) { return !session.Execute("tap " + path).Contains("not reached"); }
+	/// <summary>A tap, then time for the enter or exit animation it starts.</summary>
+	static bool Tap(HostSession session, string path)
+	{
+		bool reached = !session.Execute("tap " + path).Contains("not reached");
+		session.Execute("wait 0.5");
+		return reached;
+	}
 
 	[Fact]
 	public void AreaTapsSelectThenOpenStageSelectAndUnreleasedAreasDoNothing()
@@ -45,13 +51,13 @@ public class AreaMapTests
 		HostSession s = ToMap(u => u.AreaDataList["Area_02"].IsRelased = true);
 		Assert.Equal(TransitionMap.Status.AreaSelect, Map.State);
 
-		s.Execute("tap AreaSelectCanvas/Button_3/Button");
+		Tap(s, "AreaSelectCanvas/Button_3/Button");
 		Assert.Equal(TransitionMap.Status.AreaSelect, Map.State);
-		s.Execute("tap AreaSelectCanvas/Button_2/Button");
+		Tap(s, "AreaSelectCanvas/Button_2/Button");
 		Assert.Equal(TransitionMap.Status.AreaSelect, Map.State);
 		Assert.True(Find("AreaSelectCanvas/Button_1/CurrentEffect").activeSelf);
 
-		s.Execute("tap AreaSelectCanvas/Button_2/Button");
+		Tap(s, "AreaSelectCanvas/Button_2/Button");
 		Assert.Equal(TransitionMap.Status.StageSelect, Map.State);
 		Assert.Equal(2, StageManager.Instance.AreaID);
 		Assert.Equal(20, GameObject.Find("StageSelectWindow").GetComponent<StageSelectController>().ContentList.FindAll(t => t.gameObject.activeSelf).Count);
@@ -63,20 +69,20 @@ public class AreaMapTests
 	public void StageOpensConfirmPlayNoReturnsYesLoadsMainGame()
 	{
 		HostSession s = ToMap(u => { u.StageDataList["Stage_1_01"].IsClear = true; u.StageDataList["Stage_1_01"].ClearRank = 4; u.StageDataList["Stage_1_02"].IsPlayable = true; });
-		s.Execute("tap AreaSelectCanvas/Button_1/Button");
+		Tap(s, "AreaSelectCanvas/Button_1/Button");
 		Assert.Equal("4", Text(Items + "01/Root/Base/Rank"));
 		Assert.Null(Find(Items + "01/Root/Skip"));
 		Assert.False(Interactable(Items + "03/Root/Base"));
 
-		s.Execute("tap " + Items + "02/Root/Base");
+		Tap(s, Items + "02/Root/Base");
 		Assert.Equal(TransitionMap.Status.OpenConfirmPlay, Map.State);
 		Assert.Equal("Play stage 1-2?", Text("ConfirmPlayPopup/Window/Content"));
-		s.Execute("tap ConfirmPlayPopup/Window/NoButton");
+		Tap(s, "ConfirmPlayPopup/Window/NoButton");
 		Assert.Equal(TransitionMap.Status.StageSelect, Map.State);
 		Assert.False(Find("ConfirmPlayPopup/Window") != null);
 
-		s.Execute("tap " + Items + "02/Root/Base");
-		s.Execute("tap ConfirmPlayPopup/Window/YesButton");
+		Tap(s, Items + "02/Root/Base");
+		Tap(s, "ConfirmPlayPopup/Window/YesButton");
 		s.Execute("wait 1");
 		Assert.Equal("MainGame", EngineHost.ActiveSceneName);
 		Assert.Equal(1, StageManager.Instance.AreaID);
@@ -87,11 +93,11 @@ public class AreaMapTests
 	public void StageTapWithNoLivesOpensLifeEmpty()
 	{
 		HostSession s = ToMap();
-		s.Execute("tap AreaSelectCanvas/Button_1/Button");
+		Tap(s, "AreaSelectCanvas/Button_1/Button");
 		App.UserData.PlayerLife = 0;
 		App.UserData.LifeRecoveryTime = 600f;
 
-		s.Execute("tap " + Items + "01/Root/Base");
+		Tap(s, Items + "01/Root/Base");
 		Assert.Equal(TransitionMap.Status.LifeEmpty, Map.State);
 		Assert.NotNull(Find("LifeEmptyPopup/Window"));
 		Assert.Null(Find("ConfirmPlayPopup/Window"));
@@ -101,10 +107,10 @@ public class AreaMapTests
 	public void ReleasedStoryEntryReadsTheStoryInTheStoryScene()
 	{
 		HostSession s = ToMap(u => u.StoryDataList["Scenario_002"].IsRelased = true);
-		s.Execute("tap AreaSelectCanvas/Button_1/Button");
+		Tap(s, "AreaSelectCanvas/Button_1/Button");
 		Assert.False(Find("StageSelectWindow").GetComponent<StageSelectController>().ContentList[21].gameObject.activeSelf);
 
-		s.Execute("tap " + Items + "11/Root/Base");
+		Tap(s, Items + "11/Root/Base");
 		s.Execute("wait 1");
 		Assert.Equal("Story", EngineHost.ActiveSceneName);
 		Assert.Equal("Scenario_002", App.CurrentMainStoryData.ScenarioID);
@@ -125,7 +131,7 @@ public class AreaMapTests
 			s.Execute("wait 1");
 			Assert.StartsWith(word, Text("ItemGetPopup/Window/Content"));
 			Assert.False(Find("StageSelectWindow/Canvas").GetComponent<GraphicRaycaster>().enabled);
-			s.Execute("tap ItemGetPopup/Window/YesButton");
+			Tap(s, "ItemGetPopup/Window/YesButton");
 		}
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.StageSelect, Map.State);
@@ -143,7 +149,7 @@ public class AreaMapTests
 			t.IsTransitionFromAreaMap = t.IsClearRank5 = t.IsShowReview = true;
 		});
 		s.Execute("wait 1");
-		s.Execute("tap ItemGetPopup/Window/YesButton");
+		Tap(s, "ItemGetPopup/Window/YesButton");
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.Review, Map.State);
 		Assert.Contains("market://", s.Execute("tap ReviewPopup/Window/YesButton"));
@@ -175,10 +181,10 @@ public class AreaMapTests
 	public void SkipTakesItsPriceOrGoesToCoinShortage()
 	{
 		HostSession s = ToMap(u => u.FreeCoin = 1999);
-		s.Execute("tap AreaSelectCanvas/Button_1/Button");
-		s.Execute("tap " + Items + "01/Root/Skip");
+		Tap(s, "AreaSelectCanvas/Button_1/Button");
+		Tap(s, Items + "01/Root/Skip");
 		Assert.Equal("Skip this stage for 1000 coins?", Text("StageSkipPopup/Window/Content"));
-		s.Execute("tap StageSkipPopup/Window/YesButton");
+		Tap(s, "StageSkipPopup/Window/YesButton");
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.StageSelect, Map.State);
 		Assert.Equal(999, DataManager.Load().Coin);
@@ -186,15 +192,15 @@ public class AreaMapTests
 		Assert.True(Interactable(Items + "02/Root/Base"));
 		Assert.Null(Find(Items + "01/Root/Skip"));
 
-		s.Execute("tap " + Items + "02/Root/Skip");
-		s.Execute("tap StageSkipPopup/Window/YesButton");
+		Tap(s, Items + "02/Root/Skip");
+		Tap(s, "StageSkipPopup/Window/YesButton");
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.CoinShortage, Map.State);
 		Assert.Equal("You need 1 more coins.", Text("CoinShortagePopup/Window/Content"));
-		s.Execute("tap CoinShortagePopup/Window/NoButton");
+		Tap(s, "CoinShortagePopup/Window/NoButton");
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.StageSkip, Map.State);
-		s.Execute("tap StageSkipPopup/Window/NoButton");
+		Tap(s, "StageSkipPopup/Window/NoButton");
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.StageSelect, Map.State);
 		Assert.False(App.UserData.StageDataList["Stage_1_02"].IsSkip);
@@ -204,27 +210,25 @@ public class AreaMapTests
 	public void SubStoryListReadsAReleasedSubStoryAndComesBackToIt()
 	{
 		HostSession s = ToMap(u => u.SubStoryDataList["SubScenario_01_001"].IsRelased = true);
-		s.Execute("tap HeaderCanvas/CharacterButton");
-		s.Execute("wait 0.5");
-		s.Execute("tap CharacterSelectPopup/Window/SubStoryButton");
-		s.Execute("wait 0.5");
+		Tap(s, "HeaderCanvas/CharacterButton");
+		Tap(s, "CharacterSelectPopup/Window/SubStoryButton");
 		Assert.Equal(TransitionMap.Status.SubStory, Map.State);
 		Assert.Equal("Talk 1-1", Text("SubStoryPopup/Window/SubStoryButton_1/Text"));
 		Assert.False(Interactable("SubStoryPopup/Window/SubStoryButton_2"));
 
-		s.Execute("tap SubStoryPopup/Window/SubStoryButton_1");
+		Tap(s, "SubStoryPopup/Window/SubStoryButton_1");
 		s.Execute("wait 1");
 		Assert.Equal("Story", EngineHost.ActiveSceneName);
 		Assert.Equal("SubScenario_01_001", App.CurrentSubStoryData.ScenarioID);
 
-		s.Execute("tap Canvas/ScreenButton");
+		Tap(s, "Canvas/ScreenButton");
 		s.Execute("wait 3");
 		Assert.Equal("AreaMap", EngineHost.ActiveSceneName);
 		Assert.Equal(TransitionMap.Status.SubStory, Map.State);
 		Assert.NotNull(Find("SubStoryPopup/Window"));
-		s.Execute("tap SubStoryPopup/Window/CloseButton");
+		Tap(s, "SubStoryPopup/Window/CloseButton");
 		Assert.Equal(TransitionMap.Status.CharacterSelect, Map.State);
-		s.Execute("tap CharacterSelectPopup/Window/CloseButton");
+		Tap(s, "CharacterSelectPopup/Window/CloseButton");
 		Assert.Equal(TransitionMap.Status.AreaSelect, Map.State);
 		Assert.True(Tap(s, "AreaSelectCanvas/Button_1/Button"));
 	}
@@ -233,21 +237,21 @@ public class AreaMapTests
 	public void OptionSwitchesAreSavedAndHeardAndHelpReturnsToTheMap()
 	{
 		HostSession s = ToMap();
-		s.Execute("tap OptionCanvas/OptionButton");
+		Tap(s, "OptionCanvas/OptionButton");
 		Assert.Equal(TransitionMap.Status.Option, Map.State);
-		s.Execute("tap OptionCanvas/Menu/BGMButton");
-		s.Execute("tap OptionCanvas/Menu/SEButton");
+		Tap(s, "OptionCanvas/Menu/BGMButton");
+		Tap(s, "OptionCanvas/Menu/SEButton");
 		Assert.True(DataManager.Load().IsMuteBGM);
 		Assert.True(DataManager.Load().IsMuteSE);
 		Assert.True(SoundManager.Instance.GetComponent<AudioSource>().mute);
 
-		s.Execute("tap OptionCanvas/Menu/HelpButton");
+		Tap(s, "OptionCanvas/Menu/HelpButton");
 		Assert.Equal(TransitionMap.Status.Help, Map.State);
 		Assert.False(Tap(s, "HeaderCanvas/CharacterButton"));
-		s.Execute("tap HelpPopup/Window/EnemyListButton");
+		Tap(s, "HelpPopup/Window/EnemyListButton");
 		Assert.NotNull(Find("HelpEnemyListPopup/Window"));
-		s.Execute("tap HelpEnemyListPopup/Window/CloseButton");
-		s.Execute("tap HelpPopup/Window/CloseButton");
+		Tap(s, "HelpEnemyListPopup/Window/CloseButton");
+		Tap(s, "HelpPopup/Window/CloseButton");
 		Assert.Equal(TransitionMap.Status.AreaSelect, Map.State);
 		Assert.True(Tap(s, "HeaderCanvas/CharacterButton"));
 	}

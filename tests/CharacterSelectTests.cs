@@ -73,6 +73,7 @@ public class CharacterSelectTests
 		Assert.Equal("Character_01", User.CurrentCharacter.CharacterID);
 
 		s.Execute("tap " + W + "CloseButton");
+		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.AreaSelect, Map.State);
 		Assert.Null(GameObject.Find(W));
 		s.Execute("tap HeaderCanvas/CharacterButton");
@@ -115,6 +116,7 @@ public class CharacterSelectTests
 	{
 		HostSession s = ToMap(u => { u.AddCoin(1000); u.PaidCoin = 300; });
 		s.Execute("tap AreaSelectCanvas/Button_1/Button");
+		s.Execute("wait 1");
 		User.PlayerLife = 0;
 		User.LifeRecoveryTime = 600f;
 		s.Execute("tap StageSelectWindow/Canvas/Window/Scroll/Content/Item_01/Root/Base");
@@ -135,7 +137,7 @@ public class CharacterSelectTests
 		s.Execute("tap ConfirmLifeUpPopup/Window/YesButton");
 		s.Execute("wait 1");
 		Assert.Equal(6, User.PlayerLife);
-		Assert.Equal(200, User.FreeCoin);
+		Assert.Equal(500, User.FreeCoin);
 		Assert.Equal(300, User.PaidCoin);
 		Assert.False(Interactable(T + "ViewButton"));
 
@@ -158,6 +160,7 @@ public class CharacterSelectTests
 	{
 		HostSession s = ToMap(u => { u.AddCoin(20000); u.ShopTradeMaxLife = 2; });
 		s.Execute("tap AreaSelectCanvas/Button_1/Button");
+		s.Execute("wait 1");
 		User.PlayerLife = 0;
 		User.LifeRecoveryTime = 600f;
 		s.Execute("tap StageSelectWindow/Canvas/Window/Scroll/Content/Item_01/Root/Base");
@@ -175,7 +178,8 @@ public class CharacterSelectTests
 	[Fact]
 	public void SubStoryButtonOpensTheListOnceAStoryIsReleased()
 	{
-		HostSession s = ToCharacterSelect(u => u.SubStoryDataList[SubStoryData.GetScenarioID(0)].IsRelased = true);
+		HostSession s = ToCharacterSelect(u => u.SubStoryDataList["SubScenario_01_001"].IsRelased = true);
+		Assert.Contains("SubStoryButton", s.Show());
 		s.Execute("tap " + W + "SubStoryButton");
 		Assert.Equal(TransitionMap.Status.SubStory, Map.State);
 	}

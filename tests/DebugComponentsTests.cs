@@ -42,6 +42,30 @@ public class DebugComponentsTests : IDisposable
 	}
 
 	[Fact]
+	public void AgingModePressesTheMapButtonsAndTheMapReacts()
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		new HostSession().Boot(path);
+		ApplicationManager.Instance.UserData.StoryDataList["Scenario_001"].IsRead = true;
+		ApplicationManager.Instance.UserData.StageDataList["Stage_1_01"].IsPlayable = true;
+		DataManager.SaveData();
+		DebugComponents.Enabled = true;
+		ApplicationManager.IsAgingMode = true;
+		HostSession session = new HostSession();
+		session.Boot(path);
+		List<TransitionMap.Status> states = new List<TransitionMap.Status>();
+		TransitionManager.Instance.TransitionMap.StateChanged += (sender, e) => states.Add(((TransitionMap)sender).State);
+
+		session.Execute("wait 2");
+		session.Execute("tap Canvas/ScreenButton");
+		session.Execute("wait 5");
+
+		Assert.NotNull(GameObject.Find("AgingAreaMapController"));
+		Assert.Contains(TransitionMap.Status.StageSelect, states);
+		Assert.Contains(TransitionMap.Status.OpenConfirmPlay, states);
+	}
+
+	[Fact]
 	public void StressStopsByItselfOnCoroutineAndOnThreads()
 	{
 		BootDebugScene();

@@ -43,26 +43,225 @@ public class StageObjectTests
 	{
 		HostSession session = new HostSession();
 		session.Boot(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
-		EngineHost.RegisterResource("Stage/Stage_1_01", new TextAsset(JsonUtility.ToJson(layout)));
+		EngineHost.RegisterResource("Stage/Stage_1_04", new TextAsset(JsonUtility.ToJson(layout)));
 		ApplicationManager.Instance.UserData.CurrentCharacter = ApplicationManager.Instance.UserData.CharacterDataList[character];
 		StageManager.Instance.AreaID = 1;
-		StageManager.Instance.StageID = 1;
+		StageManager.Instance.StageID = 4;
 		SceneManager.LoadScene("MainGame");
 		session.Execute("wait 2");
 		return session;
 	}
 
+	static int Steps(int achievement)
+	{
+		return PlayGamesPlatform.Instance.GetSteps(AchievementTable.GetID(achievement));
+	}
+
 	[Fact]
-	public void Explore()
+	public void EnemyWalksToThePlayerAndKillsIt()
 	{
 		StageJsonData layout = Layout();
 		layout.enemies.Add(Enemy(CharacterBaseController.Type.Walking, 8));
-		HostSession s = Play(layout);
-		for (int i = 0; i < 20; i++)
+		HostSession session = Play(layout);
+		Assert.IsType<WalkingEnemyController>(Enemies[0]);
+		Assert.Equal(1, EnemyManager.Instance.EnemyCount);
+		float x = Enemies[0].transform.localPosition.x;
+
+		session.Execute("wait 6");
+		Assert.True(Enemies[0].transform.localPosition.x < x);
+		Assert.Equal(PlayerController.Dead.Enemy, Player.DeadType);
+		Assert.True(StageManager.Instance.IsStageFailed);
+	}
+
+	[Fact]
+	public void PieceCrushesAnEnemyForScoreAndStrikeAchievement()
+	{
+		StageJsonData layout = Layout();
+		layout.map[19] = "00000001010000000";
+		layout.map[20] = "10000001010000001";
+		layout.fallInterval = 0.2f;
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Walking, 8));
+		HostSession session = Play(layout);
+		int walking = Steps(41);
+
+		session.Execute("wait 7");
+		Assert.Null(Enemies[0]);
+		Assert.Equal(100, StageManager.Instance.Score);
+		Assert.Equal(walking + 1, Steps(41));
+	}
+
+	[Fact]
+	public void BarrierSkillTakesOneEnemyHit()
+	{
+		StageJsonData layout = Layout();
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Walking, 8));
+		HostSession session = Play(layout, "Character_02");
+		session.Execute("tap ScreenUICanvas/Guide/SkillButton");
+		Assert.True(Player.IsCheckEquipSkillBarrier());
+		Assert.Equal(1, ApplicationManager.Instance.UserData.SkillCount["Character_02"]);
+
+		session.Execute("wait 5");
+		Assert.NotEqual(CharacterBaseController.Status.Dead, Player.State);
+		Assert.False(Player.IsCheckEquipSkillBarrier());
+	}
+
+	[Fact]
+	public void BombStrikesEveryEnemyForScoreAndAchievements()
+	{
+		StageJsonData layout = Layout();
+		layout.items.Add(Item(ItemController.Type.Bomb, 3));
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Walking, 12, 20, 0));
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Floating, 12, 10));
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Snap, 14));
+		HostSession session = Play(layout);
+		Assert.IsType<SnapEnemyController>(Enemies[2]);
+		int walking = Steps(41), snap = Steps(42), floating = Steps(43), total = Steps(38);
+
+		session.Execute("wait 3");
+		Assert.Empty(StageManager.Instance.ItemControllerList);
+		Assert.All(Enemies, enemy => Assert.Null(enemy));
+		Assert.Equal(300, StageManager.Instance.Score);
+		Assert.Equal(0, EnemyManager.Instance.EnemyCount);
+		Assert.Equal(new[] { walking + 1, snap + 1, floating + 1, total + 3 }, new[] { Steps(41), Steps(42), Steps(43), Steps(38) });
+	}
+
+	[Fact]
+	public void ItemsOnThePathAreCollected()
+	{
+		StageJsonData layout = Layout();
+		layout.items.Add(Item(ItemController.Type.Coin, 2, 3));
+		layout.items.Add(Item(ItemController.Type.ScoreUp1, 3));
+		layout.items.Add(Item(ItemController.Type.LifeUp, 4, 1));
+		layout.items.Add(Item(ItemController.Type.Secret, 5));
+		layout.items.Add(Item(ItemController.Type.Barrier, 6));
+		HostSession session = Play(layout);
+		UserData user = ApplicationManager.Instance.UserData;
+		int life = user.PlayerLife;
+
+		session.Execute("wait 6");
+		Assert.Empty(StageManager.Instance.ItemControllerList);
+		Assert.Equal(55, StageManager.Instance.CollectCoin);
+		Assert.Equal(new[] { 3 }, StageManager.Instance.CollectCoinList);
+		Assert.Equal(20000, StageManager.Instance.Score);
+		Assert.Contains(1, user.StageDataList[StageManager.Instance.CurrentStageID].CollectLifeUpList);
+		Assert.Equal(life + 1, user.PlayerLife);
+		Assert.True(StageManager.Instance.IsCollectSecretItem);
+		Assert.True(GameObject.Find("BlockCanvas/Player/Barrier").activeSelf);
+	}
+
+	[Fact]
+	public void TimeStopFreezesEnemiesForItsTime()
+	{
+		StageJsonData layout = Layout();
+		layout.items.Add(Item(ItemController.Type.TimeStop, 2));
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Walking, 14));
+		HostSession session = Play(layout);
+
+		session.Execute("wait 1");
+		Assert.True(StageObjectManager.Instance.IsTimeStop);
+		float x = Enemies[0].transform.localPosition.x;
+		session.Execute("wait 3");
+		Assert.Equal(x, Enemies[0].transform.localPosition.x);
+		Assert.Equal(0f, Enemies[0].Animator.speed);
+
+		session.Execute("wait 2.5");
+		Assert.False(StageObjectManager.Instance.IsTimeStop);
+		Assert.True(Enemies[0].transform.localPosition.x < x);
+	}
+
+	[Fact]
+	public void FireBurnsThePlayer()
+	{
+		StageJsonData layout = Layout();
+		layout.fires.Add(new StageJsonData.PositionJson { x = 4, y = 20 });
+		HostSession session = Play(layout);
+
+		session.Execute("wait 5");
+		Assert.Equal(PlayerController.Dead.Fire, Player.DeadType);
+		Assert.True(StageManager.Instance.IsStageFailed);
+	}
+
+	[Fact]
+	public void WarpMovesThePlayerToItsPair()
+	{
+		StageJsonData layout = Layout();
+		layout.warps.Add(new StageJsonData.WarpJson { inX = 4, inY = 20, outX = 12, outY = 20 });
+		HostSession session = Play(layout);
+
+		session.Execute("wait 5");
+		Assert.True(Player.transform.localPosition.x >= 12 * 72 - 576);
+	}
+
+	[Fact]
+	public void DamageBlockKillsAndConveyorCarries()
+	{
+		StageJsonData layout = Layout("11155551113111111");
+		layout.dirMap = Enumerable.Repeat("00000000000000000", 21).Concat(new[] { "00022220001000000" }).ToArray();
+		HostSession session = Play(layout);
+
+		session.Execute("wait 3");
+		Assert.True(Player.transform.localPosition.x > 3 * 72 - 504);
+		session.Execute("wait 5");
+		Assert.Equal(PlayerController.Dead.Damage, Player.DeadType);
+	}
+
+	[Fact]
+	public void ShurikenDefeatsOnlyTheFirstEnemyInItsRow()
+	{
+		StageJsonData layout = Layout();
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Walking, 8, 20, 0));
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Walking, 10, 20, 0));
+		HostSession session = Play(layout);
+
+		session.Execute("tap ScreenUICanvas/Guide/SkillButton");
+		session.Execute("wait 1");
+		Assert.Null(Enemies[0]);
+		Assert.NotNull(Enemies[1]);
+		Assert.Equal(100, StageManager.Instance.Score);
+		Assert.Empty(GameObject.Find("BlockCanvas").GetComponentsInChildren<ShurikenController>());
+		Assert.Equal(1, ApplicationManager.Instance.UserData.SkillCount["Character_01"]);
+	}
+
+	[Fact]
+	public void RobotSkillCallsUpToFiveRobots()
+	{
+		HostSession session = Play(Layout(), "Character_03");
+		for (int i = 0; i < 5; i++)
 		{
-			Console.WriteLine(string.Format("t={0:F1} player {1} {2} enemy {3} {4} failed={5}", Time.timeSinceLevelLoad, Player.State, Player.transform.localPosition,
-				Enemies[0] == null ? "-" : Enemies[0].State.ToString(), Enemies[0] == null ? "" : Enemies[0].transform.localPosition.ToString(), StageManager.Instance.IsStageFailed));
-			s.Execute("wait 0.5");
+			session.Execute("tap ScreenUICanvas/Guide/SkillButton");
 		}
+		Assert.Equal(5, PlayerManager.Instance.SkillRobotCount);
+		RobotController[] robots = GameObject.Find("BlockCanvas").GetComponentsInChildren<RobotController>();
+		Assert.Equal(5, robots.Length);
+		Assert.Contains(robots, robot => robot.State == CharacterBaseController.Status.Walk);
+		Assert.Contains("not reached", session.Execute("tap ScreenUICanvas/Guide/SkillButton"));
+		Assert.Equal(5, PlayerManager.Instance.SkillRobotCount);
+	}
+
+	[Fact]
+	public void BoringEnemyDrillsThroughABreakBlock()
+	{
+		StageJsonData layout = Layout("11111111111121111");
+		layout.map[19] = "00000000000101000";
+		layout.map[20] = "10000000000101001";
+		layout.enemies.Add(Enemy(CharacterBaseController.Type.Boring, 12));
+		HostSession session = Play(layout);
+		BlockData block = StageManager.PlacementBlockData[12, 21];
+
+		session.Execute("wait 7");
+		Assert.DoesNotContain(block, StageManager.BlockDataCacheList);
+		Assert.Equal(100, StageManager.Instance.Score);
+	}
+
+	[Fact]
+	public void GeneratorReleasesFloatingEnemiesUpToItsMax()
+	{
+		StageJsonData layout = Layout();
+		layout.enemyGenerators.Add(new StageJsonData.GeneratorJson { x = 14, y = 5, type = (int)CharacterBaseController.Type.Floating, interval = 0.5f, max = 2 });
+		HostSession session = Play(layout);
+
+		session.Execute("wait 2");
+		Assert.Equal(2, Enemies.Count(enemy => enemy is FloatingEnemyController));
+		Assert.Equal(0, EnemyManager.Instance.EnemyCount);
 	}
 }

@@ -5,8 +5,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class StageTests
+public class StageTests : IDisposable
 {
+	/// <summary>Quitting destroys the scene, so MainGame leaves the static player events.</summary>
+	public void Dispose()
+	{
+		EngineHost.Quit();
+	}
+
 	static UserData User { get { return ApplicationManager.Instance.UserData; } }
 	static PlayerController Player { get { return PlayerManager.Instance.PlayerController; } }
 
@@ -24,6 +30,8 @@ public class StageTests
 	}
 
 	const string Floor = "11111111111111111";
+	/// <summary>Two of these rows over the floor box a player standing in column 1.</summary>
+	const string Box = "10100000000000000";
 
 	/// <summary>Boots, then loads MainGame on the stage (its layout replaced when given) and waits for the start.</summary>
 	static HostSession Play(int area, int stage, string layout = null)
@@ -41,15 +49,154 @@ public class StageTests
 		return session;
 	}
 
+	/// <summary>Frames until the condition holds (at most the given seconds).</summary>
+	static void RunUntil(Func<bool> condition, float seconds)
+	{
+		for (float t = 0f; t < seconds && !condition(); t += Time.deltaTime)
+		{
+			EngineHost.Step();
+		}
+	}
+
 	[Fact]
-	public void Explore()
+	public void ClearShowsResultAndMapHasTheNextStage()
 	{
 		HostSession s = Play(1, 4);
-		for (int i = 0; i < 40; i++)
+		s.Execute("flick down");
+		s.Execute("flick down");
+		RunUntil(() => StageManager.Instance.IsStageClear, 30f);
+		s.Execute("wait 1");
+
+		Assert.Contains("button: ResultPopup/OkButton", s.Show());
+		Assert.Equal(5, StageManager.Instance.CalculationClearRank());
+		s.Execute("tap ResultPopup/OkButton");
+		s.Execute("wait 2");
+		Assert.Equal("AreaMap", EngineHost.ActiveSceneName);
+		Assert.True(User.StageDataList["Stage_1_04"].IsClear);
+		Assert.True(User.StageDataList["Stage_1_05"].IsPlayable);
+		Assert.Equal(1, User.GameClearCount);
+	}
+
+	[Fact]
+	public void FlicksMoveAndDropThePieceWhichLandsAndTheNextComes()
+	{
+		Play(1, 4, Layout(1, 20, 15, 20, new[] { 0, 2 }, Box, Box, Floor));
+		Assert.Equal(2, OperationBlockManager.Instance.NextBlockID);
+		PieceController first = OperationBlockManager.Instance.PieceController;
+		float x = first.transform.localPosition.x;
+		HostSession s = new HostSession();
+		s.Execute("flick right");
+		Assert.Equal(x + 72f, first.transform.localPosition.x);
+		s.Execute("flick down");
+		s.Execute("flick down");
+		s.Execute("wait 1");
+
+		Assert.NotNull(StageManager.PlacementBlockData[9, 20]);
+		Assert.NotSame(first, OperationBlockManager.Instance.PieceController);
+		Assert.Equal(-1, OperationBlockManager.Instance.NextBlockID);
+	}
+
+	[Fact]
+	public void UsingUpThePiecesTakesALifeAndOpensGameOver()
+	{
+		HostSession s = Play(1, 4, Layout(1, 20, 15, 20, new[] { 0 }, Box, Box, Floor));
+		s.Execute("flick down");
+		s.Execute("flick down");
+		s.Execute("wait 3");
+
+		Assert.Equal(4, User.PlayerLife);
+		Assert.Contains("button: GameOver/NoButton", s.Show());
+		s.Execute("tap GameOver/NoButton");
+		s.Execute("wait 2");
+		Assert.Equal("AreaMap", EngineHost.ActiveSceneName);
+	}
+
+	[Fact]
+	public void DeepFallKillsAndRetryReloadsWhileLivesRemain()
+	{
+		HostSession s = Play(1, 4, Layout(1, 20, 15, 20, new[] { 0 }, "10000000000000001"));
+		RunUntil(() => StageManager.Instance.IsStageFailed, 10f);
+		s.Execute("wait 3");
+
+		Assert.Equal(PlayerController.Dead.DeepFall, Player.DeadType);
+		Assert.Equal(4, User.PlayerLife);
+		s.Execute("tap GameOver/YesButton");
+		s.Execute("wait 2");
+		Assert.Equal("MainGame", EngineHost.ActiveSceneName);
+		Assert.False(StageManager.Instance.IsStageFailed);
+	}
+
+	[Fact]
+	public void AtZeroLivesYesOpensLifeEmpty()
+	{
+		HostSession s = Play(1, 4, Layout(1, 20, 15, 20, new[] { 0 }, "10000000000000001"));
+		for (int i = 0; i < 4; i++)
 		{
-			Console.WriteLine(string.Format("t={0:F1} {1} {2} piece={3} {4}", Time.timeSinceLevelLoad, Player.State, Player.transform.localPosition, OperationBlockManager.Instance.PieceController.transform.localPosition, EngineHost.ActiveSceneName));
-			s.Execute(i == 2 || i == 3 ? "flick down" : "wait 0.5");
+			User.SubtractLife();
 		}
-		Console.WriteLine(s.Show());
+		RunUntil(() => StageManager.Instance.IsStageFailed, 10f);
+		s.Execute("wait 3");
+		Assert.Equal(0, User.PlayerLife);
+
+		s.Execute("tap GameOver/YesButton");
+		Assert.Contains("popup: LifeEmptyPopup", s.Show());
+	}
+
+	[Fact]
+	public void AtZeroLivesTheRewardAdGivesALife()
+	{
+		HostSession s = Play(1, 4, Layout(1, 20, 15, 20, new[] { 0 }, "10000000000000001"));
+		for (int i = 0; i < 4; i++)
+		{
+			User.SubtractLife();
+		}
+		RunUntil(() => StageManager.Instance.IsStageFailed, 10f);
+		s.Execute("wait 3");
+
+		s.Execute("tap GameOver/AdsButton");
+		s.Execute("wait 1");
+		Assert.Equal(1, User.PlayerLife);
+		Assert.Contains("popup: ItemGetPopup", s.Show());
+	}
+
+	[Fact]
+	public void APieceDroppedOnTheBoxedPlayerCrushesIt()
+	{
+		HostSession s = Play(1, 4, Layout(8, 20, 15, 20, new[] { 0 }, "00000001010000000", "00000001010000000", Floor));
+		s.Execute("flick down");
+		s.Execute("flick down");
+		RunUntil(() => StageManager.Instance.IsStageFailed, 10f);
+
+		Assert.Equal(PlayerController.Dead.Crush, Player.DeadType);
+		Assert.Equal(4, User.PlayerLife);
+	}
+
+	[Fact]
+	public void PauseStopsTheStageAndRetireTakesALifeBackToTheMap()
+	{
+		HostSession s = Play(1, 4);
+		s.Execute("tap ScreenUICanvas/PauseButton");
+		Vector3 position = Player.transform.localPosition;
+		s.Execute("wait 2");
+		Assert.True(StageObjectManager.Instance.IsPause);
+		Assert.Equal(position, Player.transform.localPosition);
+
+		s.Execute("tap PauseWindow/PausePopup/RetireButton");
+		s.Execute("tap ConfirmRetirePopup/Window/NoButton");
+		s.Execute("wait 1");
+		Assert.Contains("button: PauseWindow/PausePopup/ResumeButton", s.Show());
+		s.Execute("tap PauseWindow/PausePopup/RetireButton");
+		s.Execute("tap ConfirmRetirePopup/Window/YesButton");
+		s.Execute("wait 2");
+		Assert.Equal("AreaMap", EngineHost.ActiveSceneName);
+		Assert.Equal(4, User.PlayerLife);
+	}
+
+	[Fact]
+	public void ClearRankFollowsThePlayTime()
+	{
+		new HostSession().Boot(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+		int[] ranks = new[] { 10f, 45f, 75f, 100f, 200f }.Select(t => { StageManager.Instance.PlayTime = t; return StageManager.Instance.CalculationClearRank(); }).ToArray();
+		Assert.Equal(new[] { 5, 4, 3, 2, 1 }, ranks);
 	}
 }

@@ -27,6 +27,7 @@ public static class DebugComponents
 		Button(canvas, "StressOnCoroutine", () => stress.m_addStressOnCoroutine = true);
 		Button(canvas, "StressOnSubThread", () => stress.m_addStressOnSubThread = true);
 		Button(canvas, "StressStop", () => stress.m_addStressOnCoroutine = stress.m_addStressOnSubThread = false);
+		Button(canvas, "StressCount", () => Debug.Log("AddStress: " + stress.m_counter + " frames loaded, thread loops " + string.Join(",", stress.m_cnts)));
 
 		AchievementUI achievement = SceneKit.Obj("AchievementUI").AddComponent<AchievementUI>();
 		achievement.AchievementName = GPGSIds.achievement_;

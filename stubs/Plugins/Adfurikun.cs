@@ -76,8 +76,11 @@ static class AdfurikunMovie
 
 	internal static IEnumerator Play(System.Func<GameObject> src, string callback)
 	{
-		// StartPlaying, FinishedPlaying, AdClose: the same values in both utilities' ADF_MovieStatus.
-		int[] statuses = { 2, 3, 5 };
+		// Both utilities' ADF_MovieStatus have the same values.
+		int[] statuses = {
+			(int)AdfurikunMovieRewardUtility.ADF_MovieStatus.StartPlaying,
+			(int)AdfurikunMovieRewardUtility.ADF_MovieStatus.FinishedPlaying,
+			(int)AdfurikunMovieRewardUtility.ADF_MovieStatus.AdClose };
 		string[] names = { "StartPlaying", "FinishedPlaying", "AdClose" };
 		for (int i = 0; i < names.Length; ++i)
 		{
