@@ -148,7 +148,7 @@ public class HostSession
 		return v.normalized;
 	}
 
-	/// <summary>The active scene, the open popups with their texts, and the buttons a tap can reach.</summary>
+	/// <summary>The active scene, the open popups, the texts and numbers shown, and the buttons a tap can reach.</summary>
 	public string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -158,21 +158,28 @@ public class HostSession
 		foreach (GameObject go in active)
 		{
 			GameObject window = PopupWindow(go);
-			if (window == null)
+			if (window != null)
+			{
+				sb.AppendLine("popup: " + PathOf(go.transform));
+			}
+		}
+
+		// What the screen shows outside the buttons: texts and numbers.
+		foreach (GameObject go in active)
+		{
+			if (go.GetComponentInParent<Selectable>() != null)
 			{
 				continue;
 			}
-			sb.AppendLine("popup: " + PathOf(go.transform));
-			foreach (Text text in window.GetComponentsInChildren<Text>())
+			NumberSpriteController number = go.GetComponent<NumberSpriteController>();
+			Text text = go.GetComponent<Text>();
+			if (number != null)
 			{
-				if (!string.IsNullOrEmpty(text.text))
-				{
-					sb.AppendLine("  text " + PathOf(text.transform) + ": " + text.text);
-				}
+				sb.AppendLine("number " + PathOf(go.transform) + ": " + number.NowValue.ToString(CultureInfo.InvariantCulture));
 			}
-			foreach (NumberSpriteController number in window.GetComponentsInChildren<NumberSpriteController>())
+			else if (text != null && !string.IsNullOrEmpty(text.text))
 			{
-				sb.AppendLine("  number " + PathOf(number.transform) + ": " + number.NowValue.ToString(CultureInfo.InvariantCulture));
+				sb.AppendLine("text " + PathOf(go.transform) + ": " + text.text);
 			}
 		}
 
