@@ -35,6 +35,7 @@ public class HostSession
 		StoryScene.Register();
 		AreaMapScene.Register();
 		MainGameScene.Register();
+		DebugComponents.Register();
 		if (DebugComponents.Enabled)
 		{
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => DebugComponents.AddTo(scene.name);
@@ -148,7 +149,7 @@ public class HostSession
 		return v.normalized;
 	}
 
-	/// <summary>The active scene, the open popups, the texts and numbers shown, and the buttons a tap can reach.</summary>
+	/// <summary>The active scene, the open popups and screen fades, the texts and numbers shown, and the buttons a tap can reach.</summary>
 	public string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -161,6 +162,11 @@ public class HostSession
 			if (window != null)
 			{
 				sb.AppendLine("popup: " + PathOf(go.transform));
+			}
+			ScreenFader fader = go.GetComponent<ScreenFader>();
+			if (fader != null && fader.Time > 0f)
+			{
+				sb.AppendLine("fading " + EngineHost.Get<ScreenFader.Type>(fader, "type") + ": " + fader.Time.ToString("0.00", CultureInfo.InvariantCulture) + " s left");
 			}
 		}
 

@@ -19,7 +19,7 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 	}
 
 	/// <summary>
-	/// Aging (soak test) mode: the area map plays itself. Off unless a test turns it on.
+	/// Aging (soak test) mode: the area map plays itself. Off unless the host's --aging switch turns it on.
 	/// </summary>
 	public static bool IsAgingMode { get; set; }
 
@@ -87,8 +87,6 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 
 	public bool IsShowAdsReleaseButton { get; set; }
 
-	private bool isPaused;
-
 	protected override void Awake()
 	{
 		base.Awake();
@@ -119,10 +117,7 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 			Social.localUser.Authenticate(success => Debug.Log("GPGS sign-in: " + success));
 		}
 
-		if (!isPaused)
-		{
-			UserData.LifeUpdate();
-		}
+		UserData.LifeUpdate();
 	}
 
 	/// <summary>
@@ -130,8 +125,6 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 	/// </summary>
 	private void OnApplicationPause(bool pause)
 	{
-		isPaused = pause;
-
 		if (pause)
 		{
 			PauseStartTime = DateTime.Now.ToString();
@@ -172,10 +165,6 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 	/// </summary>
 	public void CheckAchievement()
 	{
-		if (!IsSignInGPGS)
-		{
-			return;
-		}
 		if (UserData.TotalCoin >= 100000)
 		{
 			AchievementManager.ReportProgress(37);
@@ -209,7 +198,7 @@ public class ApplicationManager : SingletonMonoBehaviour<ApplicationManager>
 		GameObject menu = Resources.Load("DebugMenu") as GameObject;
 		if (menu != null)
 		{
-			Instantiate(menu);
+			Instantiate(menu).name = menu.name;
 		}
 #endif
 	}

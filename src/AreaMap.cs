@@ -214,6 +214,7 @@ public class AreaMap : MonoBehaviour
             // currentSelect is still -1, this call only selects the area. It does not count as the
             // second tap that opens stage select.
             OnClickAreaButton(SingletonMonoBehaviour<StageManager>.Instance.AreaID - 1);
+            content.SetPositionY(SingletonMonoBehaviour<TransitionManager>.Instance.StageSelectContentPosition);
             // Map, header and option input stay off while the return sequence plays. Each branch
             // below, or the state it steps into, decides when input comes back.
             graphicRaycaster.enabled = false;

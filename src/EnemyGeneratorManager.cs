@@ -1,23 +1,14 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// エネミージェネレータ管理
 /// </summary>
 public class EnemyGeneratorManager : SingletonMonoBehaviour<EnemyGeneratorManager> {
-	/// <summary>エネミージェネレータ</summary>
-	private List<EnemyGeneratorController> generatorControllers = new List<EnemyGeneratorController>();
-
 	/// <summary>
 	/// 初期化
 	/// </summary>
 	public void Init() {
-		foreach (EnemyGeneratorController generator in generatorControllers) {
-			if (generator != null) {
-				UnityEngine.Object.Destroy(generator.gameObject);
-			}
-		}
-		generatorControllers.Clear();
+		// ジェネレータはBlockCanvasの下にあり、シーンと共に消える
 	}
 
 	/// <summary>
@@ -29,9 +20,7 @@ public class EnemyGeneratorManager : SingletonMonoBehaviour<EnemyGeneratorManage
 			obj.transform.SetParent(SingletonMonoBehaviour<StageManager>.Instance.BlockCanvas, false);
 			obj.transform.localPosition = StageManager.GetCellPosition(data.x, data.y);
 
-			EnemyGeneratorController generator = obj.AddComponent<EnemyGeneratorController>();
-			generator.Setup((CharacterBaseController.Type)data.type, data.interval, data.max);
-			generatorControllers.Add(generator);
+			obj.AddComponent<EnemyGeneratorController>().Setup((CharacterBaseController.Type)data.type, data.interval, data.max);
 		}
 	}
 }

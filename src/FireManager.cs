@@ -30,11 +30,6 @@ public class FireManager : SingletonMonoBehaviour<FireManager> {
 	/// 破棄時処理
 	/// </summary>
 	public void onDestroy() {
-		foreach (BoundCollision fire in fireList) {
-			if (fire != null) {
-				UnityEngine.Object.Destroy(fire.gameObject);
-			}
-		}
 		fireList.Clear();
 	}
 
@@ -53,7 +48,7 @@ public class FireManager : SingletonMonoBehaviour<FireManager> {
 		}
 
 		foreach (BoundCollision fire in fireList) {
-			if (fire != null && fire.IsOverlapCollision(player.BoundCollision)) {
+			if (fire != null && player.BoundCollision.IsHitCollision(fire, ConstValues.GameConst.MoveDir.Down)) {
 				player.Damage(PlayerController.Dead.Fire);
 				return;
 			}

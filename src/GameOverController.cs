@@ -811,7 +811,8 @@ public class GameOverController : MonoBehaviour
 
 
 		// 通常なら
-		if (transition.State == TransitionMainGame.Status.Normal)
+		// Closing life empty or life trade in a stage steps back to GameOver.
+		if (transition.State == TransitionMainGame.Status.Normal || transition.State == TransitionMainGame.Status.GameOver)
 		{
 			// ゲームオーバー操作を有効化する
 			graphicRaycaster.enabled = true;

@@ -68,13 +68,12 @@ public class ShurikenController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 固定ブロックか操作ブロックに当たったか
+	/// 固定ブロック（列の今いるマス）か操作ブロックに当たったか
 	/// </summary>
 	private bool IsHitBlock() {
-		foreach (BlockData block in StageManager.BlockDataCacheList) {
-			if (CharacterBaseController.IsCheckCollisionBlock(block) && boundCollision.IsHitCollision(block.BoundCollision, ConstValues.GameConst.MoveDir.Left)) {
-				return true;
-			}
+		BlockData fixedBlock = SingletonMonoBehaviour<StageManager>.Instance.GetBlockData(new Vector2(Mathf.Round((transform.localPosition.x + 576f) / 72f), gridPosition.y));
+		if (fixedBlock != null && CharacterBaseController.IsCheckCollisionBlock(fixedBlock)) {
+			return true;
 		}
 		foreach (BlockData block in SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.BlockList) {
 			if (boundCollision.IsHitCollision(block.BoundCollision, ConstValues.GameConst.MoveDir.Left)) {

@@ -35,13 +35,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		StopFade();
 		bgmSource.clip = clip;
 		bgmSource.volume = 1f;
-		bgmSource.mute = ApplicationManager.Instance.UserData.IsMuteBGM;
 		bgmSource.Play();
 	}
 
 	public void PlaySE(AudioClip clip)
 	{
-		seSource.mute = ApplicationManager.Instance.UserData.IsMuteSE;
 		seSource.PlayOneShot(clip);
 	}
 

@@ -41,9 +41,6 @@ public class StageJsonData {
 	/// <summary>エネミージェネレータ</summary>
 	public List<GeneratorJson> enemyGenerators = new List<GeneratorJson>();
 
-	/// <summary>ロボットジェネレータ</summary>
-	public List<GeneratorJson> robotGenerators = new List<GeneratorJson>();
-
 	/// <summary>ファイア</summary>
 	public List<PositionJson> fires = new List<PositionJson>();
 

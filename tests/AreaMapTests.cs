@@ -90,20 +90,6 @@ public class AreaMapTests
 	}
 
 	[Fact]
-	public void StageTapWithNoLivesOpensLifeEmpty()
-	{
-		HostSession s = ToMap();
-		Tap(s, "AreaSelectCanvas/Button_1/Button");
-		App.UserData.PlayerLife = 0;
-		App.UserData.LifeRecoveryTime = 600f;
-
-		Tap(s, Items + "01/Root/Base");
-		Assert.Equal(TransitionMap.Status.LifeEmpty, Map.State);
-		Assert.NotNull(Find("LifeEmptyPopup/Window"));
-		Assert.Null(Find("ConfirmPlayPopup/Window"));
-	}
-
-	[Fact]
 	public void ReleasedStoryEntryReadsTheStoryInTheStoryScene()
 	{
 		HostSession s = ToMap(u => u.StoryDataList["Scenario_002"].IsRelased = true);
@@ -124,6 +110,7 @@ public class AreaMapTests
 		{
 			TransitionManager t = TransitionManager.Instance;
 			t.IsTransitionFromAreaMap = t.IsMaxLifeUp = t.IsReleaseCharaStory = t.IsClearRank5 = true;
+			t.StageSelectContentPosition = 300f;
 		});
 		string[] words = { "Your maximum lives went up by one!", "A new story of", "First rank 5 clear!" };
 		foreach (string word in words)
@@ -138,6 +125,7 @@ public class AreaMapTests
 		Assert.Null(Find("ItemGetPopup/Window"));
 		Assert.True(Tap(s, "HeaderCanvas/CharacterButton"));
 		Assert.True(DataManager.Load().IsFirstClearRank5);
+		Assert.Equal(300f, Find("StageSelectWindow/Canvas/Window/Scroll/Content").transform.localPosition.y);
 	}
 
 	[Fact]

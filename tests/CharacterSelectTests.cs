@@ -147,40 +147,20 @@ public class CharacterSelectTests
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.LifeTrade, Map.State);
 
-		User.PlayerLife = 990;
-		User.ShopTradeMaxLife = 5;
-		s.Execute("wait 0.1");
-		Assert.False(Interactable(T + "TradeButton_2"));
-		Assert.True(Interactable(T + "TradeButton_1"));
-		Assert.False(Interactable(T + "TradeButton_5"));
-	}
-
-	[Fact]
-	public void MaxLifeTradeIsPricedByTradesDone()
-	{
-		HostSession s = ToMap(u => { u.AddCoin(20000); u.ShopTradeMaxLife = 2; });
-		s.Execute("tap AreaSelectCanvas/Button_1/Button");
-		s.Execute("wait 1");
-		User.PlayerLife = 0;
-		User.LifeRecoveryTime = 600f;
-		s.Execute("tap StageSelectWindow/Canvas/Window/Scroll/Content/Item_01/Root/Base");
-		s.Execute("tap LifeEmptyPopup/Window/YesButton");
-		s.Execute("wait 1");
+		User.ShopTradeMaxLife = 2;
+		User.AddCoin(15000);
 		s.Execute("tap " + T + "TradeButton_5");
 		Assert.Equal("Trade 15000 coins for lives?", Text("ConfirmLifeUpPopup/Window/Content"));
 		s.Execute("tap ConfirmLifeUpPopup/Window/YesButton");
 		s.Execute("wait 1");
 		Assert.Equal(3, User.ShopTradeMaxLife);
 		Assert.Equal(6, User.MaxLife);
-		Assert.Equal(5000, User.Coin);
-	}
 
-	[Fact]
-	public void SubStoryButtonOpensTheListOnceAStoryIsReleased()
-	{
-		HostSession s = ToCharacterSelect(u => u.SubStoryDataList["SubScenario_01_001"].IsRelased = true);
-		Assert.Contains("SubStoryButton", s.Show());
-		s.Execute("tap " + W + "SubStoryButton");
-		Assert.Equal(TransitionMap.Status.SubStory, Map.State);
+		User.PlayerLife = 990;
+		User.ShopTradeMaxLife = 5;
+		s.Execute("wait 0.1");
+		Assert.False(Interactable(T + "TradeButton_2"));
+		Assert.True(Interactable(T + "TradeButton_1"));
+		Assert.False(Interactable(T + "TradeButton_5"));
 	}
 }

@@ -12,14 +12,15 @@ public class DebugComponentsTests : IDisposable
 	readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
 
-	/// <summary>A bare scene holding the ad utilities and the debug components, as --debug-components adds them.</summary>
+	/// <summary>A bare scene holding the ad utilities and the debug menu, as Title and AreaMap load it under --debug-components.</summary>
 	void BootDebugScene()
 	{
 		EngineHost.Reset();
 		CustomButton.ClickFrameCountList.Clear();
 		DebugComponents.Enabled = true;
+		DebugComponents.Register();
 		Console.SetOut(log);
-		EngineHost.RegisterScene("Debug", () => { SceneKit.AdUtilities(); DebugComponents.AddTo("Debug"); });
+		EngineHost.RegisterScene("Debug", () => { SceneKit.AdUtilities(); ApplicationManager.Instance.LoadDebugMenu(); });
 		EngineHost.Start("Debug");
 		EngineHost.Step();
 	}

@@ -150,6 +150,20 @@ public class StageObjectTests
 	}
 
 	[Fact]
+	public void APieceCrushesAnItemAndAnItemThatFallsOutIsRemoved()
+	{
+		StageJsonData layout = Layout("11111111111101111");
+		layout.fallInterval = 0.2f;
+		layout.items.Add(Item(ItemController.Type.Coin, 8, 1));
+		layout.items.Add(new StageJsonData.ItemJson { type = (int)ItemController.Type.ScoreUp1, x = 12, y = 10 });
+		HostSession session = Play(layout);
+
+		session.Execute("wait 9");
+		Assert.Empty(StageManager.Instance.ItemControllerList);
+		Assert.Equal(0, StageManager.Instance.CollectCoin + StageManager.Instance.Score);
+	}
+
+	[Fact]
 	public void TimeStopFreezesEnemiesForItsTime()
 	{
 		StageJsonData layout = Layout();

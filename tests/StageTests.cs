@@ -120,14 +120,22 @@ public class StageTests : IDisposable
 
 		Assert.Equal(PlayerController.Dead.DeepFall, Player.DeadType);
 		Assert.Equal(4, User.PlayerLife);
+		Assert.Equal(1, User.GameOverCount);
 		s.Execute("tap GameOver/YesButton");
 		s.Execute("wait 2");
 		Assert.Equal("MainGame", EngineHost.ActiveSceneName);
 		Assert.False(StageManager.Instance.IsStageFailed);
+
+		// Once ad removal is bought the game overs no longer count toward the interstitial.
+		User.IsReleasedInterstitial = true;
+		RunUntil(() => StageManager.Instance.IsStageFailed, 10f);
+		s.Execute("wait 3");
+		Assert.Equal(3, User.PlayerLife);
+		Assert.Equal(1, User.GameOverCount);
 	}
 
 	[Fact]
-	public void AtZeroLivesYesOpensLifeEmpty()
+	public void AtZeroLivesLifeTradeGivesALifeAndClosesBackToGameOver()
 	{
 		HostSession s = Play(1, 4, Layout(1, 20, 15, 20, new[] { 0 }, "10000000000000001"));
 		for (int i = 0; i < 4; i++)
@@ -140,6 +148,16 @@ public class StageTests : IDisposable
 
 		s.Execute("tap GameOver/YesButton");
 		Assert.Contains("popup: LifeEmptyPopup", s.Show());
+		s.Execute("tap LifeEmptyPopup/Window/YesButton");
+		s.Execute("wait 1");
+		s.Execute("tap LifeTradePopup/Window/ViewButton");
+		s.Execute("wait 1");
+		Assert.Equal(1, User.PlayerLife);
+		s.Execute("tap ItemGetPopup/Window/YesButton");
+		s.Execute("wait 1");
+		s.Execute("tap LifeTradePopup/Window/CloseButton");
+		s.Execute("wait 1");
+		Assert.Contains("button: GameOver/YesButton", s.Show());
 	}
 
 	[Fact]
@@ -156,7 +174,17 @@ public class StageTests : IDisposable
 		s.Execute("tap GameOver/AdsButton");
 		s.Execute("wait 1");
 		Assert.Equal(1, User.PlayerLife);
-		Assert.Contains("popup: ItemGetPopup", s.Show());
+		s.Execute("tap ItemGetPopup/Window/YesButton");
+		s.Execute("wait 1");
+		Assert.Contains("button: GameOver/YesButton", s.Show());
+	}
+
+	[Fact]
+	public void ThePlayerClimbsAStepAndFallsOffItToTheGoal()
+	{
+		Play(1, 4, Layout(1, 20, 8, 20, new[] { 0 }, "00000100000000000", Floor));
+		RunUntil(() => StageManager.Instance.IsStageClear, 20f);
+		Assert.True(StageManager.Instance.IsStageClear);
 	}
 
 	[Fact]
@@ -179,6 +207,7 @@ public class StageTests : IDisposable
 		Vector3 position = Player.transform.localPosition;
 		s.Execute("wait 2");
 		Assert.True(StageObjectManager.Instance.IsPause);
+		Assert.False(EngineHost.Get<AudioSource>(SoundManager.Instance, "bgmSource").isPlaying);
 		Assert.Equal(position, Player.transform.localPosition);
 
 		s.Execute("tap PauseWindow/PausePopup/RetireButton");
@@ -190,6 +219,29 @@ public class StageTests : IDisposable
 		s.Execute("wait 2");
 		Assert.Equal("AreaMap", EngineHost.ActiveSceneName);
 		Assert.Equal(4, User.PlayerLife);
+	}
+
+	[Fact]
+	public void TheTutorialOfAnUnclearedStageHoldsTheStageUntilTapped()
+	{
+		HostSession s = Play(1, 1);
+		Assert.True(StageObjectManager.Instance.IsPause);
+		s.Execute("tap Tutorial/NextButton");
+		s.Execute("wait 2");
+		Assert.False(StageObjectManager.Instance.IsPause);
+		Assert.Null(GameObject.Find("Tutorial"));
+	}
+
+	[Fact]
+	public void LeavingTheAppMidStageKeepsTheRecoveryTiming()
+	{
+		Play(1, 4);
+		User.SubtractLife();
+		EngineHost.Pause(true);
+		ApplicationManager.Instance.PauseStartTime = DateTime.Now.AddSeconds(-300).ToString();
+		EngineHost.Pause(false);
+		Assert.Equal(4, User.PlayerLife);
+		Assert.InRange(User.LifeRecoveryTime, 295f, 301f);
 	}
 
 	[Fact]

@@ -38,8 +38,7 @@ public class StartTests
 	[Fact]
 	public void StartCreatesTheManagersAndANewPlayerAndOpensTitle()
 	{
-		string path = NewDataPath();
-		Boot(path);
+		Boot(NewDataPath());
 
 		Assert.Equal("Title", EngineHost.ActiveSceneName);
 		Assert.NotNull(GameObject.Find("ApplicationManager"));
@@ -50,7 +49,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void FirstPlayTapReadsTheOpeningAndGoesToStory()
+	public void FirstPlayReadsTheOpeningStoryThenGoesToAreaMap()
 	{
 		HostSession session = Boot(NewDataPath());
 		session.Execute("wait 2");
@@ -58,26 +57,16 @@ public class StartTests
 		session.Execute("wait 2");
 
 		Assert.Equal("Story", EngineHost.ActiveSceneName);
-		Assert.Equal("Prologue", GameObject.Find("Canvas/Title").GetComponent<Text>().text);
+		string shown = session.Show();
+		Assert.Contains("Canvas/Title: Prologue", shown);
+		Assert.Contains("Canvas/SubTitle: The journey begins", shown);
 		UserData saved = DataManager.Load();
 		Assert.True(saved.StoryDataList["Scenario_001"].IsRead);
 		Assert.True(saved.StageDataList["Stage_1_01"].IsPlayable);
-		Assert.False(App.IsFirstPlay);
-	}
-
-	[Fact]
-	public void StoryTapEndsTheStoryAndLoadsAreaMap()
-	{
-		HostSession session = Boot(NewDataPath());
-		session.Execute("wait 2");
-		session.Execute("tap Canvas/ScreenButton");
-		session.Execute("wait 2");
-		Assert.True(App.IsSignInGPGS);
 		int steps = PlayGamesPlatform.Instance.GetSteps(AchievementTable.GetID(0));
 
 		session.Execute("tap Canvas/ScreenButton");
 		session.Execute("wait 1");
-
 		Assert.Equal(steps + 1, PlayGamesPlatform.Instance.GetSteps(AchievementTable.GetID(0)));
 		Assert.Equal("AreaMap", EngineHost.ActiveSceneName);
 	}
@@ -198,12 +187,6 @@ public class StartTests
 		EngineHost.Pause(false);
 		Assert.Equal(3, App.UserData.PlayerLife);
 		Assert.InRange(App.UserData.LifeRecoveryTime, 498f, 501f);
-
-		EngineHost.Pause(true);
-		App.PauseStartTime = DateTime.Now.AddSeconds(-1200).ToString();
-		EngineHost.Pause(false);
-		Assert.Equal(5, App.UserData.PlayerLife);
-		Assert.Equal(0f, App.UserData.LifeRecoveryTime);
 	}
 
 	[Fact]

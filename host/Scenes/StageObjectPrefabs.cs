@@ -13,14 +13,14 @@ public static class StageObjectPrefabs
 		EngineHost.RegisterPrefab("Robot", () => Character<RobotController>("Robot").gameObject);
 		EngineHost.RegisterPrefab("Item", Item);
 		EngineHost.RegisterPrefab("Shuriken", Shuriken);
-		EngineHost.RegisterPrefab("Fire", () => Collider("Fire", 48f, 36f).gameObject);
+		EngineHost.RegisterPrefab("Fire", () => Collider("Fire", 36f).gameObject);
 		EngineHost.RegisterPrefab("Effect/Disappearance", () => SceneKit.Obj("Disappearance"));
 	}
 
 	/// <summary>A stage character: its transform at the feet, a one-cell box half a cell above, an Animator, a SpriteRenderer (warp fades), the controller.</summary>
 	private static T Character<T>(string name) where T : Component
 	{
-		BoundCollision bound = Collider(name, 72f, 36f);
+		BoundCollision bound = Collider(name, 36f);
 		SceneKit.Animator(bound.gameObject);
 		bound.gameObject.AddComponent<SpriteRenderer>();
 		return bound.gameObject.AddComponent<T>();
@@ -48,22 +48,22 @@ public static class StageObjectPrefabs
 		return item.gameObject;
 	}
 
-	/// <summary>An object with a square SimpleBoxCollider2D of the given side, raised by offsetY, and the BoundCollision reading it.</summary>
-	private static BoundCollision Collider(string name, float size, float offsetY)
+	/// <summary>An object with a one-cell SimpleBoxCollider2D raised by offsetY (36 for the feet, as the player's), and the BoundCollision reading it.</summary>
+	private static BoundCollision Collider(string name, float offsetY)
 	{
 		GameObject go = SceneKit.Obj(name);
 		SimpleBoxCollider2D box = go.AddComponent<SimpleBoxCollider2D>();
-		box.Size = new Vector2(size, size);
+		box.Size = new Vector2(72f, 72f);
 		box.Offset = new Vector2(0f, offsetY);
 		BoundCollision bound = go.AddComponent<BoundCollision>();
 		SceneKit.Set(bound, "simpleBoxCollider", box);
 		return bound;
 	}
 
-	/// <summary>The shuriken: spawned 38 above the player's feet, so its small box sits on the middle of the player's row.</summary>
+	/// <summary>The shuriken: spawned 38 above the player's feet, so its box lowered by 2 covers the player's row.</summary>
 	private static GameObject Shuriken()
 	{
-		BoundCollision bound = Collider("Shuriken", 36f, -2f);
+		BoundCollision bound = Collider("Shuriken", -2f);
 		ShurikenController shuriken = bound.gameObject.AddComponent<ShurikenController>();
 		SceneKit.Set(shuriken, "boundCollision", bound);
 		return bound.gameObject;
