@@ -126,4 +126,44 @@ public static class SceneKit
 			EngineHost.RegisterPrefab(path, () => Obj(name));
 		}
 	}
+	/// <summary>A NumberSpriteController showing its value in a Text.</summary>
+	public static NumberSpriteController Number(Transform parent, string name)
+	{
+		return Text(parent, name).gameObject.AddComponent<NumberSpriteController>();
+	}
+
+	/// <summary>A SwitchSpriteController on the object's Image, over blank sprites.</summary>
+	public static SwitchSpriteController Switch(GameObject go)
+	{
+		SwitchSpriteController sprite = go.AddComponent<SwitchSpriteController>();
+		Set(sprite, "spriteScriptableObject", ScriptableObject.CreateInstance<SpriteScriptableObject>());
+		return sprite;
+	}
+
+	/// <summary>The life trade popup, the same on the area map and in a stage.</summary>
+	public static LifeTradeController LifeTrade(ItemGet itemGet)
+	{
+		LifeTradeController lifeTrade = Popup<LifeTradeController>(null, "LifeTradePopup");
+		Transform window = lifeTrade.transform.Find("Window");
+		Set(lifeTrade, "graphicRaycaster", lifeTrade.GetComponent<GraphicRaycaster>());
+		CustomButton[] tradeButtons = new CustomButton[5];
+		for (int i = 0; i < 5; i++)
+		{
+			tradeButtons[i] = Button(window, "TradeButton_" + (i + 1), i < 4 ? "Life" : "MaxLife");
+		}
+		CustomButton[] largeTradeButtons = new CustomButton[6];
+		for (int i = 0; i < 6; i++)
+		{
+			largeTradeButtons[i] = Button(window, "LargeTradeButton_" + (i + 1), i == 0 ? "Video" : i < 5 ? "Life" : "MaxLife");
+		}
+		Set(lifeTrade, "tradeButtons", tradeButtons);
+		Set(lifeTrade, "largeTradeButtons", largeTradeButtons);
+		Set(lifeTrade, "closeButton", Button(window, "CloseButton", "Close"));
+		Set(lifeTrade, "coinPlusButton", Button(window, "CoinPlusButton", "+"));
+		Set(lifeTrade, "viewButton", Button(window, "ViewButton", "Video"));
+		Set(lifeTrade, "coinNumber", Number(window, "Coin"));
+		Set(lifeTrade, "maxLifeTradePriceSprite", Switch(Image(window, "MaxLifePrice").gameObject));
+		Set(lifeTrade, "itemGetController", itemGet);
+		return lifeTrade;
+	}
 }

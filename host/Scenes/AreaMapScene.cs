@@ -53,13 +53,13 @@ public static class AreaMapScene
 		Canvas header = SceneKit.Canvas("HeaderCanvas");
 		GraphicRaycaster headerRaycaster = header.GetComponent<GraphicRaycaster>();
 		LifeController life = header.gameObject.AddComponent<LifeController>();
-		SceneKit.Set(life, "lifeNumber", Number(header.transform, "Life"));
-		SceneKit.Set(life, "maxLifeNumber", Number(header.transform, "MaxLife"));
+		SceneKit.Set(life, "lifeNumber", SceneKit.Number(header.transform, "Life"));
+		SceneKit.Set(life, "maxLifeNumber", SceneKit.Number(header.transform, "MaxLife"));
 		LifeRecoveryTimeController recovery = header.gameObject.AddComponent<LifeRecoveryTimeController>();
-		SceneKit.Set(recovery, "minuteController", Number(header.transform, "RecoveryMinute"));
-		SceneKit.Set(recovery, "secondController", Number(header.transform, "RecoverySecond"));
+		SceneKit.Set(recovery, "minuteController", SceneKit.Number(header.transform, "RecoveryMinute"));
+		SceneKit.Set(recovery, "secondController", SceneKit.Number(header.transform, "RecoverySecond"));
 		CoinController coin = header.gameObject.AddComponent<CoinController>();
-		SceneKit.Set(coin, "coinNumber", Number(header.transform, "Coin"));
+		SceneKit.Set(coin, "coinNumber", SceneKit.Number(header.transform, "Coin"));
 		CustomButton characterButton = SceneKit.Button(header.transform, "CharacterButton", "Character");
 		CharacterSelectButtonController characterSelectButton = characterButton.gameObject.AddComponent<CharacterSelectButtonController>();
 		SceneKit.Set(characterSelectButton, "button", characterButton);
@@ -105,8 +105,8 @@ public static class AreaMapScene
 		SceneKit.Set(option, "bgmButton", bgmButton);
 		SceneKit.Set(option, "seButton", seButton);
 		SceneKit.Set(option, "helpButton", SceneKit.Button(menu.transform, "HelpButton", "Help"));
-		SceneKit.Set(option, "bgmSprite", Switch(bgmButton.gameObject));
-		SceneKit.Set(option, "seSprite", Switch(seButton.gameObject));
+		SceneKit.Set(option, "bgmSprite", SceneKit.Switch(bgmButton.gameObject));
+		SceneKit.Set(option, "seSprite", SceneKit.Switch(seButton.gameObject));
 
 		// The fader above everything; it fades in by itself at start, as the return paths expect.
 		GameObject faderCanvas = SceneKit.Rect("FaderCanvas");
@@ -128,44 +128,24 @@ public static class AreaMapScene
 		SceneKit.Popup<CoinShortageController>(null, "CoinShortagePopup", true, true);
 
 		ConfirmLifeUp confirmLifeUp = SceneKit.Popup<ConfirmLifeUp>(null, "ConfirmLifeUpPopup", true, true);
-		SceneKit.Set(confirmLifeUp, "coin", Number(Window(confirmLifeUp), "Coin"));
+		SceneKit.Set(confirmLifeUp, "coin", SceneKit.Number(Window(confirmLifeUp), "Coin"));
 
 		ConfirmReleaseController confirmRelease = SceneKit.Popup<ConfirmReleaseController>(null, "ConfirmReleasePopup", true, true);
-		SceneKit.Set(confirmRelease, "coin", Number(Window(confirmRelease), "Coin"));
+		SceneKit.Set(confirmRelease, "coin", SceneKit.Number(Window(confirmRelease), "Coin"));
 
 		StageSkipController stageSkip = SceneKit.Popup<StageSkipController>(null, "StageSkipPopup", true, true);
-		SceneKit.Set(stageSkip, "coin", Number(Window(stageSkip), "Coin"));
+		SceneKit.Set(stageSkip, "coin", SceneKit.Number(Window(stageSkip), "Coin"));
 
 		ReviewController review = SceneKit.Popup<ReviewController>(null, "ReviewPopup", true, true);
 		EngineHost.Get<Text>(review, "content").text = "Enjoying the game? Please leave a review.";
 		// The store page of the game (its package name is not in the project: a placeholder).
 		SceneKit.Set(review, "storeURL", "market://details?id=game.package");
 
-		LifeTradeController lifeTrade = SceneKit.Popup<LifeTradeController>(null, "LifeTradePopup");
-		Transform tradeWindow = Window(lifeTrade);
-		OwnRaycaster(lifeTrade);
-		CustomButton[] tradeButtons = new CustomButton[5];
-		for (int i = 0; i < 5; i++)
-		{
-			tradeButtons[i] = SceneKit.Button(tradeWindow, "TradeButton_" + (i + 1), i < 4 ? "Life" : "MaxLife");
-		}
-		CustomButton[] largeTradeButtons = new CustomButton[6];
-		for (int i = 0; i < 6; i++)
-		{
-			largeTradeButtons[i] = SceneKit.Button(tradeWindow, "LargeTradeButton_" + (i + 1), i == 0 ? "Video" : i < 5 ? "Life" : "MaxLife");
-		}
-		SceneKit.Set(lifeTrade, "tradeButtons", tradeButtons);
-		SceneKit.Set(lifeTrade, "largeTradeButtons", largeTradeButtons);
-		SceneKit.Set(lifeTrade, "closeButton", SceneKit.Button(tradeWindow, "CloseButton", "Close"));
-		SceneKit.Set(lifeTrade, "coinPlusButton", SceneKit.Button(tradeWindow, "CoinPlusButton", "+"));
-		SceneKit.Set(lifeTrade, "viewButton", SceneKit.Button(tradeWindow, "ViewButton", "Video"));
-		SceneKit.Set(lifeTrade, "coinNumber", Number(tradeWindow, "Coin"));
-		SceneKit.Set(lifeTrade, "maxLifeTradePriceSprite", Switch(SceneKit.Image(tradeWindow, "MaxLifePrice").gameObject));
-		SceneKit.Set(lifeTrade, "itemGetController", itemGet);
+		SceneKit.LifeTrade(itemGet);
 
 		CharacterUnlockController unlock = SceneKit.Popup<CharacterUnlockController>(null, "CharacterUnlockPopup", false);
 		Transform unlockWindow = Window(unlock);
-		SceneKit.Set(unlock, "characterSprite", Switch(SceneKit.Image(unlockWindow, "Character").gameObject));
+		SceneKit.Set(unlock, "characterSprite", SceneKit.Switch(SceneKit.Image(unlockWindow, "Character").gameObject));
 		SceneKit.Set(unlock, "screenButton", SceneKit.Button(unlockWindow, "ScreenButton", ""));
 		SceneKit.Set(unlock, "lightAnimator", new Animator[] { SceneKit.Animator(SceneKit.Rect("Light_1", unlockWindow)), SceneKit.Animator(SceneKit.Rect("Light_2", unlockWindow)) });
 
@@ -240,7 +220,7 @@ public static class AreaMapScene
 		SceneKit.Set(popup, "characterName", SceneKit.Image(window, "CharacterName"));
 		GameObject cost = SceneKit.Rect("ReleaseCost", window);
 		SceneKit.Set(popup, "releaseCostObject", cost);
-		SceneKit.Set(popup, "releaseCost", Number(cost.transform, "Cost"));
+		SceneKit.Set(popup, "releaseCost", SceneKit.Number(cost.transform, "Cost"));
 		SceneKit.Set(popup, "description", SceneKit.Text(window, "Description"));
 		CustomButton right = SceneKit.Button(window, "RightArrowButton", ">");
 		CustomButton left = SceneKit.Button(window, "LeftArrowButton", "<");
@@ -269,9 +249,9 @@ public static class AreaMapScene
 		SceneKit.Set(tutorial, "closeButton", SceneKit.Button(tutorialWindow, "CloseButton", "Close"));
 		SceneKit.Set(tutorial, "prevButton", SceneKit.Button(tutorialWindow, "PrevButton", "<"));
 		SceneKit.Set(tutorial, "nextButton", SceneKit.Button(tutorialWindow, "NextButton", ">"));
-		SceneKit.Set(tutorial, "tutorialSprite", Switch(SceneKit.Image(tutorialWindow, "Page").gameObject));
-		SceneKit.Set(tutorial, "currentController", Number(tutorialWindow, "Current"));
-		SceneKit.Set(tutorial, "maxController", Number(tutorialWindow, "Max"));
+		SceneKit.Set(tutorial, "tutorialSprite", SceneKit.Switch(SceneKit.Image(tutorialWindow, "Page").gameObject));
+		SceneKit.Set(tutorial, "currentController", SceneKit.Number(tutorialWindow, "Current"));
+		SceneKit.Set(tutorial, "maxController", SceneKit.Number(tutorialWindow, "Max"));
 		SceneKit.Set(tutorial, "spriteScriptable", new SpriteScriptableObject[] { Sprites(), Sprites() });
 
 		HelpEnemyListController enemyList = SceneKit.Popup<HelpEnemyListController>(null, "HelpEnemyListPopup");
@@ -302,7 +282,7 @@ public static class AreaMapScene
 		SceneKit.Set(help, "enemyListButton", SceneKit.Button(window, "EnemyListButton", "Enemy list"));
 		SceneKit.Set(help, "achievementButton", SceneKit.Button(window, "AchievementButton", "Achievement"));
 		SceneKit.Set(help, "titleButton", SceneKit.Button(window, "TitleButton", "Title"));
-		SceneKit.Set(help, "specialBlockSprite", Switch(SceneKit.Image(window, "SpecialBlock").gameObject));
+		SceneKit.Set(help, "specialBlockSprite", SceneKit.Switch(SceneKit.Image(window, "SpecialBlock").gameObject));
 		SceneKit.Set(help, "loginNoticeController", loginNotice);
 		return help;
 	}
@@ -329,19 +309,6 @@ public static class AreaMapScene
 		GraphicRaycaster raycaster = popup.GetComponent<GraphicRaycaster>();
 		SceneKit.Set(popup, "graphicRaycaster", raycaster);
 		return raycaster;
-	}
-
-	static NumberSpriteController Number(Transform parent, string name)
-	{
-		return SceneKit.Text(parent, name).gameObject.AddComponent<NumberSpriteController>();
-	}
-
-	/// <summary>A SwitchSpriteController on the object's Image, over blank sprites.</summary>
-	static SwitchSpriteController Switch(GameObject go)
-	{
-		SwitchSpriteController sprite = go.AddComponent<SwitchSpriteController>();
-		SceneKit.Set(sprite, "spriteScriptableObject", Sprites());
-		return sprite;
 	}
 
 	static SpriteScriptableObject Sprites()

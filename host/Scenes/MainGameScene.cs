@@ -43,14 +43,14 @@ public static class MainGameScene
 			nextBlocks[i] = SceneKit.Rect("NextBlock_" + i, guide.transform, false);
 		}
 		SceneKit.Set(next, "nextBlocks", nextBlocks);
-		SwitchSpriteController characterIcon = Switch(SceneKit.Image(guide.transform, "CharacterIcon").gameObject);
+		SwitchSpriteController characterIcon = SceneKit.Switch(SceneKit.Image(guide.transform, "CharacterIcon").gameObject);
 		CustomButton skillButton = SceneKit.Button(guide.transform, "SkillButton", "Skill");
 		ActiveSkillController skill = skillButton.gameObject.AddComponent<ActiveSkillController>();
 		SceneKit.Set(skill, "baseImage", SceneKit.Rect("Base", skillButton.transform));
 		SceneKit.Set(skill, "button", skillButton);
 		SceneKit.Set(skill, "buttonImage", skillButton.GetComponent<Image>());
 		SceneKit.Set(skill, "buttonSprites", new Sprite[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() });
-		SceneKit.Set(skill, "countSpriteController", Number(skillButton.transform, "Count"));
+		SceneKit.Set(skill, "countSpriteController", SceneKit.Number(skillButton.transform, "Count"));
 		CustomButton pauseButton = SceneKit.Button(screenUI.transform, "PauseButton", "Pause");
 
 		GameObject gameStart = SceneKit.Rect("GameStart", screenUI.transform, false);
@@ -94,15 +94,15 @@ public static class MainGameScene
 		LifeEmptyController lifeEmpty = SceneKit.Popup<LifeEmptyController>(null, "LifeEmptyPopup", true, true);
 		SceneKit.Popup<CoinShortageController>(null, "CoinShortagePopup", true, true);
 		ConfirmLifeUp confirmLifeUp = SceneKit.Popup<ConfirmLifeUp>(null, "ConfirmLifeUpPopup", true, true);
-		SceneKit.Set(confirmLifeUp, "coin", Number(confirmLifeUp.transform.Find("Window"), "Coin"));
-		BuildLifeTrade(itemGet);
+		SceneKit.Set(confirmLifeUp, "coin", SceneKit.Number(confirmLifeUp.transform.Find("Window"), "Coin"));
+		SceneKit.LifeTrade(itemGet);
 
 		Canvas gameOverCanvas = SceneKit.Canvas("GameOver");
 		GameOverController gameOver = gameOverCanvas.gameObject.AddComponent<GameOverController>();
 		Transform gameOverRoot = gameOverCanvas.transform;
 		SceneKit.Set(gameOver, "screenFader", fader);
-		SceneKit.Set(gameOver, "gameOverCharacter", Switch(SceneKit.Image(gameOverRoot, "Character").gameObject));
-		SceneKit.Set(gameOver, "characterIllust", Switch(SceneKit.Image(gameOverRoot, "Illust").gameObject));
+		SceneKit.Set(gameOver, "gameOverCharacter", SceneKit.Switch(SceneKit.Image(gameOverRoot, "Character").gameObject));
+		SceneKit.Set(gameOver, "characterIllust", SceneKit.Switch(SceneKit.Image(gameOverRoot, "Illust").gameObject));
 		SceneKit.Set(gameOver, "canvas", gameOverCanvas);
 		SceneKit.Set(gameOver, "graphicRaycaster", gameOverCanvas.GetComponent<GraphicRaycaster>());
 		SceneKit.Set(gameOver, "animator", SceneKit.Animator(gameOverCanvas.gameObject));
@@ -132,31 +132,6 @@ public static class MainGameScene
 		SceneKit.Set(mainGame, "gameOverController", gameOver);
 		SceneKit.Set(mainGame, "resultWindow", result);
 		SceneKit.Set(mainGame, "tutorialWindow", Resources.Load("TutorialWindow") as GameObject);
-	}
-
-	static void BuildLifeTrade(ItemGet itemGet)
-	{
-		LifeTradeController lifeTrade = SceneKit.Popup<LifeTradeController>(null, "LifeTradePopup");
-		Transform window = lifeTrade.transform.Find("Window");
-		SceneKit.Set(lifeTrade, "graphicRaycaster", lifeTrade.GetComponent<GraphicRaycaster>());
-		CustomButton[] tradeButtons = new CustomButton[5];
-		for (int i = 0; i < 5; i++)
-		{
-			tradeButtons[i] = SceneKit.Button(window, "TradeButton_" + (i + 1), i < 4 ? "Life" : "MaxLife");
-		}
-		CustomButton[] largeTradeButtons = new CustomButton[6];
-		for (int i = 0; i < 6; i++)
-		{
-			largeTradeButtons[i] = SceneKit.Button(window, "LargeTradeButton_" + (i + 1), i == 0 ? "Video" : i < 5 ? "Life" : "MaxLife");
-		}
-		SceneKit.Set(lifeTrade, "tradeButtons", tradeButtons);
-		SceneKit.Set(lifeTrade, "largeTradeButtons", largeTradeButtons);
-		SceneKit.Set(lifeTrade, "closeButton", SceneKit.Button(window, "CloseButton", "Close"));
-		SceneKit.Set(lifeTrade, "coinPlusButton", SceneKit.Button(window, "CoinPlusButton", "+"));
-		SceneKit.Set(lifeTrade, "viewButton", SceneKit.Button(window, "ViewButton", "Video"));
-		SceneKit.Set(lifeTrade, "coinNumber", Number(window, "Coin"));
-		SceneKit.Set(lifeTrade, "maxLifeTradePriceSprite", Switch(SceneKit.Image(window, "MaxLifePrice").gameObject));
-		SceneKit.Set(lifeTrade, "itemGetController", itemGet);
 	}
 
 	/// <summary>A block: a one-cell box centred on it, read through its parent (the piece or BlockCanvas).</summary>
@@ -203,7 +178,7 @@ public static class MainGameScene
 	{
 		Canvas canvas = SceneKit.Canvas("TutorialWindow");
 		TutorialController tutorial = canvas.gameObject.AddComponent<TutorialController>();
-		SceneKit.Set(tutorial, "pageSprite", Switch(SceneKit.Image(canvas.transform, "Page").gameObject));
+		SceneKit.Set(tutorial, "pageSprite", SceneKit.Switch(SceneKit.Image(canvas.transform, "Page").gameObject));
 		SceneKit.Set(tutorial, "pageText", SceneKit.Text(canvas.transform, "PageText"));
 		SceneKit.Set(tutorial, "nextButton", SceneKit.Button(canvas.transform, "NextButton", "Next"));
 		return canvas.gameObject;
@@ -218,17 +193,5 @@ public static class MainGameScene
 		BoundCollision bound = go.AddComponent<BoundCollision>();
 		SceneKit.Set(bound, "simpleBoxCollider", box);
 		return bound;
-	}
-
-	static NumberSpriteController Number(Transform parent, string name)
-	{
-		return SceneKit.Text(parent, name).gameObject.AddComponent<NumberSpriteController>();
-	}
-
-	static SwitchSpriteController Switch(GameObject go)
-	{
-		SwitchSpriteController sprite = go.AddComponent<SwitchSpriteController>();
-		SceneKit.Set(sprite, "spriteScriptableObject", ScriptableObject.CreateInstance<SpriteScriptableObject>());
-		return sprite;
 	}
 }
