@@ -13,18 +13,7 @@ namespace UnityEngine
 
 		public int fullPathHash { get { return m_Hash; } }
 		public int shortNameHash { get { return m_Hash; } }
-		public int nameHash { get { return m_Hash; } }
-		public int tagHash { get { return 0; } }
 		public float normalizedTime { get { return m_NormalizedTime; } }
-		public float length { get { return m_Length; } }
-		public float speed { get { return m_Speed; } }
-		public float speedMultiplier { get { return 1f; } }
-		public bool loop { get { return false; } }
-
-		/// <summary>Whether the state is the one of that name.</summary>
-		public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
-
-		public bool IsTag(string tag) { return false; }
 	}
 
 	/// <summary>
@@ -52,10 +41,7 @@ namespace UnityEngine
 		private int m_LastUpdateFrame = -1;
 
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
-		public bool applyRootMotion { get; set; }
 		public bool keepAnimatorControllerStateOnDisable { get; set; }
-		public int layerCount { get { return 1; } }
-		public bool isInitialized { get { return true; } }
 
 		/// <summary>The name of the current state (null before any Play), for debugging.</summary>
 		public string currentStateName
@@ -89,10 +75,7 @@ namespace UnityEngine
 		}
 
 		public void Play(string stateName) { Play(StringToHash(stateName), -1, float.NegativeInfinity); }
-		public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, float.NegativeInfinity); }
-		public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
 		public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
-		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
 
 		/// <summary>
 		/// Enters the state at normalizedTime. Without a time (negative infinity, the default) a new state starts at 0 and
@@ -108,19 +91,6 @@ namespace UnityEngine
 			else if (!same) m_NormalizedTime = 0f;
 		}
 
-		public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity)
-		{
-			Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / ClipLength);
-		}
-
-		/// <summary>There are no blends: the state is entered at once.</summary>
-		public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateName, layer, normalizedTimeOffset); }
-		public void CrossFade(int stateHashName, float normalizedTransitionDuration) { Play(stateHashName); }
-		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer) { Play(stateHashName, layer); }
-		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateHashName, layer, normalizedTimeOffset); }
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			EnsureFresh();
@@ -131,11 +101,6 @@ namespace UnityEngine
 			info.m_Speed = m_Speed;
 			return info;
 		}
-
-		/// <summary>There are no transitions: the next state is always empty.</summary>
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-
-		public bool IsInTransition(int layerIndex) { return false; }
 
 		/// <summary>Advances the current state by deltaTime seconds at the Animator's speed.</summary>
 		public void Update(float deltaTime)
@@ -194,23 +159,6 @@ namespace UnityEngine
 
 		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
 		public void ResetTrigger(int id) { EnsureFresh(); m_Triggers.Remove(id); }
-
-		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-		public void SetBool(int id, bool value) { EnsureFresh(); m_Bools[id] = value; }
-		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-		/// <summary>The bool, or whether the trigger of that name is set.</summary>
-		public bool GetBool(int id) { EnsureFresh(); bool v; return (m_Bools.TryGetValue(id, out v) && v) || m_Triggers.Contains(id); }
-
-		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-		public void SetInteger(int id, int value) { EnsureFresh(); m_Ints[id] = value; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-		public int GetInteger(int id) { EnsureFresh(); int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
-
-		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-		public void SetFloat(int id, float value) { EnsureFresh(); m_Floats[id] = value; }
-		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
-		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-		public float GetFloat(int id) { EnsureFresh(); float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
 
 		public override string ToString()
 		{

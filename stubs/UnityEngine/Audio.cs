@@ -30,9 +30,6 @@ namespace UnityEngine
 		[SerializeField] private float m_Pitch = 1f;
 		[SerializeField] private bool m_Loop;
 		[SerializeField] private bool m_Mute;
-		[SerializeField] private bool m_PlayOnAwake = true;
-		[SerializeField] private float m_SpatialBlend;
-		[SerializeField] private int m_Priority = 128;
 
 		private bool m_Playing;
 		private bool m_Paused;
@@ -42,18 +39,11 @@ namespace UnityEngine
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public float spatialBlend { get { return m_SpatialBlend; } set { m_SpatialBlend = Mathf.Clamp01(value); } }
-		public int priority { get { return m_Priority; } set { m_Priority = value; } }
 
 		/// <summary>The clip or a one-shot is playing (not paused).</summary>
 		public bool isPlaying { get { return (m_Playing && !m_Paused) || m_OneShotsLeft.Count > 0; } }
-
-		/// <summary>Seconds into the clip.</summary>
-		public float time { get { return m_Time; } set { m_Time = Mathf.Max(0f, value); } }
 
 		public void Play()
 		{
@@ -62,12 +52,6 @@ namespace UnityEngine
 			m_Paused = false;
 			m_Time = 0f;
 			m_Delay = 0f;
-		}
-
-		public void PlayDelayed(float delay)
-		{
-			Play();
-			m_Delay = Mathf.Max(0f, delay);
 		}
 
 		public void Stop()
@@ -88,21 +72,6 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			m_OneShotsLeft.Add(clip.length);
-		}
-
-		/// <summary>A clip at a place: a temporary object named "One shot audio" plays it and is destroyed at its end.</summary>
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-			if (clip == null) return;
-			GameObject go = new GameObject("One shot audio");
-			go.transform.position = position;
-			AudioSource source = go.AddComponent<AudioSource>();
-			source.clip = clip;
-			source.volume = volume;
-			source.Play();
-			Destroy(go, clip.length);
 		}
 
 		protected internal override void EngineUpdate()

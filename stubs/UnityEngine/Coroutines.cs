@@ -40,24 +40,6 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		double m_WaitUntil = -1;
-		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (m_WaitUntil < 0) m_WaitUntil = Time.s_Unscaled + waitTime;
-				bool wait = Time.s_Unscaled < m_WaitUntil - 1e-5;
-				if (!wait) m_WaitUntil = -1;
-				return wait;
-			}
-		}
-	}
-
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> m_Predicate;
@@ -65,18 +47,10 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return !m_Predicate(); } }
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-
 	/// <summary>Nothing here loads in the background: operations are done when made.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
 		internal AsyncOperation() { }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 }

@@ -159,7 +159,6 @@ namespace UnityEngine
 			Input.Reset();
 			Resources.Reset();
 			SceneManager.ResetEvents();
-			PlayerPrefs.Forget();
 		}
 
 		// ---- registry ----
@@ -373,19 +372,9 @@ namespace UnityEngine
 				if (!c.m_Done && ReferenceEquals(c.m_Owner, owner) && which(c)) Finish(c);
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new Invocation { Owner = owner, Method = method, At = Time.s_Time + time, Repeat = repeat });
-		}
-
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Any(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
 		}
 
 		static void RunInvokes()
@@ -476,7 +465,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Copies an object; a GameObject (or a component's GameObject) with its children and components.</summary>
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos)
 		{
 			if ((object)original == null || original.m_Destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
@@ -498,7 +487,7 @@ namespace UnityEngine
 				rt.m_Parent = parent;
 				parent.m_Children.Add(rt);
 			}
-			if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
+			if (pos.HasValue) { rt.position = pos.Value; }
 			else if ((object)parent == null || worldStays) rt.position = src.transform.position;
 			if (s_AssetDepth == 0 && s_DeferDepth == 0) RefreshTree(root);
 			return (Object)map[original];

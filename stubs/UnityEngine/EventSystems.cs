@@ -15,8 +15,6 @@ namespace UnityEngine.EventSystems
 
 		/// <summary>True while the component is enabled and its object is active in the hierarchy.</summary>
 		public virtual bool IsActive() { return isActiveAndEnabled; }
-
-		public bool IsDestroyed() { return this == null; }
 	}
 
 	/// <summary>The scene's event system; the first enabled one is current.</summary>
@@ -24,9 +22,6 @@ namespace UnityEngine.EventSystems
 	{
 		private static readonly List<EventSystem> systems = new List<EventSystem>();
 
-		[SerializeField] private GameObject m_FirstSelected;
-		[SerializeField] private bool m_sendNavigationEvents = true;
-		[SerializeField] private int m_DragThreshold = 10;
 		private GameObject m_CurrentSelected;
 		private bool m_SelectionGuard;
 
@@ -44,10 +39,7 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-		public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
-		public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
 		public bool alreadySelecting { get { return m_SelectionGuard; } }
 
 		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
@@ -82,17 +74,10 @@ namespace UnityEngine.EventSystems
 	/// <summary>Finds what a pointer is over; GraphicRaycaster derives from it.</summary>
 	public abstract class BaseRaycaster : UIBehaviour
 	{
-		public virtual int sortOrderPriority { get { return int.MinValue; } }
-		public virtual int renderOrderPriority { get { return int.MinValue; } }
 	}
 
 	public abstract class AbstractEventData
 	{
-		protected bool m_Used;
-
-		public virtual bool used { get { return m_Used; } }
-		public virtual void Use() { m_Used = true; }
-		public virtual void Reset() { m_Used = false; }
 	}
 
 	public class BaseEventData : AbstractEventData
@@ -100,68 +85,43 @@ namespace UnityEngine.EventSystems
 		private readonly EventSystem m_EventSystem;
 
 		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-			set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-		}
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 
-		public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
 			eligibleForClick = false;
-			pointerId = -1;
 			position = Vector2.zero;
 			delta = Vector2.zero;
-			pressPosition = Vector2.zero;
-			clickTime = 0f;
-			clickCount = 0;
 			scrollDelta = Vector2.zero;
 			useDragThreshold = true;
-			dragging = false;
 			button = InputButton.Left;
 		}
 
 		public GameObject pointerEnter { get; set; }
-		public GameObject lastPress { get; private set; }
-		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
-		public List<GameObject> hovered = new List<GameObject>();
 		public bool eligibleForClick { get; set; }
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public float clickTime { get; set; }
-		public int clickCount { get; set; }
 		public Vector2 scrollDelta { get; set; }
 		public bool useDragThreshold { get; set; }
-		public bool dragging { get; set; }
 		public InputButton button { get; set; }
 
 		private GameObject m_PointerPress;
 
-		/// <summary>The object that got the press; the previous one is kept as lastPress.</summary>
+		/// <summary>The object that got the press.</summary>
 		public GameObject pointerPress
 		{
 			get { return m_PointerPress; }
 			set
 			{
 				if (m_PointerPress == value) return;
-				lastPress = m_PointerPress;
 				m_PointerPress = value;
 			}
 		}
-
-		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-		public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
 
 		public override string ToString()
 		{
@@ -181,12 +141,10 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-	public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 
 	/// <summary>Sends an event to the handlers on a GameObject, as the event system does.</summary>
 	public static class ExecuteEvents
@@ -205,16 +163,8 @@ namespace UnityEngine.EventSystems
 		public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<IInitializePotentialDragHandler> initializePotentialDrag = (h, d) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<IBeginDragHandler> beginDragHandler = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<IDragHandler> dragHandler = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<IDropHandler> dropHandler = (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<IScrollHandler> scrollHandler = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
 		public static readonly EventFunction<IDeselectHandler> deselectHandler = (h, d) => h.OnDeselect(d);
-		public static readonly EventFunction<ISubmitHandler> submitHandler = (h, d) => h.OnSubmit(d);
-		public static readonly EventFunction<ICancelHandler> cancelHandler = (h, d) => h.OnCancel(d);
 
 		/// <summary>The components of the object that handle T and may receive events (active and enabled).</summary>
 		private static List<T> GetHandlers<T>(GameObject go) where T : IEventSystemHandler

@@ -7,7 +7,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	/// <summary>Holds the listeners added from code; Invoke calls a snapshot, so a listener may add or remove listeners.</summary>
 	[Serializable]
@@ -17,17 +16,9 @@ namespace UnityEngine.Events
 
 		protected void AddDelegate(Delegate d) { if (d != null) listeners.Add(d); }
 
-		protected void RemoveDelegate(Delegate d)
-		{
-			listeners.RemoveAll(l => l.Equals(d));
-		}
-
 		protected Delegate[] Snapshot() { return listeners.ToArray(); }
 
 		public void RemoveAllListeners() { listeners.Clear(); }
-
-		/// <summary>The number of listeners added from code (Unity counts the persistent ones here; this stand-in has none).</summary>
-		public int GetPersistentEventCount() { return 0; }
 
 		public override string ToString() { return base.ToString() + " " + GetType().FullName; }
 	}
@@ -36,7 +27,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddDelegate(call); }
-		public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
 
 		public void Invoke()
 		{
@@ -48,7 +38,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
 
 		public void Invoke(T0 arg0)
 		{
@@ -60,7 +49,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
 
 		public void Invoke(T0 arg0, T1 arg1)
 		{

@@ -7,11 +7,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -67,7 +64,7 @@ namespace UnityEngine
 			{
 				case FeedKind.Begin:
 					s_Touching = true;
-					s_Touch = new Touch { fingerId = 0, position = e.Value, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.unscaledDeltaTime };
+					s_Touch = new Touch { position = e.Value, phase = TouchPhase.Began };
 					break;
 				case FeedKind.Move:
 					if (!s_Touching) break;
@@ -85,9 +82,7 @@ namespace UnityEngine
 		}
 
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
 		public static int touchCount { get { return s_Touching ? 1 : 0; } }
-		public static Touch[] touches { get { return s_Touching ? new[] { s_Touch } : new Touch[0]; } }
 
 		public static Touch GetTouch(int index)
 		{
@@ -95,14 +90,6 @@ namespace UnityEngine
 			return s_Touch;
 		}
 
-		public static Vector3 mousePosition { get { return s_MousePosition; } }
-		public static bool GetMouseButton(int button) { return button == 0 && s_Touching && s_Touch.phase != TouchPhase.Ended; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Touching && s_Touch.phase == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_Touching && s_Touch.phase == TouchPhase.Ended; }
-
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key) && !s_KeysDown.Contains(key); }
-		public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || GetMouseButtonDown(0); } }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 			s_Time = s_Unscaled = s_LevelLoad = 0;
 			s_FrameCount = 0;
 			s_TimeScale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 
 		/// <summary>Starts a frame: advances the clocks by one frame.</summary>
@@ -27,11 +26,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return (float)(FrameSeconds * s_TimeScale); } }
 		public static float unscaledDeltaTime { get { return (float)FrameSeconds; } }
 		public static float time { get { return (float)s_Time; } }
-		public static float unscaledTime { get { return (float)s_Unscaled; } }
-		public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
 		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoad); } }
 		public static int frameCount { get { return s_FrameCount; } }
-		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] private Color m_Color = Color.white;
-		[SerializeField] private bool m_RaycastTarget = true;
 
 		[NonSerialized] private CanvasRenderer m_CanvasRenderer;
 
@@ -31,7 +30,6 @@ namespace UnityEngine.UI
 		[NonSerialized] private bool m_TweenAlpha;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 
 		/// <summary>The nearest Canvas on this object or above it.</summary>
@@ -62,14 +60,7 @@ namespace UnityEngine.UI
 			}
 		}
 
-		/// <summary>Both colour tints multiplied: what would be drawn.</summary>
-		public Color displayedColor { get { return color * canvasRenderer.GetColor(); } }
-
 		public virtual void SetNativeSize() { }
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
-		public virtual void SetLayoutDirty() { }
-		public virtual void SetMaterialDirty() { }
 
 		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
 		{
@@ -102,11 +93,6 @@ namespace UnityEngine.UI
 			m_Tweening = true;
 		}
 
-		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-		{
-			CrossFadeColor(new Color(1f, 1f, 1f, alpha), duration, ignoreTimeScale, true, false);
-		}
-
 		private void ApplyTween(float t)
 		{
 			Color c = Color.Lerp(m_TweenStart, m_TweenTarget, t);
@@ -134,41 +120,16 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		[SerializeField] private bool m_Maskable = true;
-
-		public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
 	}
 
 	/// <summary>Shows a sprite (not drawn here); SetNativeSize sizes the RectTransform to the sprite.</summary>
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-		public enum OriginHorizontal { Left, Right }
-		public enum OriginVertical { Bottom, Top }
-
 		[SerializeField] private Sprite m_Sprite;
 		[NonSerialized] private Sprite m_OverrideSprite;
-		[SerializeField] private Type m_Type = Type.Simple;
-		[SerializeField] private bool m_PreserveAspect;
-		[SerializeField] private bool m_FillCenter = true;
-		[SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
-		[SerializeField] private float m_FillAmount = 1f;
-		[SerializeField] private bool m_FillClockwise = true;
-		[SerializeField] private int m_FillOrigin;
-		[SerializeField] private float m_AlphaHitTestMinimumThreshold;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } set { m_OverrideSprite = value; } }
-		public Type type { get { return m_Type; } set { m_Type = value; } }
-		public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
-		public bool fillCenter { get { return m_FillCenter; } set { m_FillCenter = value; } }
-		public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; } }
-		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public bool fillClockwise { get { return m_FillClockwise; } set { m_FillClockwise = value; } }
-		public int fillOrigin { get { return m_FillOrigin; } set { m_FillOrigin = value; } }
-		public float alphaHitTestMinimumThreshold { get { return m_AlphaHitTestMinimumThreshold; } set { m_AlphaHitTestMinimumThreshold = value; } }
-		public bool hasBorder { get { return false; } }
 
 		/// <summary>Sprite pixels per UI unit: the sprite's pixelsPerUnit over the canvas's reference (100).</summary>
 		public float pixelsPerUnit
@@ -198,30 +159,12 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private string m_Text = string.Empty;
 		[SerializeField] private int m_FontSize = 14;
-		[SerializeField] private FontStyle m_FontStyle = FontStyle.Normal;
 		[SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
-		[SerializeField] private bool m_RichText = true;
-		[SerializeField] private float m_LineSpacing = 1f;
-		[SerializeField] private bool m_BestFit;
-		[SerializeField] private int m_MinSize = 10;
-		[SerializeField] private int m_MaxSize = 40;
-		[SerializeField] private bool m_AlignByGeometry;
-		[SerializeField] private HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
-		[SerializeField] private VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
 
 		/// <summary>The string shown; null is stored as "".</summary>
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
 		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-		public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; } }
 		public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-		public bool supportRichText { get { return m_RichText; } set { m_RichText = value; } }
-		public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; } }
-		public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; } }
-		public int resizeTextMinSize { get { return m_MinSize; } set { m_MinSize = value; } }
-		public int resizeTextMaxSize { get { return m_MaxSize; } set { m_MaxSize = value; } }
-		public bool alignByGeometry { get { return m_AlignByGeometry; } set { m_AlignByGeometry = value; } }
-		public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; } }
-		public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { m_VerticalOverflow = value; } }
 
 		public override string ToString() { return base.ToString() + " \"" + m_Text + "\""; }
 	}
@@ -336,10 +279,7 @@ namespace UnityEngine.UI
 			get { s_Selectables.RemoveAll(s => s == null); return s_Selectables; }
 		}
 
-		public Transition transition { get { return m_Transition; } set { m_Transition = value; OnSetProperty(); } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
-		public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; OnSetProperty(); } }
-		public AnimationTriggers animationTriggers { get { return m_AnimationTriggers; } set { m_AnimationTriggers = value; OnSetProperty(); } }
 		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
 		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public Animator animator { get { return GetComponent<Animator>(); } }
@@ -481,9 +421,6 @@ namespace UnityEngine.UI
 			a.SetTrigger(triggername);
 		}
 
-		protected bool IsHighlighted() { return IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection; }
-		protected bool IsPressed() { return IsActive() && IsInteractable() && isPointerDown; }
-
 		private void EvaluateAndTransitionToSelectionState()
 		{
 			if (!IsActive() || !IsInteractable()) return;
@@ -578,8 +515,6 @@ namespace UnityEngine.UI
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
 
-		public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
-
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -606,19 +541,7 @@ namespace UnityEngine.UI
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
 		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-		public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-		public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-		public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-		public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-		public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : GetComponent<RectTransform>(); } }
-
-		/// <summary>Units a second the content moves by inertia.</summary>
-		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; if (value != Vector2.zero) m_Settling = true; } }
-
-		public void StopMovement() { m_Velocity = Vector2.zero; }
 
 		/// <summary>The part of the content outside the view, per axis (never negative).</summary>
 		private Vector2 HiddenSpan()
@@ -823,24 +746,5 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(Canvas))]
 	public class GraphicRaycaster : BaseRaycaster
 	{
-		public enum BlockingObjects { None, TwoD, ThreeD, All }
-
-		[SerializeField] private bool m_IgnoreReversedGraphics = true;
-		[SerializeField] private BlockingObjects m_BlockingObjects = BlockingObjects.None;
-
-		public bool ignoreReversedGraphics { get { return m_IgnoreReversedGraphics; } set { m_IgnoreReversedGraphics = value; } }
-		public BlockingObjects blockingObjects { get { return m_BlockingObjects; } set { m_BlockingObjects = value; } }
-	}
-
-	/// <summary>Clips its children to its Graphic (nothing is drawn here).</summary>
-	[RequireComponent(typeof(RectTransform))]
-	public class Mask : UIBehaviour
-	{
-		[SerializeField] private bool m_ShowMaskGraphic = true;
-
-		public bool showMaskGraphic { get { return m_ShowMaskGraphic; } set { m_ShowMaskGraphic = value; } }
-		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
-		public Graphic graphic { get { return GetComponent<Graphic>(); } }
-		public virtual bool MaskEnabled() { return IsActive() && graphic != null; }
 	}
 }
