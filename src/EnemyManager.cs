@@ -117,6 +117,22 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
+	/// 倒したエネミーを消す（消滅エフェクト、倒した敵カウント、BONUSスコア）
+	/// </summary>
+	public void Strike(CharacterBaseController enemy) {
+		SingletonMonoBehaviour<StageManager>.Instance.CreateEffect(enemy.DisappearanceEffect, enemy.transform.localPosition);
+		SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.StrikeEnemy(enemy.CharacterType);
+		SingletonMonoBehaviour<StageManager>.Instance.AddScore(100, false);
+
+		EnemyCount--;
+		if (EnemyCount <= 0) {
+			EnemyCount = 0;
+		}
+
+		Delete(enemy.ID);
+	}
+
+	/// <summary>
 	/// 全エネミーを消去する
 	/// </summary>
 	public new IEnumerator Destroy() {

@@ -22,16 +22,7 @@ public class SnapEnemyController : CharacterSnapBaseController {
 	/// 攻撃された時の処理
 	/// </summary>
 	public override void Strike() {
-		SingletonMonoBehaviour<StageManager>.Instance.CreateEffect(DisappearanceEffect, transform.localPosition);
-		SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.StrikeEnemy(CharacterType);
-		SingletonMonoBehaviour<StageManager>.Instance.AddScore(100, false);
-
-		SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount--;
-		if (SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount <= 0) {
-			SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount = 0;
-		}
-
-		SingletonMonoBehaviour<EnemyManager>.Instance.Delete(ID);
+		SingletonMonoBehaviour<EnemyManager>.Instance.Strike(this);
 	}
 
 	/// <summary>

@@ -34,21 +34,7 @@ public class WalkingEnemyController : CharacterBaseController {
 	/// 攻撃された時の処理
 	/// </summary>
 	public override void Strike() {
-		// 消滅エフェクト生成
-		SingletonMonoBehaviour<StageManager>.Instance.CreateEffect(DisappearanceEffect, transform.localPosition);
-
-		// 倒した敵カウント更新
-		SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.StrikeEnemy(CharacterType);
-
-		// BONUSスコアを加算
-		SingletonMonoBehaviour<StageManager>.Instance.AddScore(100, false);
-
-		SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount--;
-		if (SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount <= 0) {
-			SingletonMonoBehaviour<EnemyManager>.Instance.EnemyCount = 0;
-		}
-
-		SingletonMonoBehaviour<EnemyManager>.Instance.Delete(ID);
+		SingletonMonoBehaviour<EnemyManager>.Instance.Strike(this);
 	}
 
 	/// <summary>
