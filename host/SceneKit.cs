@@ -166,4 +166,23 @@ public static class SceneKit
 		Set(lifeTrade, "itemGetController", itemGet);
 		return lifeTrade;
 	}
+	/// <summary>The screen fader every scene holds: a black Image at FaderCanvas/ScreenFader.</summary>
+	public static ScreenFader Fader()
+	{
+		GameObject canvas = Rect("FaderCanvas");
+		canvas.AddComponent<Canvas>();
+		Image image = Image(canvas.transform, "ScreenFader");
+		image.color = Color.black;
+		return image.gameObject.AddComponent<ScreenFader>();
+	}
+
+	/// <summary>The network-error popup that NetworkChecker opens, fading out through the scene's fader.</summary>
+	public static NetworkErrorController NetworkError(Transform parent, ScreenFader fader)
+	{
+		NetworkErrorController networkError = Popup<NetworkErrorController>(parent, "NetworkErrorPopup");
+		EngineHost.Get<Text>(networkError, "content").text = "Could not connect to the network.";
+		Set(networkError, "graphicRaycaster", networkError.GetComponent<GraphicRaycaster>());
+		Set(networkError, "screenFader", fader);
+		return networkError;
+	}
 }

@@ -109,12 +109,8 @@ public static class AreaMapScene
 		SceneKit.Set(option, "seSprite", SceneKit.Switch(seButton.gameObject));
 
 		// The fader above everything; it fades in by itself at start, as the return paths expect.
-		GameObject faderCanvas = SceneKit.Rect("FaderCanvas");
-		faderCanvas.AddComponent<Canvas>();
-		Image faderImage = SceneKit.Image(faderCanvas.transform, "ScreenFader");
-		faderImage.color = Color.black;
-		ScreenFader fader = faderImage.gameObject.AddComponent<ScreenFader>();
-		ScreenFaderController faderController = faderImage.gameObject.AddComponent<ScreenFaderController>();
+		ScreenFader fader = SceneKit.Fader();
+		ScreenFaderController faderController = fader.gameObject.AddComponent<ScreenFaderController>();
 		SceneKit.Set(faderController, "screenFader", fader);
 
 		// Popups.

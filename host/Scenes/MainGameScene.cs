@@ -57,11 +57,7 @@ public static class MainGameScene
 		SceneKit.Animator(gameStart).Play("GameStart");
 
 		// The fader above everything; it fades in by itself at start.
-		GameObject faderCanvas = SceneKit.Rect("FaderCanvas");
-		faderCanvas.AddComponent<Canvas>();
-		Image faderImage = SceneKit.Image(faderCanvas.transform, "ScreenFader");
-		faderImage.color = Color.black;
-		ScreenFader fader = faderImage.gameObject.AddComponent<ScreenFader>();
+		ScreenFader fader = SceneKit.Fader();
 
 		// Pause and retire.
 		PauseController pause = SceneKit.Rect("PauseWindow").AddComponent<PauseController>();
@@ -115,10 +111,7 @@ public static class MainGameScene
 		SceneKit.Set(gameOver, "fire", SceneKit.Rect("Fire", gameOverRoot));
 		SceneKit.Set(gameOver, "itemGetController", itemGet);
 
-		NetworkErrorController networkError = SceneKit.Popup<NetworkErrorController>(null, "NetworkErrorPopup");
-		EngineHost.Get<Text>(networkError, "content").text = "Could not connect to the network.";
-		SceneKit.Set(networkError, "graphicRaycaster", networkError.GetComponent<GraphicRaycaster>());
-		SceneKit.Set(networkError, "screenFader", fader);
+		SceneKit.NetworkError(null, fader);
 
 		// The scene script.
 		MainGame mainGame = SceneKit.Obj("MainGame").AddComponent<MainGame>();

@@ -19,11 +19,7 @@ public static class StoryScene
 		CustomButton screenButton = SceneKit.Button(canvas.transform, "ScreenButton", "Tap to continue");
 
 		// Fades in by itself at start.
-		GameObject faderCanvas = SceneKit.Rect("FaderCanvas");
-		faderCanvas.AddComponent<Canvas>();
-		Image faderImage = SceneKit.Image(faderCanvas.transform, "ScreenFader");
-		faderImage.color = Color.black;
-		ScreenFader fader = faderImage.gameObject.AddComponent<ScreenFader>();
+		ScreenFader fader = SceneKit.Fader();
 
 		StoryController story = SceneKit.Obj("StoryController").AddComponent<StoryController>();
 		SceneKit.Set(story, "screenFader", fader);

@@ -42,17 +42,10 @@ public static class TitleScene
 		SetPopupRaycasters(information, raycaster);
 
 		// The fader sits above everything; the title script starts its fade-in itself.
-		GameObject faderCanvas = SceneKit.Rect("FaderCanvas");
-		faderCanvas.AddComponent<Canvas>();
-		Image faderImage = SceneKit.Image(faderCanvas.transform, "ScreenFader");
-		faderImage.color = Color.black;
-		ScreenFader fader = faderImage.gameObject.AddComponent<ScreenFader>();
+		ScreenFader fader = SceneKit.Fader();
 		SceneKit.Set(fader, "disable", true);
 
-		NetworkErrorController networkError = SceneKit.Popup<NetworkErrorController>(root, "NetworkErrorPopup");
-		EngineHost.Get<Text>(networkError, "content").text = "Could not connect to the network.";
-		SceneKit.Set(networkError, "graphicRaycaster", networkError.GetComponent<GraphicRaycaster>());
-		SceneKit.Set(networkError, "screenFader", fader);
+		SceneKit.NetworkError(root, fader);
 
 		Title title = SceneKit.Obj("Title").AddComponent<Title>();
 		SceneKit.Set(title, "screenFader", fader);
