@@ -180,6 +180,12 @@ public class AddStress : MonoBehaviour {
 
 	private void StopAllThread() {
 
+		// A worker thread ends only itself: workers aborting one another at once deadlock the
+		// Mono runtime. The others see the cleared flag and end themselves.
+		if( m_threads.Contains( Thread.CurrentThread ) ) {
+			Thread.CurrentThread.Abort();
+		}
+
 		foreach( Thread thread in m_threads ) {
 
 			if( thread != null ) {
@@ -219,7 +225,7 @@ public class AddStress : MonoBehaviour {
 				calc();
 			}
 
-			// Once the flag is cleared elsewhere, the thread aborts all threads, itself included.
+			// Once the flag is cleared elsewhere, the thread ends itself.
 			if( !isAddStress( index ) ) {
 				StopAllThread();
 			}

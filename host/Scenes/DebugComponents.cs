@@ -64,5 +64,5 @@ public class DebugMenu : MonoBehaviour
 	public void StressOnCoroutine() { stress.m_addStressOnCoroutine = true; }
 	public void StressOnSubThread() { stress.m_addStressOnSubThread = true; }
 	public void StressStop() { stress.m_addStressOnCoroutine = stress.m_addStressOnSubThread = false; }
-	public void StressCount() { Debug.Log("AddStress: " + stress.m_counter + " frames loaded, thread loops " + string.Join(",", stress.m_cnts)); }
+	public void StressCount() { Debug.Log("AddStress: " + stress.m_counter + " frames loaded, thread loops " + string.Join(",", stress.m_cnts.ToArray())); }
 }
