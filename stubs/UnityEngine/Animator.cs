@@ -18,8 +18,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Plays named states: Play enters a state, whose normalizedTime then grows by deltaTime * speed / 0.5 each frame
-	/// while the Animator is active and enabled (every clip is 0.5 s long). Parameters are stored; a trigger named like a
-	/// state plays that state.
+	/// while the Animator is active and enabled (every clip is 0.5 s long).
 	/// </summary>
 	public class Animator : Behaviour
 	{
@@ -35,7 +34,6 @@ namespace UnityEngine
 		private Dictionary<int, float> m_Floats = new Dictionary<int, float>();
 		private Dictionary<int, int> m_Ints = new Dictionary<int, int>();
 		private Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
-		private HashSet<int> m_Triggers = new HashSet<int>();
 		// Whose state this is (a copy made by Instantiate starts afresh) and the frame of the last update.
 		private int m_OwnerId;
 		private int m_LastUpdateFrame = -1;
@@ -125,7 +123,6 @@ namespace UnityEngine
 			m_Floats = new Dictionary<int, float>();
 			m_Ints = new Dictionary<int, int>();
 			m_Bools = new Dictionary<int, bool>();
-			m_Triggers = new HashSet<int>();
 		}
 
 		/// <summary>
@@ -146,19 +143,6 @@ namespace UnityEngine
 				if (!keepAnimatorControllerStateOnDisable) Rebind();
 			}
 		}
-
-		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-
-		/// <summary>Sets the trigger and plays the state of the same name (a state-named trigger leads to its state).</summary>
-		public void SetTrigger(int id)
-		{
-			EnsureFresh();
-			m_Triggers.Add(id);
-			Play(id, -1, 0f);
-		}
-
-		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-		public void ResetTrigger(int id) { EnsureFresh(); m_Triggers.Remove(id); }
 
 		public override string ToString()
 		{

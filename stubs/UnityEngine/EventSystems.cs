@@ -22,9 +22,6 @@ namespace UnityEngine.EventSystems
 	{
 		private static readonly List<EventSystem> systems = new List<EventSystem>();
 
-		private GameObject m_CurrentSelected;
-		private bool m_SelectionGuard;
-
 		public static EventSystem current
 		{
 			get
@@ -32,28 +29,6 @@ namespace UnityEngine.EventSystems
 				systems.RemoveAll(s => s == null);
 				return systems.Count > 0 ? systems[0] : null;
 			}
-			set
-			{
-				int i = systems.IndexOf(value);
-				if (i >= 0) { systems.RemoveAt(i); systems.Insert(0, value); }
-			}
-		}
-
-		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-		public bool alreadySelecting { get { return m_SelectionGuard; } }
-
-		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
-
-		/// <summary>Changes the selection, sending OnDeselect to the old and OnSelect to the new object.</summary>
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-		{
-			if (m_SelectionGuard) return;
-			if (selected == m_CurrentSelected) return;
-			m_SelectionGuard = true;
-			ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
-			m_CurrentSelected = selected;
-			ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
-			m_SelectionGuard = false;
 		}
 
 		protected override void OnEnable()
@@ -67,8 +42,6 @@ namespace UnityEngine.EventSystems
 			systems.Remove(this);
 			base.OnDisable();
 		}
-
-		public override string ToString() { return "<b>Selected:</b>" + currentSelectedGameObject; }
 	}
 
 	/// <summary>Finds what a pointer is over; GraphicRaycaster derives from it.</summary>
@@ -93,42 +66,10 @@ namespace UnityEngine.EventSystems
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
-			eligibleForClick = false;
-			position = Vector2.zero;
-			delta = Vector2.zero;
-			scrollDelta = Vector2.zero;
-			useDragThreshold = true;
 			button = InputButton.Left;
 		}
 
-		public GameObject pointerEnter { get; set; }
-		public GameObject pointerDrag { get; set; }
-		public bool eligibleForClick { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 scrollDelta { get; set; }
-		public bool useDragThreshold { get; set; }
 		public InputButton button { get; set; }
-
-		private GameObject m_PointerPress;
-
-		/// <summary>The object that got the press.</summary>
-		public GameObject pointerPress
-		{
-			get { return m_PointerPress; }
-			set
-			{
-				if (m_PointerPress == value) return;
-				m_PointerPress = value;
-			}
-		}
-
-		public override string ToString()
-		{
-			return "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>eligibleForClick</b>: " + eligibleForClick
-				+ "\n<b>pointerEnter</b>: " + pointerEnter + "\n<b>pointerPress</b>: " + pointerPress + "\n<b>pointerDrag</b>: " + pointerDrag
-				+ "\n<b>Use Drag Threshold</b>: " + useDragThreshold;
-		}
 	}
 
 	public interface IEventSystemHandler { }
@@ -137,14 +78,6 @@ namespace UnityEngine.EventSystems
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
 	/// <summary>Sends an event to the handlers on a GameObject, as the event system does.</summary>
 	public static class ExecuteEvents
@@ -163,8 +96,6 @@ namespace UnityEngine.EventSystems
 		public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
-		public static readonly EventFunction<IDeselectHandler> deselectHandler = (h, d) => h.OnDeselect(d);
 
 		/// <summary>The components of the object that handle T and may receive events (active and enabled).</summary>
 		private static List<T> GetHandlers<T>(GameObject go) where T : IEventSystemHandler

@@ -78,7 +78,7 @@ namespace UnityEngine
 			if ((object)assetToUnload == null) return;
 			if (assetToUnload is GameObject || assetToUnload is Component)
 			{
-				Debug.LogError("UnloadAsset may only be used on individual assets and can not be used on GameObject's / Components / AssetBundles or GameManagers");
+				Debug.LogError("Resources.UnloadAsset: not for a GameObject or component");
 				return;
 			}
 			Forget(assetToUnload);
