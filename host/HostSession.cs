@@ -106,6 +106,13 @@ public class HostSession
 			case "wait":
 				EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
+			case "pause":
+				// The app in the background while that many real seconds pass, then back in front.
+				EngineHost.Pause(true);
+				System.Threading.Thread.Sleep((int)(float.Parse(arg, CultureInfo.InvariantCulture) * 1000f));
+				EngineHost.Pause(false);
+				EngineHost.Run(CommandSeconds);
+				break;
 			case "show":
 				Console.Write(Show());
 				break;
@@ -192,7 +199,7 @@ public class HostSession
 		foreach (GameObject go in active)
 		{
 			Selectable selectable = go.GetComponent<Selectable>();
-			if (selectable == null || !selectable.interactable || !RaycasterEnabled(go.transform))
+			if (selectable == null || !EngineHost.Reachable(go))
 			{
 				continue;
 			}
@@ -220,20 +227,6 @@ public class HostSession
 		}
 		GameObject window = EngineHost.Get<GameObject>(popup, "window");
 		return window != null && window.activeInHierarchy ? window : null;
-	}
-
-	/// <summary>The nearest GraphicRaycaster on the object or above it is enabled (none above: reachable).</summary>
-	private static bool RaycasterEnabled(Transform t)
-	{
-		for (; t != null; t = t.parent)
-		{
-			GraphicRaycaster raycaster = t.GetComponent<GraphicRaycaster>();
-			if (raycaster != null)
-			{
-				return raycaster.enabled;
-			}
-		}
-		return true;
 	}
 
 	/// <summary>

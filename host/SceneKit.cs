@@ -70,16 +70,21 @@ public static class SceneKit
 		return go.AddComponent<T>();
 	}
 
+	/// <summary>The sorting order of a popup's canvas: above the screens it opens over.</summary>
+	public const int PopupOrder = 10;
+
 	/// <summary>
-	/// A popup as the popup bases expect it: a root under parent with its own Canvas and GraphicRaycaster holding
-	/// the controller T, and a "Window" child (hidden by the controller at start) with an Animator that plays "Enter"
-	/// and "Exit"; an SSPopupController also gets a "Content" Text and, when asked, "YesButton" / "NoButton".
+	/// A popup as the popup bases expect it: a root under parent with its own Canvas (drawn above the screens) and
+	/// GraphicRaycaster holding the controller T, and a "Window" child (hidden by the controller at start) with an
+	/// Animator that plays "Enter" and "Exit" and a full-screen panel that covers what lies under it; an
+	/// SSPopupController also gets a "Content" Text and, when asked, "YesButton" / "NoButton".
 	/// </summary>
 	public static T Popup<T>(Transform parent, string name, bool yes = true, bool no = false) where T : CommonPopupController
 	{
 		Canvas canvas = Canvas(name, parent);
 		T popup = canvas.gameObject.AddComponent<T>();
 		GameObject window = Rect("Window", canvas.transform);
+		Panel(canvas, window);
 		Set(popup, "window", window);
 		Set(popup, "animator", Animator(window));
 		if (popup is SSPopupController)
@@ -89,6 +94,18 @@ public static class SceneKit
 			if (no) Set(popup, "noButton", Button(window.transform, "NoButton", "No"));
 		}
 		return popup;
+	}
+
+	/// <summary>Puts the canvas above the screens and gives the window, stretched over it, a full-screen "Panel" first.</summary>
+	public static void Panel(Canvas canvas, GameObject window)
+	{
+		canvas.sortingOrder = PopupOrder;
+		RectTransform rect = window.GetComponent<RectTransform>();
+		rect.anchorMin = Vector2.zero;
+		rect.anchorMax = new Vector2(1f, 1f);
+		rect = Image(window.transform, "Panel").rectTransform;
+		rect.anchorMin = Vector2.zero;
+		rect.anchorMax = new Vector2(1f, 1f);
 	}
 
 	/// <summary>Fills a serialized field, as Unity's loader does.</summary>

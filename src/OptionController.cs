@@ -63,7 +63,11 @@ public class OptionController : MonoBehaviour
 		if (menu.activeSelf)
 		{
 			menu.SetActive(false);
-			transitionMap.StepTo(transitionMap.RootState);
+			// A screen opened while the menu was open (stage select) is where the map now is.
+			if (transitionMap.State == TransitionMap.Status.Option)
+			{
+				transitionMap.StepTo(transitionMap.RootState);
+			}
 		}
 		else
 		{

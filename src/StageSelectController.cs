@@ -165,8 +165,9 @@ public class StageSelectController : MonoBehaviour
             userData.SaveReadStoryData();
             transitionMap.StepTo(TransitionMap.Status.ReadStory);
         }
-        else
+        else if (userData.GetUserStageData(StageManager.Instance.AreaID, GetStageID(index)).IsPlayable)
         {
+            // A locked stage opens nothing, whoever presses its button.
             StageManager.Instance.StageID = GetStageID(index);
 
             // ライフが無い時はライフ切れへ（閉じるとステージセレクトに戻る）

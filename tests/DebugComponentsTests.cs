@@ -64,6 +64,8 @@ public class DebugComponentsTests : IDisposable
 		Assert.NotNull(GameObject.Find("AgingAreaMapController"));
 		Assert.Contains(TransitionMap.Status.StageSelect, states);
 		Assert.Contains(TransitionMap.Status.OpenConfirmPlay, states);
+		// Only 1-1 is playable: a locked stage never opens confirm play.
+		Assert.Equal(1, StageManager.Instance.StageID);
 	}
 
 	[Fact]

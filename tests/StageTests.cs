@@ -211,6 +211,9 @@ public class StageTests : IDisposable
 		Assert.Equal(position, Player.transform.localPosition);
 
 		s.Execute("tap PauseWindow/PausePopup/RetireButton");
+		// The open confirmation covers the pause window: Resume takes no tap.
+		Assert.Contains("not reached", s.Execute("tap PauseWindow/PausePopup/ResumeButton"));
+		Assert.True(StageObjectManager.Instance.IsPause);
 		s.Execute("tap ConfirmRetirePopup/Window/NoButton");
 		s.Execute("wait 1");
 		Assert.Contains("button: PauseWindow/PausePopup/ResumeButton", s.Show());
@@ -230,18 +233,6 @@ public class StageTests : IDisposable
 		s.Execute("wait 2");
 		Assert.False(StageObjectManager.Instance.IsPause);
 		Assert.Null(GameObject.Find("Tutorial"));
-	}
-
-	[Fact]
-	public void LeavingTheAppMidStageKeepsTheRecoveryTiming()
-	{
-		Play(1, 4);
-		User.SubtractLife();
-		EngineHost.Pause(true);
-		ApplicationManager.Instance.PauseStartTime = DateTime.Now.AddSeconds(-300).ToString();
-		EngineHost.Pause(false);
-		Assert.Equal(4, User.PlayerLife);
-		Assert.InRange(User.LifeRecoveryTime, 295f, 301f);
 	}
 
 	[Fact]

@@ -191,7 +191,6 @@ public static class AreaMapScene
 		SceneKit.Set(areaMap, "reviewController", review);
 		SceneKit.Set(areaMap, "confirmPlayController", confirmPlay);
 
-		SceneKit.Obj("AgingAreaMap").AddComponent<AgingAreaMapController>();
 	}
 
 	static void BuildCharacterSelect(CharacterSelectController popup, GraphicRaycaster area, GraphicRaycaster stage, GraphicRaycaster option, GraphicRaycaster header)

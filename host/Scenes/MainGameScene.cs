@@ -63,6 +63,7 @@ public static class MainGameScene
 		PauseController pause = SceneKit.Rect("PauseWindow").AddComponent<PauseController>();
 		Canvas pauseCanvas = SceneKit.Canvas("PausePopup", pause.transform);
 		GraphicRaycaster pauseRaycaster = pauseCanvas.GetComponent<GraphicRaycaster>();
+		SceneKit.Panel(pauseCanvas, pauseCanvas.gameObject);
 		ConfirmRetire retire = SceneKit.Popup<ConfirmRetire>(null, "ConfirmRetirePopup", true, true);
 		EngineHost.Get<Text>(retire, "content").text = "Retire? One life is lost.";
 		SceneKit.Set(retire, "screenFader", fader);

@@ -88,6 +88,8 @@ namespace UnityEngine
 
 		public static bool Tap(string path) { return Engine.Tap(GameObject.Find(path), path); }
 		public static bool Tap(GameObject go) { return Engine.Tap(go, (object)go == null ? "null" : Engine.PathOf(go)); }
+		/// <summary>Whether a tap on the object would reach it.</summary>
+		public static bool Reachable(GameObject go) { return Engine.Reachable(go); }
 
 		public static void TouchBegin(Vector2 screenPos) { Input.Feed(Input.FeedKind.Begin, screenPos); }
 		public static void TouchMove(Vector2 screenPos) { Input.Feed(Input.FeedKind.Move, screenPos); }
@@ -713,22 +715,69 @@ namespace UnityEngine
 
 		// ---- taps ----
 
-		/// <summary>A UI tap: reaches an active object whose Selectable is interactable under an enabled GraphicRaycaster;
-		/// then pointer enter, down, up, click, exit, as the touch input module sends them.</summary>
+		/// <summary>Active and interactable, the nearest GraphicRaycaster above enabled, and not covered by a panel.</summary>
+		internal static bool Reachable(GameObject go)
+		{
+			if ((object)go == null || go.m_Destroyed || go.m_IsAsset || !go.activeInHierarchy) return false;
+			GameObject target = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) ?? go;
+			var selectable = target.GetComponent<Selectable>();
+			if (selectable != null && !(selectable.isActiveAndEnabled && selectable.IsInteractable())) return false;
+			if (!RaycasterEnabled(go.transform, true)) return false;
+			List<GameObject> order = LiveObjects();
+			int index = order.IndexOf(go);
+			int sorting = SortingOrder(go.transform);
+			for (int i = 0; i < order.Count; i++)
+			{
+				// The topmost raycast target under the finger takes the tap: a full-screen panel drawn above covers go.
+				Graphic panel = order[i].GetComponent<Graphic>();
+				if (panel == null || !panel.isActiveAndEnabled || !panel.raycastTarget || !FullScreen(panel.transform)) continue;
+				int panelSorting = SortingOrder(panel.transform);
+				if ((panelSorting > sorting || (panelSorting == sorting && i > index)) && RaycasterEnabled(panel.transform, false)) return false;
+			}
+			return true;
+		}
+
+		/// <summary>The nearest GraphicRaycaster on the object or above it is enabled, and so is its canvas (none: whenNone).</summary>
+		static bool RaycasterEnabled(Transform from, bool whenNone)
+		{
+			for (Transform t = from; (object)t != null; t = t.m_Parent)
+			{
+				var raycaster = t.m_GameObject.GetComponent<GraphicRaycaster>();
+				if (raycaster == null) continue;
+				var canvas = t.m_GameObject.GetComponent<Canvas>();
+				return raycaster.enabled && (canvas == null || canvas.enabled);
+			}
+			return whenNone;
+		}
+
+		/// <summary>The sorting order of the outermost canvas above the object (nested canvases draw within it).</summary>
+		static int SortingOrder(Transform from)
+		{
+			int order = 0;
+			for (Transform t = from; (object)t != null; t = t.m_Parent)
+			{
+				var canvas = t.m_GameObject.GetComponent<Canvas>();
+				if (canvas != null) order = canvas.sortingOrder;
+			}
+			return order;
+		}
+
+		/// <summary>Stretched over its parent, and so every rect up to its canvas: the whole screen.</summary>
+		static bool FullScreen(Transform from)
+		{
+			for (Transform t = from; (object)t != null && t.m_GameObject.GetComponent<Canvas>() == null; t = t.m_Parent)
+			{
+				var rect = t as RectTransform;
+				if ((object)rect == null || rect.anchorMin != Vector2.zero || rect.anchorMax != new Vector2(1f, 1f)) return false;
+			}
+			return true;
+		}
+
+		/// <summary>A UI tap: reaches an active object whose Selectable is interactable under an enabled GraphicRaycaster
+		/// and no open popup's panel; then pointer enter, down, up, click, exit, as the touch input module sends them.</summary>
 		internal static bool Tap(GameObject go, string path)
 		{
-			bool reached = (object)go != null && !go.m_Destroyed && !go.m_IsAsset && go.activeInHierarchy;
-			if (reached)
-			{
-				GameObject target = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) ?? go;
-				var selectable = target.GetComponent<Selectable>();
-				if (selectable != null && !(selectable.isActiveAndEnabled && selectable.IsInteractable())) reached = false;
-				for (Transform t = go.transform; reached && (object)t != null; t = t.m_Parent)
-				{
-					var raycaster = t.m_GameObject.GetComponent<GraphicRaycaster>();
-					if (raycaster != null) { reached = raycaster.enabled; break; }
-				}
-			}
+			bool reached = Reachable(go);
 			if (!reached)
 			{
 				Debug.Log("tap " + path + ": not reachable");

@@ -104,6 +104,8 @@ namespace UnityEngine
 		[SerializeField] private float m_ReferencePixelsPerUnit = 100f;
 
 		public float referencePixelsPerUnit { get { return m_ReferencePixelsPerUnit; } set { m_ReferencePixelsPerUnit = value; } }
+		/// <summary>Canvases with a higher order are drawn, and take taps, above the others.</summary>
+		public int sortingOrder { get; set; }
 	}
 
 	/// <summary>Alpha and interaction of a UI subtree; turning interactable off disables the Selectables under it.</summary>

@@ -86,6 +86,8 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
 		internal override void CopyLocal(Transform from)
 		{
@@ -94,6 +96,8 @@ namespace UnityEngine
 			if ((object)r == null) return;
 			sizeDelta = r.sizeDelta;
 			pivot = r.pivot;
+			anchorMin = r.anchorMin;
+			anchorMax = r.anchorMax;
 		}
 	}
 }
