@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,6 +27,7 @@ public class HostSession
 			EngineHost.Quit();
 		}
 		EngineHost.Reset();
+		FreshStatics();
 		EngineHost.PersistentDataPath = dataPath;
 		EngineHost.InternetReachable = !offline;
 		CustomButton.ClickFrameCountList.Clear();
@@ -43,6 +45,24 @@ public class HostSession
 
 		EngineHost.Start("Title", typeof(Title).Assembly);
 		EngineHost.RunFrames(3);
+	}
+
+	/// <summary>
+	/// A new player process starts with fresh statics: an earlier session in this process leaves the singletons'
+	/// quitting flags set, which a new process would not have.
+	/// </summary>
+	public static void FreshStatics()
+	{
+		foreach (Type type in typeof(Title).Assembly.GetTypes())
+		{
+			for (Type t = type.BaseType; t != null; t = t.BaseType)
+			{
+				if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(SingletonMonoBehaviour<>))
+				{
+					t.GetField("isQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+				}
+			}
+		}
 	}
 
 	/// <summary>Runs one command line and returns what it printed (logs included).</summary>

@@ -65,11 +65,6 @@ public static class SceneKit
 		return go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
 	}
 
-	public static T Add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
-	}
-
 	/// <summary>The sorting order of a popup's canvas: above the screens it opens over.</summary>
 	public const int PopupOrder = 10;
 

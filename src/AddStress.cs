@@ -67,6 +67,8 @@ public class AddStress : MonoBehaviour {
 
 			SetAutoStopDate();
 
+			// Workers of a run that stopped by itself may still be ending: wait for them first.
+			StopAllThread();
 			m_addingStressOnSubThread = true;
 			StartOnSubThreads( m_createThreadCnt );
 		}
@@ -180,16 +182,18 @@ public class AddStress : MonoBehaviour {
 
 	private void StopAllThread() {
 
-		// A worker thread ends only itself: workers aborting one another at once deadlock the
-		// Mono runtime. The others see the cleared flag and end themselves.
+		// Each worker ends only itself, once it sees the cleared flag: aborting a thread that is
+		// ending itself crashes or hangs the Mono runtime. The main thread clears the flag and
+		// waits for the workers to end.
 		if( m_threads.Contains( Thread.CurrentThread ) ) {
 			Thread.CurrentThread.Abort();
 		}
 
+		m_addingStressOnSubThread = false;
 		foreach( Thread thread in m_threads ) {
 
 			if( thread != null ) {
-				thread.Abort();
+				thread.Join();
 			}
 		}
 	}

@@ -9,13 +9,16 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 {
 	private static T instance;
 
+	/// <summary>Set when the application quits: Instance gives null from then on.</summary>
+	private static bool isQuitting;
+
 	public static T Instance
 	{
 		get
 		{
 			// Unity sends OnDestroy to everything on quit; a read from there must not resurrect
 			// the manager.
-			if (EngineHost.IsQuitting)
+			if (isQuitting)
 			{
 				return null;
 			}
@@ -45,5 +48,13 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 		{
 			instance = this as T;
 		}
+	}
+
+	/// <summary>
+	/// Unity sends OnApplicationQuit before it destroys everything.
+	/// </summary>
+	protected virtual void OnApplicationQuit()
+	{
+		isQuitting = true;
 	}
 }

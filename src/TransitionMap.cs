@@ -25,7 +25,6 @@ public class TransitionMap
 		ItemGet,
 		LifeEmpty,
 		LifeTrade,
-		LoadStage,
 		OpenConfirmPlay,
 		Option,
 		Play,

@@ -16,6 +16,7 @@ public class DebugComponentsTests : IDisposable
 	void BootDebugScene()
 	{
 		EngineHost.Reset();
+		HostSession.FreshStatics();
 		CustomButton.ClickFrameCountList.Clear();
 		DebugComponents.Enabled = true;
 		DebugComponents.Register();

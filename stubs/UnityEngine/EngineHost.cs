@@ -28,7 +28,6 @@ namespace UnityEngine
 		/// <summary>Backs Application.internetReachability (off with env GAME_OFFLINE=1).</summary>
 		public static bool InternetReachable { get; set; } = Environment.GetEnvironmentVariable("GAME_OFFLINE") != "1";
 
-		public static bool IsQuitting { get { return Engine.s_Quitting; } }
 		public static string ActiveSceneName { get { return Engine.s_ActiveScene; } }
 
 		/// <summary>Forgets every object, scene, resource and the engine state (not the data path).</summary>
