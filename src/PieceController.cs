@@ -315,14 +315,6 @@ public class PieceController : MonoBehaviour {
 		return isHit;
 	}
 
-	/// <summary>
-	/// 小数点以下 digits 桁で切り捨て
-	/// </summary>
-	public static float ToRoundDown(float value, int digits) {
-		double pow = Math.Pow(10, digits);
-		return (float)(Math.Floor(value * pow) / pow);
-	}
-
 	private bool IsHitFixed(BlockData block, ConstValues.GameConst.MoveDir checkDir) {
 		List<BlockData> list = StageManager.BlockDataCacheList;
 		for (int j = 0; j < list.Count; j++) {
@@ -389,6 +381,11 @@ public class PieceController : MonoBehaviour {
 				if (enemies[i] != null && enemies[i].BoundCollision != null) {
 					list.Add(enemies[i]);
 				}
+			}
+		}
+		foreach (RobotController robot in SingletonMonoBehaviour<RobotManager>.Instance.RobotControllers) {
+			if (robot != null && robot.BoundCollision != null) {
+				list.Add(robot);
 			}
 		}
 		foreach (ItemController item in SingletonMonoBehaviour<StageManager>.Instance.ItemControllerList) {

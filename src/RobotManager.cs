@@ -15,6 +15,11 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 	/// <summary>ロボットのプレハブ</summary>
 	private GameObject robotPrefab = null;
 
+	/// <summary>The robots on the stage.</summary>
+	public List<RobotController> RobotControllers {
+		get { return robotControllers; }
+	}
+
 	/// <summary>
 	/// 初期化
 	/// </summary>

@@ -221,7 +221,15 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 
 		// アイテム (ID = ItemController.Type)
 		GameObject itemPrefab = Resources.Load("Item") as GameObject;
+		StageData stageData = SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.GetUserStageData(areaID, stageID);
 		for (int i = 0; i < jsonData.items.Count && itemPrefab != null; i++) {
+			// What the player has collected on this stage stays collected (a coin with ID -1 always comes back).
+			StageJsonData.ItemJson json = jsonData.items[i];
+			if ((json.type == (int)ItemController.Type.Coin && json.coinID != -1 && stageData.CollectCoinList.Contains(json.coinID)) ||
+				(json.type == (int)ItemController.Type.LifeUp && stageData.CollectLifeUpList.Contains(json.lifeUpID)) ||
+				(json.type == (int)ItemController.Type.Secret && stageData.IsCollectSecretItem)) {
+				continue;
+			}
 			ItemController item = (GameObject.Instantiate(itemPrefab, blockCanvas) as GameObject).GetComponent<ItemController>();
 			item.transform.localPosition = GetCellPosition(jsonData.items[i].x, jsonData.items[i].y);
 			item.ID = jsonData.items[i].type;
@@ -271,13 +279,6 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 			return null;
 		}
 		return block;
-	}
-
-	/// <summary>
-	/// 当たり判定するブロックか
-	/// </summary>
-	public bool IsCheckCollisionBlock(BlockData data) {
-		return CharacterBaseController.IsCheckCollisionBlock(data);
 	}
 
 	/// <summary>

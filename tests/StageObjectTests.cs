@@ -157,10 +157,30 @@ public class StageObjectTests
 		layout.items.Add(Item(ItemController.Type.Coin, 8, 1));
 		layout.items.Add(new StageJsonData.ItemJson { type = (int)ItemController.Type.ScoreUp1, x = 12, y = 10 });
 		HostSession session = Play(layout);
+		Assert.Equal(2, StageManager.Instance.ItemControllerList.Count);
 
 		session.Execute("wait 9");
 		Assert.Empty(StageManager.Instance.ItemControllerList);
 		Assert.Equal(0, StageManager.Instance.CollectCoin + StageManager.Instance.Score);
+	}
+
+	[Fact]
+	public void ACoinCollectedOnAClearIsNotPlacedOnTheNextPlay()
+	{
+		StageJsonData layout = Layout();
+		layout.goalX = 5;
+		layout.goalY = 20;
+		layout.items.Add(Item(ItemController.Type.Coin, 3, 0));
+		layout.items.Add(Item(ItemController.Type.Coin, 8));
+		HostSession session = Play(layout);
+		session.Execute("wait 8");
+		Assert.True(StageManager.Instance.IsStageClear);
+		Assert.Equal(new[] { 0 }, ApplicationManager.Instance.UserData.StageDataList["Stage_1_04"].CollectCoinList);
+
+		SceneManager.LoadScene("MainGame");
+		session.Execute("wait 2");
+		// The collected coin stays collected; a coin without an ID always comes back.
+		Assert.Equal(new[] { -1 }, StageManager.Instance.ItemControllerList.Select(item => item.CoinID));
 	}
 
 	[Fact]
@@ -250,6 +270,25 @@ public class StageObjectTests
 		Assert.Contains(robots, robot => robot.State == CharacterBaseController.Status.Walk);
 		Assert.Contains("not reached", session.Execute("tap ScreenUICanvas/Guide/SkillButton"));
 		Assert.Equal(5, PlayerManager.Instance.SkillRobotCount);
+	}
+
+	[Fact]
+	public void APieceDroppedOnABoxedRobotCrushesIt()
+	{
+		StageJsonData layout = Layout();
+		layout.map[19] = "10100001010000000";
+		layout.map[20] = "10100001010000001";
+		HostSession session = Play(layout);
+		// A robot (as Character_03's skill calls it) in the box at column 8, under the falling piece; the player stays boxed at column 1.
+		RobotManager.Instance.Create(Player.transform.localPosition + new Vector3(7 * 72f, 0f, 0f), CharacterBaseController.Dir.Right);
+
+		session.Execute("flick down");
+		session.Execute("flick down");
+		session.Execute("wait 4");
+
+		Assert.Empty(RobotManager.Instance.RobotControllers);
+		Assert.Equal(0, PlayerManager.Instance.SkillRobotCount);
+		Assert.False(StageManager.Instance.IsStageFailed);
 	}
 
 	[Fact]
