@@ -178,6 +178,17 @@ public static class SceneKit
 		Set(lifeTrade, "itemGetController", itemGet);
 		return lifeTrade;
 	}
+	/// <summary>The coin store stand-in (StoreStandIn), the same on the area map and in a stage.</summary>
+	public static StoreStandIn Store()
+	{
+		StoreStandIn store = Popup<StoreStandIn>(null, "StorePopup");
+		Transform window = store.transform.Find("Window");
+		Text(window, "Content", "Store: nothing can be bought here.");
+		Set(store, "closeButton", Button(window, "CloseButton", "Close"));
+		Set(store, "graphicRaycaster", store.GetComponent<GraphicRaycaster>());
+		return store;
+	}
+
 	/// <summary>The screen fader every scene holds: a black Image at FaderCanvas/ScreenFader.</summary>
 	public static ScreenFader Fader()
 	{

@@ -188,10 +188,19 @@ public class AreaMapTests
 		Tap(s, "CoinShortagePopup/Window/NoButton");
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.StageSkip, Map.State);
+		// Yes leads to the store stand-in, which buys nothing; its close returns to the stage skip, which takes taps again.
+		Tap(s, "StageSkipPopup/Window/YesButton");
+		Tap(s, "CoinShortagePopup/Window/YesButton");
+		s.Execute("wait 1");
+		Assert.Equal(TransitionMap.Status.Store, Map.State);
+		Tap(s, "StorePopup/Window/CloseButton");
+		s.Execute("wait 1");
+		Assert.Equal(TransitionMap.Status.StageSkip, Map.State);
 		Tap(s, "StageSkipPopup/Window/NoButton");
 		s.Execute("wait 1");
 		Assert.Equal(TransitionMap.Status.StageSelect, Map.State);
 		Assert.False(App.UserData.StageDataList["Stage_1_02"].IsSkip);
+		Assert.Equal(999, App.UserData.Coin);
 	}
 
 	[Fact]

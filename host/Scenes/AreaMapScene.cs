@@ -164,6 +164,7 @@ public static class AreaMapScene
 
 		HelpController help = BuildHelp(optionRaycaster, fader, loginNotice);
 		SceneKit.Set(option, "helpController", help);
+		SceneKit.Store();
 
 		// The scene script.
 		AreaMap areaMap = SceneKit.Obj("AreaMap").AddComponent<AreaMap>();

@@ -112,6 +112,7 @@ public static class MainGameScene
 		SceneKit.Set(gameOver, "fire", SceneKit.Rect("Fire", gameOverRoot));
 		SceneKit.Set(gameOver, "itemGetController", itemGet);
 
+		SceneKit.Store();
 		SceneKit.NetworkError(null, fader);
 
 		// The scene script.
