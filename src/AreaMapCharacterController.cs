@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// エリアマップのキャラクター：選ばれたエリアまで歩く
+/// Area map character: walks to the chosen area
 /// </summary>
 public class AreaMapCharacterController : MonoBehaviour
 {
-    /// <summary>各エリアの立ち位置</summary>
+    /// <summary>Standing point of each area</summary>
     [SerializeField]
     private Transform[] areaPoints = new Transform[5];
 
-    /// <summary>移動速度（1秒あたり）</summary>
+    /// <summary>Movement speed (per second)</summary>
     [SerializeField]
     private float speed;
 
@@ -27,7 +27,7 @@ public class AreaMapCharacterController : MonoBehaviour
     }
 
     /// <summary>
-    /// AreaMap.Updateから毎フレーム呼ばれる
+    /// Called every frame from AreaMap.Update
     /// </summary>
     public void update()
     {

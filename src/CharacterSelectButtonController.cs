@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// ヘッダーのキャラ選択ボタン
+/// Character select button in the header
 /// </summary>
 public class CharacterSelectButtonController : MonoBehaviour
 {
-    /// <summary>キャラ選択ボタン</summary>
+    /// <summary>Character select button</summary>
     [SerializeField]
     private CustomButton button;
 
@@ -15,7 +15,7 @@ public class CharacterSelectButtonController : MonoBehaviour
     }
 
     /// <summary>
-    /// キャラ選択を開く（閉じると今のステートに戻る）
+    /// Opens character select (closing it returns to the current state)
     /// </summary>
     public void Open()
     {

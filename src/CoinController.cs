@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// 所持コインコントローラー
+/// Controller for the player's coins
 /// </summary>
 public class CoinController : MonoBehaviour {
-	/// <summary>所持コイン数値表示</summary>
+	/// <summary>Number display of the player's coins</summary>
 	[SerializeField]
 	private NumberSpriteController coinNumber;
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		// Copied every frame, as LifeController does, so trades and releases show at once.

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// ダメージブロック
+/// Damage block
 /// </summary>
 public class DamageBlockController : MonoBehaviour {
 	/// <summary>
-	/// 攻撃アニメーション再生
+	/// Plays the attack animation
 	/// </summary>
 	public void PlayAnimation() {
 		Animator animator = GetComponent<Animator>();

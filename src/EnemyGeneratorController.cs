@@ -1,26 +1,26 @@
 using UnityEngine;
 
 /// <summary>
-/// エネミージェネレータ（一定時間ごとにエネミーを出す、同時に出ているのはmax体まで）
+/// Enemy generator (makes an enemy at a fixed interval; at most max of them are out at once)
 /// </summary>
 public class EnemyGeneratorController : MonoBehaviour {
-	/// <summary>出すエネミーの種類</summary>
+	/// <summary>Type of enemy to make</summary>
 	private CharacterBaseController.Type type = CharacterBaseController.Type.Floating;
 
-	/// <summary>出す間隔（秒）</summary>
+	/// <summary>Interval between enemies (seconds)</summary>
 	private float interval = 5f;
 
-	/// <summary>同時に出ている最大数</summary>
+	/// <summary>Maximum number out at once</summary>
 	private int max = 1;
 
-	/// <summary>出ているエネミーの数</summary>
+	/// <summary>Number of enemies out</summary>
 	private int count = 0;
 
-	/// <summary>経過時間</summary>
+	/// <summary>Elapsed time</summary>
 	private float time = 0f;
 
 	/// <summary>
-	/// 設定
+	/// Setup
 	/// </summary>
 	public void Setup(CharacterBaseController.Type type, float interval, int max) {
 		this.type = type;
@@ -29,7 +29,7 @@ public class EnemyGeneratorController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		if (SingletonMonoBehaviour<StageObjectManager>.Instance.IsPause || SingletonMonoBehaviour<StageObjectManager>.Instance.IsTimeStop || count >= max) {
@@ -45,7 +45,7 @@ public class EnemyGeneratorController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 出したエネミーが倒された時の処理
+	/// Called when an enemy it made is defeated
 	/// </summary>
 	public void Delete() {
 		count--;

@@ -1,18 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// エネミージェネレータ管理
+/// Enemy generator manager
 /// </summary>
 public class EnemyGeneratorManager : SingletonMonoBehaviour<EnemyGeneratorManager> {
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	public void Init() {
-		// ジェネレータはBlockCanvasの下にあり、シーンと共に消える
+		// The generators are under BlockCanvas and go away with the scene
 	}
 
 	/// <summary>
-	/// ステージのエネミージェネレータを設定する
+	/// Sets up the stage's enemy generators
 	/// </summary>
 	public void SetGenerator() {
 		foreach (StageJsonData.GeneratorJson data in SingletonMonoBehaviour<StageManager>.Instance.JsonData.enemyGenerators) {

@@ -2,39 +2,39 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// エネミー管理
+/// Enemy manager
 /// </summary>
 public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
-	/// <summary>エネミーのプレハブのパス（CharacterBaseController.Type順）</summary>
+	/// <summary>Enemy prefab paths (in CharacterBaseController.Type order)</summary>
 	private static readonly string[] PrefabPaths = { null, "Enemy/WalkingEnemy", "Enemy/FloatingEnemy", "Enemy/SnapEnemy", "Enemy/BoringEnemy", "Enemy/DestructionEnemy" };
 
-	/// <summary>エネミー（IDが添字、削除された所はnull）</summary>
+	/// <summary>Enemies (indexed by ID, null where deleted)</summary>
 	private CharacterBaseController[] enemyControllers = new CharacterBaseController[0];
 
-	/// <summary>生成したフレーム（Start前のエネミーは更新しない）</summary>
+	/// <summary>Frame each was created in (an enemy is not updated before its Start)</summary>
 	private int[] createdFrames = new int[0];
 
-	/// <summary>エネミーの数（出現ブロックからのエネミーは数えない）</summary>
+	/// <summary>Number of enemies (enemies from appearance blocks are not counted)</summary>
 	private int enemyCount = 0;
 
-	/// <summary>エネミーのプレハブ</summary>
+	/// <summary>Enemy prefabs</summary>
 	private GameObject[] prefabs = new GameObject[PrefabPaths.Length];
 
-	/// <summary>タイムストップ中か（前フレーム）</summary>
+	/// <summary>Whether time was stopped (previous frame)</summary>
 	private bool isTimeStop = false;
 
-	/// <summary>消滅エフェクト</summary>
+	/// <summary>Disappearance effect</summary>
 	private GameObject disappearanceEffect = null;
 
 	/// <summary>
-	/// エネミーを取得
+	/// Gets the enemies
 	/// </summary>
 	public CharacterBaseController[] EnemyControllers {
 		get { return enemyControllers; }
 	}
 
 	/// <summary>
-	/// エネミーの数を取得・設定
+	/// Gets or sets the number of enemies
 	/// </summary>
 	public int EnemyCount {
 		get { return enemyCount; }
@@ -42,7 +42,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	public void Init() {
 		enemyControllers = new CharacterBaseController[0];
@@ -52,7 +52,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
-	/// ステージのエネミーを読み込む
+	/// Loads the stage's enemies
 	/// </summary>
 	public IEnumerator Load() {
 		for (int i = 1; i < PrefabPaths.Length; i++) {
@@ -73,7 +73,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
-	/// エネミーを生成する（ジェネレータから出すものは出現ブロックの制限付き）
+	/// Creates an enemy (one from a generator gets the appearance block restriction)
 	/// </summary>
 	public CharacterBaseController Create(CharacterBaseController.Type type, Vector2 position, EnemyGeneratorController generator) {
 		GameObject obj = Instantiate(prefabs[(int)type]) as GameObject;
@@ -107,7 +107,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
-	/// エネミーを削除する
+	/// Deletes an enemy
 	/// </summary>
 	public void Delete(int id) {
 		if (enemyControllers[id] != null) {
@@ -117,7 +117,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
-	/// 倒したエネミーを消す（消滅エフェクト、倒した敵カウント、BONUSスコア）
+	/// Removes a defeated enemy (disappearance effect, defeated enemy count, BONUS score)
 	/// </summary>
 	public void Strike(CharacterBaseController enemy) {
 		SingletonMonoBehaviour<StageManager>.Instance.CreateEffect(enemy.DisappearanceEffect, enemy.transform.localPosition);
@@ -133,7 +133,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
-	/// 全エネミーを消去する
+	/// Removes all enemies
 	/// </summary>
 	public new IEnumerator Destroy() {
 		for (int i = 0; i < enemyControllers.Length; i++) {
@@ -147,7 +147,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 	}
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		if (SingletonMonoBehaviour<StageObjectManager>.Instance.IsPause ||
@@ -155,7 +155,7 @@ public class EnemyManager : SingletonMonoBehaviour<EnemyManager> {
 			return;
 		}
 
-		// タイムストップの開始・終了でアニメーションを止める・戻す
+		// Stop the animations when time stop starts and restore them when it ends
 		bool timeStop = SingletonMonoBehaviour<StageObjectManager>.Instance.IsTimeStop;
 		bool isChangeTimeStop = (timeStop != isTimeStop);
 		isTimeStop = timeStop;

@@ -2,14 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// ファイア管理（触れたプレイヤーは燃えて死亡する）
+/// Fire manager (a player who touches fire burns to death)
 /// </summary>
 public class FireManager : SingletonMonoBehaviour<FireManager> {
-	/// <summary>ファイアの当たり判定</summary>
+	/// <summary>Fire collisions</summary>
 	private List<BoundCollision> fireList = new List<BoundCollision>();
 
 	/// <summary>
-	/// ステージのファイアを配置する
+	/// Places the stage's fires
 	/// </summary>
 	public void SetFire() {
 		fireList.Clear();
@@ -27,14 +27,14 @@ public class FireManager : SingletonMonoBehaviour<FireManager> {
 	}
 
 	/// <summary>
-	/// 破棄時処理
+	/// Cleanup on destroy
 	/// </summary>
 	public void onDestroy() {
 		fireList.Clear();
 	}
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		if (SingletonMonoBehaviour<StageObjectManager>.Instance.IsPause ||

@@ -2,15 +2,15 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// マップカメラ：保存した位置から始まり、エリア解放時にそのエリアへ寄る
+/// Map camera: starts at the saved position and moves to an area when that area is released
 /// </summary>
 public class MapController : MonoBehaviour
 {
-    /// <summary>マップカメラ</summary>
+    /// <summary>Map camera</summary>
     [SerializeField]
     private Camera mapCamera;
 
-    /// <summary>各エリアの位置</summary>
+    /// <summary>Position of each area</summary>
     [SerializeField]
     private Transform[] areaPoints = new Transform[5];
 
@@ -39,7 +39,7 @@ public class MapController : MonoBehaviour
     }
 
     /// <summary>
-    /// カメラの位置とサイズを保存
+    /// Saves the camera position and size
     /// </summary>
     public void Save()
     {

@@ -2,27 +2,27 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 操作ブロック管理
+/// Operation block manager
 /// Makes the stage's pieces in the order of StageJsonData.pieces; when a piece is needed and none is
 /// left, the stage fails with OnBlockOver.
 /// </summary>
 public class OperationBlockManager : SingletonMonoBehaviour<OperationBlockManager> {
-	/// <summary>出現する列</summary>
+	/// <summary>Spawn column</summary>
 	private const int SpawnX = 8;
 
-	/// <summary>出現する行</summary>
+	/// <summary>Spawn row</summary>
 	private const int SpawnY = 0;
 
-	/// <summary>操作ブロックの順番</summary>
+	/// <summary>Operation block order</summary>
 	private int[] pieces = new int[0];
 
-	/// <summary>次に出す操作ブロックの番号</summary>
+	/// <summary>Index of the next operation block to make</summary>
 	private int pieceIndex = 0;
 
-	/// <summary>現在の操作ブロック</summary>
+	/// <summary>Current operation block</summary>
 	private PieceController pieceController = null;
 
-	/// <summary>操作ブロック全使用イベント</summary>
+	/// <summary>Event raised when all operation blocks are used up</summary>
 	public event EventHandler OnBlockOver;
 
 	public PieceController PieceController {
@@ -30,14 +30,14 @@ public class OperationBlockManager : SingletonMonoBehaviour<OperationBlockManage
 	}
 
 	/// <summary>
-	/// 次の操作ブロックの形 (-1 when none is left)
+	/// Shape of the next operation block (-1 when none is left)
 	/// </summary>
 	public int NextBlockID {
 		get { return (pieceIndex < pieces.Length) ? pieces[pieceIndex] : -1; }
 	}
 
 	/// <summary>
-	/// 初期化 (the stage's layout must be read first)
+	/// Initialization (the stage's layout must be read first)
 	/// </summary>
 	public void Setup() {
 		pieces = SingletonMonoBehaviour<StageManager>.Instance.JsonData.pieces;
@@ -46,9 +46,9 @@ public class OperationBlockManager : SingletonMonoBehaviour<OperationBlockManage
 	}
 
 	/// <summary>
-	/// 次の操作ブロック生成
+	/// Creates the next operation block
 	/// </summary>
-	/// <param name="isFirst">ステージ開始時か</param>
+	/// <param name="isFirst">Whether the stage is just starting</param>
 	public void Create(bool isFirst) {
 		if (pieceIndex >= pieces.Length) {
 			// The last, empty piece stays the current one so the characters still find it.
@@ -73,7 +73,7 @@ public class OperationBlockManager : SingletonMonoBehaviour<OperationBlockManage
 	}
 
 	/// <summary>
-	/// インゲーム終了時の破棄
+	/// Cleanup when the in-game play ends
 	/// </summary>
 	public void onDestroy() {
 		pieceController = null;

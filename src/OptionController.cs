@@ -2,35 +2,35 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// オプションメニュー：BGM・SEのON/OFFとヘルプ
+/// Option menu: BGM and SE on/off, and help
 /// </summary>
 public class OptionController : MonoBehaviour
 {
-	/// <summary>オプションのレイキャスト</summary>
+	/// <summary>Option raycaster</summary>
 	[SerializeField] GraphicRaycaster graphicRaycaster;
 
-	/// <summary>メニュー</summary>
+	/// <summary>Menu</summary>
 	[SerializeField] GameObject menu;
 
-	/// <summary>オプションボタン（メニューの開閉）</summary>
+	/// <summary>Option button (opens and closes the menu)</summary>
 	[SerializeField] CustomButton optionButton;
 
-	/// <summary>BGMボタン</summary>
+	/// <summary>BGM button</summary>
 	[SerializeField] CustomButton bgmButton;
 
-	/// <summary>SEボタン</summary>
+	/// <summary>SE button</summary>
 	[SerializeField] CustomButton seButton;
 
-	/// <summary>HELPボタン</summary>
+	/// <summary>HELP button</summary>
 	[SerializeField] CustomButton helpButton;
 
-	/// <summary>BGMのON/OFF表示</summary>
+	/// <summary>BGM on/off display</summary>
 	[SerializeField] SwitchSpriteController bgmSprite;
 
-	/// <summary>SEのON/OFF表示</summary>
+	/// <summary>SE on/off display</summary>
 	[SerializeField] SwitchSpriteController seSprite;
 
-	/// <summary>ヘルプコントローラ</summary>
+	/// <summary>Help controller</summary>
 	[SerializeField] HelpController helpController;
 
 	void Start()

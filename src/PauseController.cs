@@ -2,32 +2,32 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// ポーズ
+/// Pause
 /// Stops the stage and the BGM while open; resume goes back to the stage, retire asks ConfirmRetire.
 /// </summary>
 public class PauseController : MonoBehaviour {
-	/// <summary>ポーズウィンドウ</summary>
+	/// <summary>Pause window</summary>
 	[SerializeField]
 	private GameObject window;
 
-	/// <summary>レイキャスト (ConfirmRetire turns it off on retire)</summary>
+	/// <summary>Raycaster (ConfirmRetire turns it off on retire)</summary>
 	[SerializeField]
 	private GraphicRaycaster graphicRaycaster;
 
-	/// <summary>再開ボタン</summary>
+	/// <summary>Resume button</summary>
 	[SerializeField]
 	private CustomButton resumeButton;
 
-	/// <summary>リタイアボタン</summary>
+	/// <summary>Retire button</summary>
 	[SerializeField]
 	private CustomButton retireButton;
 
-	/// <summary>リタイア確認</summary>
+	/// <summary>Retire confirmation</summary>
 	[SerializeField]
 	private ConfirmRetire confirmRetire;
 
 	/// <summary>
-	/// 初期処理
+	/// Initial setup
 	/// </summary>
 	private void Start() {
 		window.SetActive(false);
@@ -36,7 +36,7 @@ public class PauseController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 開く
+	/// Opens the pause
 	/// </summary>
 	public void Open() {
 		SingletonMonoBehaviour<StageObjectManager>.Instance.IsPause = true;
@@ -46,7 +46,7 @@ public class PauseController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 再開ボタンクリック
+	/// Resume button click
 	/// </summary>
 	private void OnClickResumeButton() {
 		window.SetActive(false);
@@ -55,7 +55,7 @@ public class PauseController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// リタイアボタンクリック
+	/// Retire button click
 	/// </summary>
 	private void OnClickRetireButton() {
 		confirmRetire.Open();

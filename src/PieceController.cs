@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 操作ブロック (the falling piece)
+/// Operation block (the falling piece)
 /// A piece moves one grid cell a move, in three 24-unit steps, one step every Speed seconds. It falls
 /// a cell on its own every fall interval, rests on characters below it (which may crush them), and
 /// becomes fixed blocks once it stands on a fixed block at a fall tick or at a down move.
@@ -12,61 +12,61 @@ using UnityEngine;
 /// </summary>
 public class PieceController : MonoBehaviour {
 	/// <summary>
-	/// 状態
+	/// Status
 	/// </summary>
 	public enum Status {
-		None,	// 自然落下中・停止中
-		Move,	// 入力による移動中
-		Fixed	// 固定済み
+		None,	// Falling on its own or stopped
+		Move,	// Moving by input
+		Fixed	// Fixed in place
 	}
 
-	/// <summary>1ステップの移動量</summary>
+	/// <summary>Distance of one step</summary>
 	private const float StepSize = 24f;
 
-	/// <summary>ドロップの1ステップの時間</summary>
+	/// <summary>Time of one step while dropping</summary>
 	private const float DropSpeed = 0.01f;
 
-	/// <summary>形 (cells gx, gy; gy grows downward), indexed by piece id 0..8</summary>
+	/// <summary>Shapes (cells gx, gy; gy grows downward), indexed by piece id 0..8</summary>
 	private static readonly int[][] Shapes = new int[][] {
-		new int[] { 0, 0 },								// 0: 1マス
-		new int[] { 0, 0, 1, 0 },						// 1: 横2
-		new int[] { 0, 0, 0, 1 },						// 2: 縦2
-		new int[] { 0, 0, 1, 0, 2, 0 },					// 3: 横3
-		new int[] { 0, 0, 0, 1, 0, 2 },					// 4: 縦3
+		new int[] { 0, 0 },								// 0: single cell
+		new int[] { 0, 0, 1, 0 },						// 1: horizontal 2
+		new int[] { 0, 0, 0, 1 },						// 2: vertical 2
+		new int[] { 0, 0, 1, 0, 2, 0 },					// 3: horizontal 3
+		new int[] { 0, 0, 0, 1, 0, 2 },					// 4: vertical 3
 		new int[] { 0, 0, 0, 1, 1, 1 },					// 5: L
 		new int[] { 1, 0, 1, 1, 0, 1 },					// 6: J
-		new int[] { 0, 0, 1, 0, 0, 1, 1, 1 },			// 7: 四角
+		new int[] { 0, 0, 1, 0, 0, 1, 1, 1 },			// 7: square
 		new int[] { 0, 0, 1, 0, 2, 0, 1, 1 },			// 8: T
 	};
 
-	/// <summary>ブロック一覧</summary>
+	/// <summary>Blocks</summary>
 	private List<BlockData> blockList = new List<BlockData>();
 
-	/// <summary>入力方向</summary>
+	/// <summary>Input direction</summary>
 	private ConstValues.GameConst.MoveDir inputDir = ConstValues.GameConst.MoveDir.None;
 
-	/// <summary>状態</summary>
+	/// <summary>Status</summary>
 	private Status status = Status.None;
 
-	/// <summary>自然落下の間隔</summary>
+	/// <summary>Interval of the fall on its own</summary>
 	private float fallInterval = 1f;
 
-	/// <summary>自然落下の計測時間</summary>
+	/// <summary>Timer of the fall on its own</summary>
 	private float fallTime = 0f;
 
-	/// <summary>移動方向</summary>
+	/// <summary>Move direction</summary>
 	private ConstValues.GameConst.MoveDir moveDir = ConstValues.GameConst.MoveDir.None;
 
-	/// <summary>残りステップ数</summary>
+	/// <summary>Steps left</summary>
 	private int moveStep = 0;
 
-	/// <summary>1ステップの時間</summary>
+	/// <summary>Time of one step</summary>
 	private float moveSpeed = 0.03f;
 
-	/// <summary>ステップ計測時間</summary>
+	/// <summary>Step timer</summary>
 	private float moveTime = 0f;
 
-	/// <summary>ドロップ中か</summary>
+	/// <summary>Whether it is dropping</summary>
 	private bool isDrop = false;
 
 	public List<BlockData> BlockList {
@@ -82,7 +82,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 生成: the blocks of shape id, the top-left cell at grid (x, y)
+	/// Creates the piece: the blocks of shape id, the top-left cell at grid (x, y)
 	/// </summary>
 	public void Setup(int id, int x, int y, float interval) {
 		fallInterval = interval;
@@ -111,7 +111,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 入力による移動
+	/// Move by input
 	/// </summary>
 	private void PieceMoved(object sender, BlockDragController.PieceMovedEventArgs e) {
 		StageManager stageManager = SingletonMonoBehaviour<StageManager>.Instance;
@@ -120,7 +120,7 @@ public class PieceController : MonoBehaviour {
 			return;
 		}
 
-		// 自然落下中のステップは先に終える
+		// Finish the steps of a fall on its own first
 		while (moveStep > 0) {
 			Step();
 		}
@@ -143,7 +143,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 更新 (called by StageObjectManager while the stage runs)
+	/// Update (called by StageObjectManager while the stage runs)
 	/// </summary>
 	public void update() {
 		if (status == Status.Fixed) {
@@ -172,7 +172,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 1マス移動開始
+	/// Starts a one-cell move
 	/// </summary>
 	private void StartMove(ConstValues.GameConst.MoveDir dir, float speed, bool isInput) {
 		moveDir = dir;
@@ -186,10 +186,10 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 1ステップ移動
+	/// Moves one step
 	/// </summary>
 	private void Step() {
-		// 下にキャラクターがいる場合は乗ったまま止まる
+		// With a character below, the piece stops and stays on it
 		if (moveDir == ConstValues.GameConst.MoveDir.Down && GetHitCharacter(moveDir, StepSize) != null) {
 			moveStep = 0;
 		}
@@ -208,7 +208,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 移動終了
+	/// Ends the move
 	/// </summary>
 	private void EndMove() {
 		if (status == Status.Move) {
@@ -222,7 +222,7 @@ public class PieceController : MonoBehaviour {
 			status = Status.None;
 		}
 
-		// ドロップは着地するまで落ち続ける
+		// A drop keeps falling until it lands
 		if (isDrop) {
 			if (IsBlockedDown()) {
 				Fix();
@@ -237,7 +237,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 固定する: the blocks become the stage's fixed blocks and the next piece comes
+	/// Fixes the piece: the blocks become the stage's fixed blocks and the next piece comes
 	/// </summary>
 	private void Fix() {
 		for (int i = 0; i < blockList.Count; i++) {
@@ -258,7 +258,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 下に固定ブロックかグリッドの底があるか
+	/// Whether a fixed block or the bottom of the grid is below
 	/// </summary>
 	private bool IsBlockedDown() {
 		for (int i = 0; i < blockList.Count; i++) {
@@ -270,7 +270,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 横に1マス動けるか: inside the grid, no fixed block, and no character that would be pushed into a wall
+	/// Whether it can move one cell sideways: inside the grid, no fixed block, and no character that would be pushed into a wall
 	/// </summary>
 	private bool IsCanMoveSide(ConstValues.GameConst.MoveDir dir) {
 		float move = (dir == ConstValues.GameConst.MoveDir.Right) ? 72f : -72f;
@@ -290,7 +290,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 固定ブロックに当たるか (the piece moved by move in checkDir)
+	/// Whether it hits a fixed block (the piece moved by move in checkDir)
 	/// </summary>
 	public bool IsHitFixedBlock(ConstValues.GameConst.MoveDir checkDir, float move) {
 		bool isHit = false;
@@ -303,7 +303,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ブロック単体が固定ブロックに当たるか (that block moved by move in checkDir)
+	/// Whether a single block hits a fixed block (that block moved by move in checkDir)
 	/// </summary>
 	public bool IsHitFixedBlockSimple(ConstValues.GameConst.MoveDir checkDir, float move, BlockData block) {
 		Vector3 offset = GetOffset(checkDir, move);
@@ -326,7 +326,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 当たるキャラクター (the piece moved by move in checkDir)
+	/// The character it hits (the piece moved by move in checkDir)
 	/// </summary>
 	private CharacterBaseController GetHitCharacter(ConstValues.GameConst.MoveDir checkDir, float move) {
 		CharacterBaseController hit = null;
@@ -343,7 +343,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ピースの移動 (all blocks' collisions follow)
+	/// Moves the piece (all blocks' collisions follow)
 	/// </summary>
 	private void Shift(ConstValues.GameConst.MoveDir dir, float move) {
 		transform.localPosition += GetOffset(dir, move);
@@ -367,7 +367,7 @@ public class PieceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ピースに関わるキャラクター: the player, the enemies and the items on the stage
+	/// Characters the piece acts on: the player, the enemies, the robots and the items on the stage
 	/// </summary>
 	private List<CharacterBaseController> GetCharacters() {
 		List<CharacterBaseController> list = new List<CharacterBaseController>();

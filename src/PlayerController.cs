@@ -3,53 +3,53 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// プレイヤー
+/// Player
 /// Walks, climbs, falls and rides by the rules of CharacterBaseController; picks up items, dies on a
 /// deep fall, a damage block, an enemy, fire or a crush (a barrier takes one hit), and clears the
 /// stage at the goal.
 /// </summary>
 public class PlayerController : CharacterBaseController {
 	/// <summary>
-	/// 死亡の種類 (GameOverController shows sprite deadType + characterIndex * 5)
+	/// Death type (GameOverController shows sprite deadType + characterIndex * 5)
 	/// </summary>
 	public enum Dead {
-		Crush		= 0,	// 潰された
-		DeepFall	= 1,	// 奈落に落ちた
-		Damage		= 2,	// ダメージブロック
-		Enemy		= 3,	// エネミー
-		Fire		= 4		// 炎
+		Crush		= 0,	// Crushed
+		DeepFall	= 1,	// Fell into the abyss
+		Damage		= 2,	// Damage block
+		Enemy		= 3,	// Enemy
+		Fire		= 4		// Fire
 	}
 
-	/// <summary>バリアが守った後の無敵時間</summary>
+	/// <summary>Invincible time after the barrier has taken a hit</summary>
 	private const float InvincibleDuration = 1.5f;
 
-	/// <summary>ステージ成功時のイベント</summary>
+	/// <summary>Event on stage success</summary>
 	public static event EventHandler StageSuccess;
 
-	/// <summary>ステージ失敗時のイベント</summary>
+	/// <summary>Event on stage failure</summary>
 	public static event EventHandler StageFailed;
 
-	/// <summary>死亡SE</summary>
+	/// <summary>Death SE</summary>
 	[SerializeField]
 	private AudioClip seDead;
 
-	/// <summary>バリア表示</summary>
+	/// <summary>Barrier display</summary>
 	[SerializeField]
 	private GameObject barrier;
 
-	/// <summary>死亡の種類</summary>
+	/// <summary>Death type</summary>
 	private Dead deadType = Dead.Crush;
 
-	/// <summary>バリア装備中か</summary>
+	/// <summary>Whether a barrier is equipped</summary>
 	private bool isBarrier = false;
 
-	/// <summary>スキルのバリアか</summary>
+	/// <summary>Whether it is the skill's barrier</summary>
 	private bool isSkillBarrier = false;
 
-	/// <summary>無敵時間</summary>
+	/// <summary>Invincible time</summary>
 	private float invincibleTime = 0f;
 
-	/// <summary>ステージ失敗を通知したか</summary>
+	/// <summary>Whether the stage failure has been sent</summary>
 	private bool isFailed = false;
 
 	public Dead DeadType {
@@ -57,7 +57,7 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	private void Start() {
 		base.Start();
@@ -74,14 +74,14 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 更新 (called by StageObjectManager while the stage runs)
+	/// Update (called by StageObjectManager while the stage runs)
 	/// </summary>
 	public override void update() {
 		if (State == Status.Dead || State == Status.GameClear || isFailed) {
 			return;
 		}
 
-		// 開始アニメーションの後に歩き出す
+		// Start walking after the start animation
 		if (State == Status.GameStart) {
 			if (Animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f) {
 				SetState(Status.Idle);
@@ -120,7 +120,7 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// アイテム取得
+	/// Item pickup
 	/// </summary>
 	private void CheckItem() {
 		List<ItemController> items = new List<ItemController>(SingletonMonoBehaviour<StageManager>.Instance.ItemControllerList);
@@ -133,7 +133,7 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// エネミーとの接触
+	/// Contact with enemies
 	/// </summary>
 	private void CheckEnemy() {
 		CharacterBaseController[] enemies = SingletonMonoBehaviour<EnemyManager>.Instance.EnemyControllers;
@@ -146,7 +146,7 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// ゴール判定
+	/// Goal check
 	/// </summary>
 	private void CheckGoal() {
 		GoalData goal = SingletonMonoBehaviour<StageManager>.Instance.Goal;
@@ -168,7 +168,7 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// ダメージを受ける: a barrier takes the hit, else the player dies
+	/// Takes damage: a barrier takes the hit, else the player dies
 	/// </summary>
 	public void Damage(Dead type) {
 		if (invincibleTime > 0f || State == Status.Dead) {
@@ -187,7 +187,7 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 死亡
+	/// Death
 	/// </summary>
 	private void Die(Dead type) {
 		deadType = type;
@@ -196,14 +196,14 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 死亡アニメーション終了
+	/// End of the death animation
 	/// </summary>
 	protected override void CharacterDead() {
 		NotifyFailed();
 	}
 
 	/// <summary>
-	/// 潰された
+	/// Crushed
 	/// </summary>
 	protected override void Crushed() {
 		base.Crushed();
@@ -223,9 +223,9 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// バリアを装備する
+	/// Equips a barrier
 	/// </summary>
-	/// <param name="isSkill">スキルによるバリアか</param>
+	/// <param name="isSkill">Whether the barrier comes from the skill</param>
 	public void EquipmentBarrier(bool isSkill) {
 		isBarrier = true;
 		isSkillBarrier = isSkill;
@@ -235,7 +235,7 @@ public class PlayerController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// スキルのバリアを装備中か
+	/// Whether the skill's barrier is equipped
 	/// </summary>
 	public bool IsCheckEquipSkillBarrier() {
 		return isBarrier && isSkillBarrier;

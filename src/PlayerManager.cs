@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// プレイヤー管理
+/// Player manager
 /// </summary>
 public class PlayerManager : SingletonMonoBehaviour<PlayerManager> {
-	/// <summary>プレイヤー</summary>
+	/// <summary>Player</summary>
 	private PlayerController playerController = null;
 
-	/// <summary>スキルで出したロボットの数</summary>
+	/// <summary>Number of robots made by the skill</summary>
 	private int skillRobotCount = 0;
 
 	public PlayerController PlayerController {
@@ -20,10 +20,10 @@ public class PlayerManager : SingletonMonoBehaviour<PlayerManager> {
 	}
 
 	/// <summary>
-	/// プレイヤー生成: the character prefab under BlockCanvas, its feet at position
+	/// Creates the player: the character prefab under BlockCanvas, its feet at position
 	/// </summary>
-	/// <param name="characterID">キャラクターID</param>
-	/// <param name="position">位置</param>
+	/// <param name="characterID">Character ID</param>
+	/// <param name="position">Position</param>
 	public void Create(string characterID, Vector2 position) {
 		GameObject prefab = Resources.Load("Player") as GameObject;
 		GameObject player = Instantiate(prefab, SingletonMonoBehaviour<StageManager>.Instance.BlockCanvas) as GameObject;
@@ -39,7 +39,7 @@ public class PlayerManager : SingletonMonoBehaviour<PlayerManager> {
 	}
 
 	/// <summary>
-	/// インゲーム終了時の破棄
+	/// Cleanup when the in-game play ends
 	/// </summary>
 	public void onDestroy() {
 		playerController = null;

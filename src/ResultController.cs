@@ -4,54 +4,54 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// リザルト
+/// Result
 /// Shows the clear's score, play time, rank and coins, adds the coins, and on the OK button sends the
 /// scores, shows the clear-count interstitial when it is due and goes back to the area map.
 /// </summary>
 public class ResultController : MonoBehaviour {
-	/// <summary>レイキャスト</summary>
+	/// <summary>Raycaster</summary>
 	[SerializeField]
 	private GraphicRaycaster graphicRaycaster;
 
-	/// <summary>スコア</summary>
+	/// <summary>Score</summary>
 	[SerializeField]
 	private Text scoreText;
 
-	/// <summary>プレイ時間</summary>
+	/// <summary>Play time</summary>
 	[SerializeField]
 	private Text timeText;
 
-	/// <summary>クリアランク</summary>
+	/// <summary>Clear rank</summary>
 	[SerializeField]
 	private Text rankText;
 
-	/// <summary>獲得コイン</summary>
+	/// <summary>Coins earned</summary>
 	[SerializeField]
 	private Text coinText;
 
-	/// <summary>OKボタン</summary>
+	/// <summary>OK button</summary>
 	[SerializeField]
 	private CustomButton okButton;
 
-	/// <summary>画面フェーダー</summary>
+	/// <summary>Screen fader</summary>
 	[SerializeField]
 	private ScreenFader screenFader;
 
-	/// <summary>インタースティシャル表示フラグ</summary>
+	/// <summary>Whether to show the interstitial</summary>
 	private bool isShowInterstitial = false;
 
-	/// <summary>インタースティシャルが閉じられたか</summary>
+	/// <summary>Whether the interstitial has been closed</summary>
 	private bool isCloseInterstitial = false;
 
 	/// <summary>
-	/// 初期処理
+	/// Initial setup
 	/// </summary>
 	private void Start() {
 		okButton.onClick.AddListener(OnClickOkButton);
 	}
 
 	/// <summary>
-	/// リザルト表示
+	/// Shows the result
 	/// </summary>
 	public void Open() {
 		StageManager stageManager = SingletonMonoBehaviour<StageManager>.Instance;
@@ -70,12 +70,12 @@ public class ResultController : MonoBehaviour {
 			stageData.HighScore = stageManager.Score;
 		}
 
-		// 集めたコインを追加
+		// Add the collected coins
 		if (stageManager.CollectCoin > 0) {
 			userData.AddCoin(stageManager.CollectCoin);
 		}
 
-		// クリア回数によるインタースティシャル判定
+		// Decide on the interstitial by the clear count
 		isShowInterstitial = false;
 		if (!userData.IsReleasedInterstitial) {
 			isShowInterstitial = userData.IsCheckCharacterClearedStage();
@@ -85,7 +85,7 @@ public class ResultController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// OKボタンクリック
+	/// OK button click
 	/// </summary>
 	private void OnClickOkButton() {
 		graphicRaycaster.enabled = false;
@@ -94,7 +94,7 @@ public class ResultController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// インタースティシャルの後、フェードしてエリアマップへ
+	/// After the interstitial, fade out to the area map
 	/// </summary>
 	private IEnumerator WaitForFadeOut() {
 		if (isShowInterstitial && NetworkChecker.IsNetworkConnecting()) {
@@ -110,14 +110,14 @@ public class ResultController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// インタースティシャルの閉じるボタンが押された
+	/// The interstitial's close button was pressed
 	/// </summary>
 	private void AdfurikunIntersAdClose(int index) {
 		isCloseInterstitial = true;
 	}
 
 	/// <summary>
-	/// インタースティシャルが表示されなかった
+	/// The interstitial was not shown
 	/// </summary>
 	private void AdfurikunIntersAdNotDisplayed(int index) {
 		isCloseInterstitial = true;

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// レビューのお願い：YESでストアを開く。どちらでも閉じてステージセレクトへ
+/// Review request: YES opens the store. Either answer closes it and goes to stage select
 /// </summary>
 public class ReviewController : SSPopupController
 {
-    /// <summary>ストアのURL</summary>
+    /// <summary>Store URL</summary>
     [SerializeField]
     private string storeURL;
 

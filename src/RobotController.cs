@@ -1,22 +1,22 @@
 using UnityEngine;
 
 /// <summary>
-/// ロボット（Character_03のスキルで呼び出すタスク焼鳥くん）コントローラー
+/// Robot (Task Yakitori-kun, called by Character_03's skill) controller
 /// </summary>
 public class RobotController : CharacterBaseController {
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	private void Start() {
 		base.Start();
 		WalkSpeed = 1.5f;
 		FallSpeed = 0.5f;
-		// タイムストップ中も動く
+		// Moves during time stop too
 		isDisableTimeStop = true;
 	}
 
 	/// <summary>
-	/// 更新（ワープに触れたらワープ開始）
+	/// Update (touching a warp starts a warp)
 	/// </summary>
 	public override void update() {
 		if (IsHitWarp()) {
@@ -28,7 +28,7 @@ public class RobotController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 潰された時の処理
+	/// Called when crushed
 	/// </summary>
 	protected override void Crushed() {
 		base.Crushed();
@@ -36,7 +36,7 @@ public class RobotController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 死亡処理
+	/// Death handling
 	/// </summary>
 	protected override void CharacterDead() {
 		base.CharacterDead();

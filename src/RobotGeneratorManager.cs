@@ -2,18 +2,18 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// ロボットジェネレータ管理（Character_03のスキルでプレイヤーの所にロボットを出す）
+/// Robot generator manager (Character_03's skill makes a robot where the player is)
 /// </summary>
 public class RobotGeneratorManager : SingletonMonoBehaviour<RobotGeneratorManager> {
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	public void Init() {
 		ActiveSkillController.SkillInvoked -= SkillInvoked;
 	}
 
 	/// <summary>
-	/// ジェネレータ設定
+	/// Generator setup
 	/// </summary>
 	public void SetGenerator() {
 		if (SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.CurrentCharacter.CharacterID == "Character_03") {
@@ -22,14 +22,14 @@ public class RobotGeneratorManager : SingletonMonoBehaviour<RobotGeneratorManage
 	}
 
 	/// <summary>
-	/// 破棄時処理
+	/// Cleanup on destroy
 	/// </summary>
 	public void onDestroy() {
 		ActiveSkillController.SkillInvoked -= SkillInvoked;
 	}
 
 	/// <summary>
-	/// スキルが呼び出された時の処理
+	/// Called when the skill is invoked
 	/// </summary>
 	private void SkillInvoked(object sender, EventArgs e) {
 		PlayerController player = SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController;

@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// ロボット管理
+/// Robot manager
 /// </summary>
 public class RobotManager : SingletonMonoBehaviour<RobotManager> {
-	/// <summary>ロボット</summary>
+	/// <summary>Robots</summary>
 	private List<RobotController> robotControllers = new List<RobotController>();
 
-	/// <summary>生成したフレーム（Start前のロボットは更新しない）</summary>
+	/// <summary>Frame each was created in (a robot is not updated before its Start)</summary>
 	private Dictionary<RobotController, int> createdFrames = new Dictionary<RobotController, int>();
 
-	/// <summary>ロボットのプレハブ</summary>
+	/// <summary>Robot prefab</summary>
 	private GameObject robotPrefab = null;
 
 	/// <summary>The robots on the stage.</summary>
@@ -21,7 +21,7 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 	}
 
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	public void Init() {
 		robotControllers.Clear();
@@ -29,7 +29,7 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 	}
 
 	/// <summary>
-	/// ロボットを読み込む
+	/// Loads the robot
 	/// </summary>
 	public IEnumerator Load() {
 		robotPrefab = Resources.Load("Robot") as GameObject;
@@ -37,7 +37,7 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 	}
 
 	/// <summary>
-	/// ロボットを生成する
+	/// Creates a robot
 	/// </summary>
 	public void Create(Vector2 position, CharacterBaseController.Dir dir) {
 		GameObject obj = Instantiate(robotPrefab) as GameObject;
@@ -59,7 +59,7 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 	}
 
 	/// <summary>
-	/// ロボットを削除する
+	/// Deletes a robot
 	/// </summary>
 	public void Delete(RobotController robot) {
 		robotControllers.Remove(robot);
@@ -69,7 +69,7 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 	}
 
 	/// <summary>
-	/// 全ロボットを消去する
+	/// Removes all robots
 	/// </summary>
 	public new IEnumerator Destroy() {
 		foreach (RobotController robot in robotControllers) {
@@ -83,7 +83,7 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 	}
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		if (SingletonMonoBehaviour<StageObjectManager>.Instance.IsPause ||
@@ -91,7 +91,7 @@ public class RobotManager : SingletonMonoBehaviour<RobotManager> {
 			return;
 		}
 
-		// シーンと共に消えたロボットは外す
+		// Drop the robots that went away with the scene
 		robotControllers.RemoveAll(robot => robot == null);
 
 		foreach (RobotController robot in robotControllers.ToArray()) {

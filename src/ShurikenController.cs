@@ -1,24 +1,24 @@
 using UnityEngine;
 
 /// <summary>
-/// 手裏剣コントローラー（向いている方向へ列に沿って飛び、最初に当たったエネミーを倒す。ブロックで止まる）
+/// Shuriken controller (flies along its row in the facing direction and defeats the first enemy it hits; a block stops it)
 /// </summary>
 public class ShurikenController : MonoBehaviour {
-	/// <summary>飛ぶ速さ（1秒あたり）</summary>
+	/// <summary>Flying speed (per second)</summary>
 	private const float Speed = 72f * 8f;
 
-	/// <summary>当たり判定</summary>
+	/// <summary>Collision</summary>
 	[SerializeField]
 	private BoundCollision boundCollision = null;
 
-	/// <summary>方向</summary>
+	/// <summary>Direction</summary>
 	private Dir dir = Dir.Right;
 
-	/// <summary>グリッド位置</summary>
+	/// <summary>Grid position</summary>
 	private Vector2 gridPosition = Vector2.zero;
 
 	/// <summary>
-	/// 方向
+	/// Direction
 	/// </summary>
 	public enum Dir {
 		Right,
@@ -26,21 +26,21 @@ public class ShurikenController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 方向を設定
+	/// Sets the direction
 	/// </summary>
 	public Dir Direction {
 		set { dir = value; }
 	}
 
 	/// <summary>
-	/// グリッド位置を設定
+	/// Sets the grid position
 	/// </summary>
 	public Vector2 GridPosition {
 		set { gridPosition = value; }
 	}
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		if (SingletonMonoBehaviour<StageObjectManager>.Instance.IsPause) {
@@ -50,7 +50,7 @@ public class ShurikenController : MonoBehaviour {
 		ExtendTransform.ChangePositionX(transform, (dir == Dir.Right ? Speed : -Speed) * Time.deltaTime);
 		boundCollision.UpdateCollision();
 
-		// 最初に当たったエネミーを倒す
+		// Defeat the first enemy hit
 		CharacterBaseController[] enemies = SingletonMonoBehaviour<EnemyManager>.Instance.EnemyControllers;
 		for (int i = 0; i < enemies.Length; i++) {
 			if (enemies[i] != null && enemies[i].State != CharacterBaseController.Status.Dead && boundCollision.IsOverlapCollision(enemies[i].BoundCollision)) {
@@ -61,14 +61,14 @@ public class ShurikenController : MonoBehaviour {
 			}
 		}
 
-		// ブロックに当たるか画面外に出たら消える
+		// Disappear on hitting a block or leaving the screen
 		if (IsHitBlock() || Mathf.Abs(transform.localPosition.x) > 720f) {
 			Destroy(gameObject);
 		}
 	}
 
 	/// <summary>
-	/// 固定ブロック（列の今いるマス）か操作ブロックに当たったか
+	/// Whether it hit a fixed block (its current cell in the row) or the operation block
 	/// </summary>
 	private bool IsHitBlock() {
 		BlockData fixedBlock = SingletonMonoBehaviour<StageManager>.Instance.GetBlockData(new Vector2(Mathf.Round((transform.localPosition.x + 576f) / 72f), gridPosition.y));

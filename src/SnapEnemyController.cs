@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// じゃんけんの人（床・壁・天井を歩くエネミー）コントローラー
+/// Rock-paper-scissors man (an enemy that walks on floors, walls and ceilings) controller
 /// </summary>
 public class SnapEnemyController : CharacterSnapBaseController {
-	/// <summary>変形SE</summary>
+	/// <summary>Deform SE</summary>
 	[SerializeField]
 	private AudioClip seCrush;
 
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	private void Start() {
 		base.Start();
@@ -19,14 +19,14 @@ public class SnapEnemyController : CharacterSnapBaseController {
 	}
 
 	/// <summary>
-	/// 攻撃された時の処理
+	/// Called when attacked
 	/// </summary>
 	public override void Strike() {
 		SingletonMonoBehaviour<EnemyManager>.Instance.Strike(this);
 	}
 
 	/// <summary>
-	/// 変形状態になったらの処理
+	/// Called when it becomes deformed
 	/// </summary>
 	protected override void Crushed() {
 		base.Crushed();
@@ -34,7 +34,7 @@ public class SnapEnemyController : CharacterSnapBaseController {
 	}
 
 	/// <summary>
-	/// 死亡処理
+	/// Death handling
 	/// </summary>
 	protected override void CharacterDead() {
 		base.CharacterDead();

@@ -3,65 +3,65 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// ステージ管理
+/// Stage manager
 /// Holds the stage's layout (StageJsonData), the placed blocks on the 17 x 22 grid and the play record
 /// (score, time, collected coins). Grid cell (x, y) is at (x * 72 - 576, -y * 72 + 695); a block's
 /// transform sits half a cell above so that BlockData.GetPosition() gives that cell position.
 /// </summary>
 public class StageManager : SingletonMonoBehaviour<StageManager> {
 	/// <summary>
-	/// 配置オブジェクトの種類 (the ids of StageJsonData.map)
+	/// Types of placed objects (the ids of StageJsonData.map)
 	/// </summary>
 	public enum ObjectType {
 		None				= 0,
-		FixBlock			= 1,	// 固定ブロック
-		BreakBlock			= 2,	// 壊せるブロック
-		DamageBlock			= 3,	// ダメージブロック
-		EnemyBlock			= 4,	// エネミーだけが通れないブロック
-		ForciblyBlock		= 5,	// 強制移動ブロック
-		TransparencyBlock	= 6		// 透明ブロック
+		FixBlock			= 1,	// Fixed block
+		BreakBlock			= 2,	// Breakable block
+		DamageBlock			= 3,	// Damage block
+		EnemyBlock			= 4,	// Block that only enemies cannot pass
+		ForciblyBlock		= 5,	// Forced-move block
+		TransparencyBlock	= 6		// Transparent block
 	}
 
-	/// <summary>グリッドの列数</summary>
+	/// <summary>Number of grid columns</summary>
 	public const int GridWidth = 17;
 
-	/// <summary>グリッドの行数</summary>
+	/// <summary>Number of grid rows</summary>
 	public const int GridHeight = 22;
 
-	/// <summary>配置ブロック</summary>
+	/// <summary>Placed blocks</summary>
 	private static BlockData[,] placementBlockData = new BlockData[GridWidth, GridHeight];
 
-	/// <summary>当たり判定するブロックの一覧</summary>
+	/// <summary>Blocks checked for collision</summary>
 	private static List<BlockData> blockDataCacheList = new List<BlockData>();
 
-	/// <summary>ダメージブロックがあるか</summary>
+	/// <summary>Whether there is a damage block</summary>
 	private static bool isExistDamageBlock = false;
 
-	/// <summary>強制移動ブロックがあるか</summary>
+	/// <summary>Whether there is a forced-move block</summary>
 	private static bool isExistForciblyBlock = false;
 
-	/// <summary>エリアID</summary>
+	/// <summary>Area ID</summary>
 	private int areaID = 1;
 
-	/// <summary>ステージID</summary>
+	/// <summary>Stage ID</summary>
 	private int stageID = 1;
 
-	/// <summary>ステージ配置データ</summary>
+	/// <summary>Stage layout data</summary>
 	private StageJsonData jsonData = null;
 
-	/// <summary>ブロック用キャンバス</summary>
+	/// <summary>Canvas for the blocks</summary>
 	private Transform blockCanvas = null;
 
-	/// <summary>ゴール</summary>
+	/// <summary>Goal</summary>
 	private GoalData goal = null;
 
-	/// <summary>ワープ (pairs 0-1 and 2-3)</summary>
+	/// <summary>Warps (pairs 0-1 and 2-3)</summary>
 	private WarpController[] warpControllers = new WarpController[4];
 
-	/// <summary>アイテム</summary>
+	/// <summary>Items</summary>
 	private List<ItemController> itemControllerList = new List<ItemController>();
 
-	/// <summary>集めたコインID</summary>
+	/// <summary>IDs of the collected coins</summary>
 	private List<int> collectCoinList = new List<int>();
 
 	public static BlockData[,] PlacementBlockData {
@@ -91,7 +91,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// ユーザーデータのステージID (Stage_1_01)
+	/// Stage ID in the user data (Stage_1_01)
 	/// </summary>
 	public string CurrentStageID {
 		get { return "Stage_" + areaID + "_" + string.Format("{0:00}", stageID); }
@@ -134,7 +134,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	public bool IsStageFailed { get; set; }
 
 	/// <summary>
-	/// ステージの初期化: the play record is cleared and the stage's layout file is read
+	/// Initializes the stage: the play record is cleared and the stage's layout file is read
 	/// </summary>
 	public void Reset() {
 		placementBlockData = new BlockData[GridWidth, GridHeight];
@@ -164,7 +164,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// ステージ読み込み: the blocks of the layout, the goal and the warps are placed under BlockCanvas
+	/// Loads the stage: the blocks of the layout, the goal, the warps and the items not yet collected are placed under BlockCanvas
 	/// </summary>
 	public IEnumerator Load() {
 		GameObject blockPrefab = Resources.Load("Block") as GameObject;
@@ -202,7 +202,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 			}
 		}
 
-		// ゴール
+		// Goal
 		GameObject goalPrefab = Resources.Load("Goal") as GameObject;
 		if (goalPrefab != null) {
 			GameObject goalObject = GameObject.Instantiate(goalPrefab, blockCanvas) as GameObject;
@@ -212,14 +212,14 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 			goal.BoundCollision.UpdateCollision();
 		}
 
-		// ワープ
+		// Warps
 		GameObject warpPrefab = Resources.Load("Warp") as GameObject;
 		for (int i = 0; i < jsonData.warps.Count && i < 2 && warpPrefab != null; i++) {
 			warpControllers[i * 2] = CreateWarp(warpPrefab, jsonData.warps[i].inX, jsonData.warps[i].inY);
 			warpControllers[i * 2 + 1] = CreateWarp(warpPrefab, jsonData.warps[i].outX, jsonData.warps[i].outY);
 		}
 
-		// アイテム (ID = ItemController.Type)
+		// Items (ID = ItemController.Type)
 		GameObject itemPrefab = Resources.Load("Item") as GameObject;
 		StageData stageData = SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.GetUserStageData(areaID, stageID);
 		for (int i = 0; i < jsonData.items.Count && itemPrefab != null; i++) {
@@ -245,7 +245,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// ワープ生成
+	/// Creates a warp
 	/// </summary>
 	private WarpController CreateWarp(GameObject prefab, int x, int y) {
 		GameObject warp = GameObject.Instantiate(prefab, blockCanvas) as GameObject;
@@ -258,14 +258,14 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// グリッドの位置 (where a character standing in the cell has its feet)
+	/// Position of a grid cell (where a character standing in the cell has its feet)
 	/// </summary>
 	public static Vector2 GetCellPosition(int x, int y) {
 		return new Vector2(x * 72f - 576f, y * -72f + 695f);
 	}
 
 	/// <summary>
-	/// グリッド (列, 行) のブロックを返す (null when empty or outside the grid)
+	/// Returns the block at grid (column, row) (null when empty or outside the grid)
 	/// </summary>
 	public BlockData GetBlockData(Vector2 gridPosition) {
 		int x = (int)gridPosition.x;
@@ -274,7 +274,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 			return null;
 		}
 		BlockData block = placementBlockData[x, y];
-		// 壊されたブロックは無いものとする
+		// A broken block counts as none
 		if (block == null || !blockDataCacheList.Contains(block)) {
 			return null;
 		}
@@ -282,7 +282,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// 固定ブロックとして配置する (a landed operation block)
+	/// Places it as a fixed block (a landed operation block)
 	/// </summary>
 	public void AddFixedBlock(BlockData block) {
 		Vector2 position = block.GetPosition();
@@ -302,16 +302,16 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// スコア加算
+	/// Adds score
 	/// </summary>
-	/// <param name="score">加算するスコア</param>
-	/// <param name="isItem">アイテムによる加算か</param>
+	/// <param name="score">Score to add</param>
+	/// <param name="isItem">Whether the score comes from an item</param>
 	public void AddScore(int score, bool isItem = false) {
 		Score += score;
 	}
 
 	/// <summary>
-	/// クリアランク (1 to 5) from the play time: under 30 s is 5, under 60 s 4, under 90 s 3, under 120 s 2, else 1
+	/// Clear rank (1 to 5) from the play time: under 30 s is 5, under 60 s 4, under 90 s 3, under 120 s 2, else 1
 	/// </summary>
 	public int CalculationClearRank() {
 		if (PlayTime < 30f) {
@@ -330,7 +330,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// エフェクト生成 (removed after its animation)
+	/// Creates an effect (removed after its animation)
 	/// </summary>
 	public void CreateEffect(GameObject effect, Vector2 position) {
 		if (effect == null) {
@@ -342,14 +342,14 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	}
 
 	/// <summary>
-	/// ブロックの破片生成
+	/// Creates block fragments
 	/// </summary>
 	public void CreateBlockFragment(Vector2 position) {
 		CreateEffect(Resources.Load("BlockFragment") as GameObject, position);
 	}
 
 	/// <summary>
-	/// インゲーム終了時の破棄
+	/// Cleanup when the in-game play ends
 	/// </summary>
 	public void onDestroy() {
 		placementBlockData = new BlockData[GridWidth, GridHeight];

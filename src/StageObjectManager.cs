@@ -1,21 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// ステージオブジェクト管理
+/// Stage object manager
 /// Each frame, while the stage is neither paused nor over, it counts the play time and updates the
 /// operation piece and the player. The enemy, robot and item managers drive theirs the same way.
 /// </summary>
 public class StageObjectManager : SingletonMonoBehaviour<StageObjectManager> {
-	/// <summary>タイムストップの時間(秒)</summary>
+	/// <summary>Time stop duration (seconds)</summary>
 	private const float TimeStopDuration = 5f;
 
-	/// <summary>ポーズ中か</summary>
+	/// <summary>Whether paused</summary>
 	private bool isPause = false;
 
-	/// <summary>タイムストップ中か</summary>
+	/// <summary>Whether time is stopped</summary>
 	private bool isTimeStop = false;
 
-	/// <summary>タイムストップ残り時間</summary>
+	/// <summary>Time stop time left</summary>
 	private float timeStopTime = 0f;
 
 	public bool IsPause {
@@ -28,7 +28,7 @@ public class StageObjectManager : SingletonMonoBehaviour<StageObjectManager> {
 	}
 
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	public void Init() {
 		isPause = false;
@@ -37,7 +37,7 @@ public class StageObjectManager : SingletonMonoBehaviour<StageObjectManager> {
 	}
 
 	/// <summary>
-	/// タイムストップ (for a while the stage objects that check IsTimeStop stand still)
+	/// Time stop (for a while the stage objects that check IsTimeStop stand still)
 	/// </summary>
 	public void TimeStop(bool enable) {
 		isTimeStop = enable;
@@ -45,7 +45,7 @@ public class StageObjectManager : SingletonMonoBehaviour<StageObjectManager> {
 	}
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		if (isPause) {
@@ -76,7 +76,7 @@ public class StageObjectManager : SingletonMonoBehaviour<StageObjectManager> {
 			player.update();
 		}
 
-		// アイテム: ItemController.update hides the base update, so it is called through ItemController
+		// Items: ItemController.update hides the base update, so it is called through ItemController
 		foreach (ItemController item in stageManager.ItemControllerList.ToArray()) {
 			item.update();
 		}

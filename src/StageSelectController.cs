@@ -4,48 +4,48 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// ステージセレクト：選択中エリアの20ステージと、10ステージごとのストーリー
+/// Stage select: the selected area's 20 stages, and a story after every 10 stages
 /// </summary>
 public class StageSelectController : MonoBehaviour
 {
-    /// <summary>ステージセレクトのレイキャスト</summary>
+    /// <summary>Stage select raycaster</summary>
     [SerializeField]
     private GraphicRaycaster graphicRaycaster;
 
-    /// <summary>エリアセレクトのレイキャスト</summary>
+    /// <summary>Area select raycaster</summary>
     [SerializeField]
     private GraphicRaycaster areaSelectGraphicRaycaster;
 
-    /// <summary>ヘッダーのレイキャスト</summary>
+    /// <summary>Header raycaster</summary>
     [SerializeField]
     private GraphicRaycaster headerGraphicRaycaster;
 
-    /// <summary>オプションのレイキャスト</summary>
+    /// <summary>Option raycaster</summary>
     [SerializeField]
     private GraphicRaycaster optionGraphicRaycaster;
 
-    /// <summary>ウィンドウ</summary>
+    /// <summary>Window</summary>
     [SerializeField]
     private GameObject window;
 
-    /// <summary>ウィンドウのアニメーター</summary>
+    /// <summary>Window animator</summary>
     [SerializeField]
     private Animator animator;
 
     /// <summary>
-    /// 項目：ステージ1～10、ストーリー、ステージ11～20、ストーリーの順（各項目の Root/Base がボタン）
+    /// Items: stages 1-10, story, stages 11-20, story, in that order (each item's Root/Base is its button)
     /// </summary>
     [SerializeField]
     private List<Transform> contentList = new List<Transform>();
 
-    /// <summary>閉じるボタン</summary>
+    /// <summary>Close button</summary>
     [SerializeField]
     private CustomButton closeButton;
 
     public List<Transform> ContentList { get { return contentList; } }
 
     /// <summary>
-    /// 開くアニメーション中のシーケンス（終わるとnull）
+    /// Sequence of the open animation (null when it ends)
     /// </summary>
     public Coroutine enterSequence { get; private set; }
 
@@ -76,7 +76,7 @@ public class StageSelectController : MonoBehaviour
     }
 
     /// <summary>
-    /// StageManager.AreaIDのエリアで開く
+    /// Opens on the area of StageManager.AreaID
     /// </summary>
     public void Open()
     {
@@ -125,12 +125,12 @@ public class StageSelectController : MonoBehaviour
                 button.interactable = stageData.IsPlayable;
                 title.text = stageData.Title;
 
-                // クリア済みはランクを表示
+                // Show the rank of a cleared stage
                 NumberSpriteController rank = item.FindChild("Root/Base/Rank").GetComponent<NumberSpriteController>();
                 rank.gameObject.SetActive(stageData.IsClear);
                 rank.NowValue = stageData.ClearRank;
 
-                // 遊べて未クリア・未スキップのステージはスキップできる
+                // A playable stage that is neither cleared nor skipped can be skipped
                 item.FindChild("Root/Skip").gameObject.SetActive(stageData.IsPlayable && !stageData.IsClear && !stageData.IsSkip);
             }
         }
@@ -170,7 +170,7 @@ public class StageSelectController : MonoBehaviour
             // A locked stage opens nothing, whoever presses its button.
             StageManager.Instance.StageID = GetStageID(index);
 
-            // ライフが無い時はライフ切れへ（閉じるとステージセレクトに戻る）
+            // With no lives left, go to life empty (closing it returns to stage select)
             if (userData.PlayerLife <= 0)
             {
                 transitionMap.RootState = TransitionMap.Status.StageSelect;
@@ -212,7 +212,7 @@ public class StageSelectController : MonoBehaviour
     }
 
     /// <summary>
-    /// ステージセレクトに戻る度に中身を更新（スキップ・解放の反映）
+    /// Refreshes the content on every return to stage select (to show skips and releases)
     /// </summary>
     private void StateChanged(object sender, System.EventArgs e)
     {

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// ステージスキップ：遊べるステージをアイテムの値段でスキップする（足りない時はコイン不足へ）
+/// Stage skip: skips a playable stage for the item's price (goes to coin shortage when short)
 /// </summary>
 public class StageSkipController : SSPopupController
 {
-    /// <summary>所持コイン表示</summary>
+    /// <summary>Player's coins display</summary>
     [SerializeField]
     private NumberSpriteController coin;
 
@@ -25,7 +25,7 @@ public class StageSkipController : SSPopupController
     }
 
     /// <summary>
-    /// StageManager.StageIDのステージをスキップするか聞く
+    /// Asks whether to skip the stage of StageManager.StageID
     /// </summary>
     public void Open()
     {

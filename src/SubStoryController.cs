@@ -3,17 +3,17 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// サブストーリー一覧：キャラ選択で選んだキャラクターのサブストーリー（解放済みを選べる）
+/// Sub story list: the sub stories of the character chosen in character select (released ones can be chosen)
 /// </summary>
 public class SubStoryController : CommonPopupController
 {
-	/// <summary>レイキャスト</summary>
+	/// <summary>Raycaster</summary>
 	[SerializeField] GraphicRaycaster graphicRaycaster;
 
-	/// <summary>CLOSEボタン</summary>
+	/// <summary>CLOSE button</summary>
 	[SerializeField] CustomButton closeButton;
 
-	/// <summary>サブストーリーのボタン（子にタイトルのText）</summary>
+	/// <summary>Sub story buttons (the title Text is a child)</summary>
 	[SerializeField] List<CustomButton> subStoryButtons = new List<CustomButton>();
 
 	new void Start()
@@ -42,7 +42,7 @@ public class SubStoryController : CommonPopupController
 	}
 
 	/// <summary>
-	/// サブストーリー一覧を開く
+	/// Opens the sub story list
 	/// </summary>
 	public void Open()
 	{
@@ -69,7 +69,7 @@ public class SubStoryController : CommonPopupController
 	}
 
 	/// <summary>
-	/// 閉じるとキャラ選択に戻る
+	/// Closing returns to character select
 	/// </summary>
 	protected override void ExitAnimationFinished()
 	{
@@ -96,14 +96,14 @@ public class SubStoryController : CommonPopupController
 
 		ApplicationManager.Instance.CurrentSubStoryData = ApplicationManager.Instance.UserData.SubStoryDataList[SubStoryData.GetScenarioID(index)];
 
-		// ステージセレクトから来た時は戻った時にステージセレクトも開く
+		// When it came from stage select, stage select opens too on the way back
 		TransitionManager.Instance.IsStageSelectToSubStory = transitionMap.RootState == TransitionMap.Status.StageSelect;
 
 		transitionMap.StepTo(TransitionMap.Status.GotoSubStory);
 	}
 
 	/// <summary>
-	/// キャラ選択のサブストーリーボタンで開く（AreaMapが先に開いた時はそのまま）
+	/// Opens from character select's sub story button (left as is when AreaMap opened it first)
 	/// </summary>
 	void StateChanged(object sender, System.EventArgs e)
 	{

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// タッチ入力管理
+/// Touch input manager
 /// Reads the first touch each frame: every movement raises SwipeDetected (its distance in percent of
 /// the screen width), the release raises SwipeEnded, and a fast short stroke is a flick, raised on
 /// release as FlickDetected. While a stroke counts as a flick, FlickIgnoreSwipeSuccess tells the
@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class TouchManager : SingletonMonoBehaviour<TouchManager> {
 	/// <summary>
-	/// 方向
+	/// Direction
 	/// </summary>
 	public enum Dir {
 		None,
@@ -24,28 +24,28 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager> {
 		RightDown
 	}
 
-	/// <summary>フリックとみなす1フレームの移動量(ピクセル)</summary>
+	/// <summary>Movement in one frame that counts as a flick (pixels)</summary>
 	private const float FlickFrameDistance = 40f;
 
-	/// <summary>フリックとみなすタッチ開始からの時間</summary>
+	/// <summary>Time from the touch start within which it counts as a flick</summary>
 	private const float FlickTime = 0.3f;
 
-	/// <summary>フリックされた時のイベント</summary>
+	/// <summary>Event raised on a flick</summary>
 	public static event EventHandler<FlickDetectedEventArgs> FlickDetected;
 
-	/// <summary>スワイプされた時のイベント</summary>
+	/// <summary>Event raised on a swipe</summary>
 	public static event EventHandler<SwipeDetectedEventArgs> SwipeDetected;
 
-	/// <summary>スワイプ終了時のイベント</summary>
+	/// <summary>Event raised when a swipe ends</summary>
 	public static event EventHandler SwipeEnded;
 
-	/// <summary>タッチ開始位置</summary>
+	/// <summary>Touch start position</summary>
 	private Vector2 beginPosition = Vector2.zero;
 
-	/// <summary>タッチ開始からの時間</summary>
+	/// <summary>Time since the touch start</summary>
 	private float touchTime = 0f;
 
-	/// <summary>フリック判定中でスワイプを無視するか</summary>
+	/// <summary>Whether a flick is detected and swipes are to be ignored</summary>
 	private bool flickIgnoreSwipeSuccess = false;
 
 	public bool FlickIgnoreSwipeSuccess {
@@ -53,7 +53,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager> {
 	}
 
 	/// <summary>
-	/// 更新
+	/// Update
 	/// </summary>
 	private void Update() {
 		if (Input.touchCount <= 0) {
@@ -97,7 +97,7 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager> {
 	}
 
 	/// <summary>
-	/// 8方向に変換 (screen y grows upward)
+	/// Converts to one of 8 directions (screen y grows upward)
 	/// </summary>
 	public static Dir GetDir(Vector2 v) {
 		if (v == Vector2.zero) {
@@ -118,27 +118,27 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager> {
 		return Dir.None;
 	}
 
-	/// <summary>フリックイベント引数</summary>
+	/// <summary>Flick event arguments</summary>
 	public class FlickDetectedEventArgs : EventArgs {
 		public FlickDetectedEventArgs(Dir dir) {
 			Dir = dir;
 		}
 
-		/// <summary>方向</summary>
+		/// <summary>Direction</summary>
 		public Dir Dir { get; private set; }
 	}
 
-	/// <summary>スワイプイベント引数</summary>
+	/// <summary>Swipe event arguments</summary>
 	public class SwipeDetectedEventArgs : EventArgs {
 		public SwipeDetectedEventArgs(Dir dir, Vector2 totalDistance) {
 			Dir = dir;
 			TotalDistance = totalDistance;
 		}
 
-		/// <summary>方向</summary>
+		/// <summary>Direction</summary>
 		public Dir Dir { get; private set; }
 
-		/// <summary>前回からの移動量 (percent of the screen width)</summary>
+		/// <summary>Movement since the previous frame (percent of the screen width)</summary>
 		public Vector2 TotalDistance { get; private set; }
 	}
 }

@@ -3,27 +3,27 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// チュートリアル
+/// Tutorial
 /// Shows the page of a tutorial; the tap of the next button closes the window.
 /// </summary>
 public class TutorialController : MonoBehaviour {
-	/// <summary>ページ画像</summary>
+	/// <summary>Page image</summary>
 	[SerializeField]
 	private SwitchSpriteController pageSprite;
 
-	/// <summary>ページの文字</summary>
+	/// <summary>Page text</summary>
 	[SerializeField]
 	private Text pageText;
 
-	/// <summary>次へボタン</summary>
+	/// <summary>Next button</summary>
 	[SerializeField]
 	private CustomButton nextButton;
 
-	/// <summary>閉じたか</summary>
+	/// <summary>Whether it has been closed</summary>
 	private bool isClosed = false;
 
 	/// <summary>
-	/// 開く
+	/// Opens
 	/// </summary>
 	public void Open(int tutorialID) {
 		pageSprite.Set(tutorialID);
@@ -32,7 +32,7 @@ public class TutorialController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 閉じるまで待つ (the window is destroyed after)
+	/// Waits until it is closed (the window is destroyed after)
 	/// </summary>
 	public IEnumerator Sequence() {
 		yield return new WaitUntil(() => isClosed);

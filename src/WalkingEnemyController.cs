@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// 地べたを歩くエネミーコントローラー（Walking、Destruction）
+/// Controller for enemies that walk on the ground (Walking, Destruction)
 /// </summary>
 public class WalkingEnemyController : CharacterBaseController {
-	/// <summary>変形SE</summary>
+	/// <summary>Deform SE</summary>
 	[SerializeField]
 	private AudioClip seCrush;
 
 	/// <summary>
-	/// 初期化
+	/// Initialization
 	/// </summary>
 	private void Start() {
 		base.Start();
@@ -19,7 +19,7 @@ public class WalkingEnemyController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 更新（ワープに触れたらワープ開始）
+	/// Update (touching a warp starts a warp)
 	/// </summary>
 	public override void update() {
 		if (IsHitWarp()) {
@@ -31,14 +31,14 @@ public class WalkingEnemyController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 攻撃された時の処理
+	/// Called when attacked
 	/// </summary>
 	public override void Strike() {
 		SingletonMonoBehaviour<EnemyManager>.Instance.Strike(this);
 	}
 
 	/// <summary>
-	/// 変形状態になったらの処理
+	/// Called when it becomes deformed
 	/// </summary>
 	protected override void Crushed() {
 		base.Crushed();
@@ -46,7 +46,7 @@ public class WalkingEnemyController : CharacterBaseController {
 	}
 
 	/// <summary>
-	/// 死亡処理
+	/// Death handling
 	/// </summary>
 	protected override void CharacterDead() {
 		base.CharacterDead();

@@ -1,20 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// ワープ
+/// Warp
 /// One end of a warp pair (StageManager.warpController 0-1 and 2-3); a character that enters one end
 /// comes out of the other unless that end is blocked.
 /// </summary>
 public class WarpController : MonoBehaviour {
-	/// <summary>アニメーター</summary>
+	/// <summary>Animator</summary>
 	[SerializeField]
 	private Animator animator = null;
 
-	/// <summary>当たり判定</summary>
+	/// <summary>Collision</summary>
 	[SerializeField]
 	private BoundCollision boundCollision = null;
 
-	/// <summary>グリッド位置</summary>
+	/// <summary>Grid position</summary>
 	private Vector2 gridPosition = Vector2.zero;
 
 	public Animator Animator {
@@ -31,14 +31,14 @@ public class WarpController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// キャラクターが出入りする位置
+	/// Position where characters go in and out
 	/// </summary>
 	public Vector2 Position {
 		get { return transform.localPosition; }
 	}
 
 	/// <summary>
-	/// 固定ブロックで塞がれているか
+	/// Whether a fixed block blocks it
 	/// </summary>
 	public bool IsHitFixedBlock() {
 		for (int i = 0; i < StageManager.BlockDataCacheList.Count; i++) {
@@ -51,7 +51,7 @@ public class WarpController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 操作ブロックで塞がれているか
+	/// Whether the operation block blocks it
 	/// </summary>
 	public bool IsHitOperationBlock() {
 		PieceController piece = SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController;
