@@ -181,11 +181,9 @@ public static class SceneKit
 	/// <summary>The coin store stand-in (StoreStandIn), the same on the area map and in a stage.</summary>
 	public static StoreStandIn Store()
 	{
-		StoreStandIn store = Popup<StoreStandIn>(null, "StorePopup");
-		Transform window = store.transform.Find("Window");
-		Text(window, "Content", "Store: nothing can be bought here.");
-		Set(store, "closeButton", Button(window, "CloseButton", "Close"));
-		Set(store, "graphicRaycaster", store.GetComponent<GraphicRaycaster>());
+		StoreStandIn store = Popup<StoreStandIn>(null, "StorePopup", false);
+		EngineHost.Get<Text>(store, "content").text = "Store: nothing can be bought here.";
+		Set(store, "noButton", Button(store.transform.Find("Window"), "CloseButton", "Close"));
 		return store;
 	}
 
