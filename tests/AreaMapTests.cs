@@ -248,6 +248,12 @@ public class AreaMapTests
 		Tap(s, "HelpPopup/Window/EnemyListButton");
 		Assert.NotNull(Find("HelpEnemyListPopup/Window"));
 		Tap(s, "HelpEnemyListPopup/Window/CloseButton");
+		App.GPGS_SignOut();
+		Tap(s, "HelpPopup/Window/AchievementButton");
+		Assert.NotNull(Find("LoginNoticePopup/Window"));
+		Assert.True(Tap(s, "LoginNoticePopup/Window/NoButton"));
+		Assert.Null(Find("LoginNoticePopup/Window"));
+		Assert.False(App.IsSignInGPGS);
 		Tap(s, "HelpPopup/Window/CloseButton");
 		Assert.Equal(TransitionMap.Status.AreaSelect, Map.State);
 		Assert.True(Tap(s, "HeaderCanvas/CharacterButton"));

@@ -159,10 +159,7 @@ public static class AreaMapScene
 		SceneKit.Set(subStory, "subStoryButtons", subStoryButtons);
 		SceneKit.Set(subStory, "closeButton", SceneKit.Button(Window(subStory), "CloseButton", "Close"));
 
-		LoginNoticeController loginNotice = SceneKit.Popup<LoginNoticeController>(null, "LoginNoticePopup", true, true);
-		OwnRaycaster(loginNotice);
-
-		HelpController help = BuildHelp(optionRaycaster, fader, loginNotice);
+		HelpController help = BuildHelp(optionRaycaster, fader);
 		SceneKit.Set(option, "helpController", help);
 		SceneKit.Store();
 
@@ -231,8 +228,8 @@ public static class AreaMapScene
 		SceneKit.Set(popup, "unknownName", new Sprite());
 	}
 
-	/// <summary>Help with its tutorial pages and enemy list; the option raycaster is the one it gives back on closing.</summary>
-	static HelpController BuildHelp(GraphicRaycaster optionRaycaster, ScreenFader fader, LoginNoticeController loginNotice)
+	/// <summary>Help with its tutorial pages, enemy list and sign-in notice (built after it, so above it); the option raycaster is the one it gives back on closing.</summary>
+	static HelpController BuildHelp(GraphicRaycaster optionRaycaster, ScreenFader fader)
 	{
 		HelpController help = SceneKit.Popup<HelpController>(null, "HelpPopup");
 		GraphicRaycaster helpRaycaster = OwnRaycaster(help);
@@ -267,6 +264,9 @@ public static class AreaMapScene
 		SceneKit.Set(enemyList, "scrollRect", scrollRect);
 		SceneKit.Set(enemyList, "content", content.transform);
 		SceneKit.Set(enemyList, "enemyItems", enemyItems);
+
+		LoginNoticeController loginNotice = SceneKit.Popup<LoginNoticeController>(null, "LoginNoticePopup", true, true);
+		OwnRaycaster(loginNotice);
 
 		SceneKit.Set(help, "optionGraphicRaycaster", optionRaycaster);
 		SceneKit.Set(help, "screenFader", fader);
