@@ -129,7 +129,8 @@ public class BoundCollision : MonoBehaviour
     {
 
         Vector2 position = simpleBoxCollider.transform.localPosition;
-        if (overrideParentPosition)
+        // Without a parent the collider's own position is used.
+        if (overrideParentPosition && simpleBoxCollider.transform.parent != null)
         {
 
             position = simpleBoxCollider.transform.parent.localPosition + simpleBoxCollider.transform.localPosition;

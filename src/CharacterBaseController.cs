@@ -1151,7 +1151,7 @@ public class CharacterBaseController : MonoBehaviour
 		}
 		else if (pieceCtrl.InputDir == ConstValues.GameConst.MoveDir.Down)
 		{
-            if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Right, 0f, false, false)) {
+            if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, 0f, false, false)) {
                 isPush = true;
             }
 		}

@@ -85,9 +85,8 @@ public class ConfirmRetire : SSPopupController
             {
                 yield return StartCoroutine(ShowInterstitial());
 
-                // Only the AdClose callback, or the not-ready branch in ShowInterstitial, sets
-                // isFinishInterstitial. If the ad is ready but AdClose never arrives, this wait
-                // never ends and the area map is never loaded.
+                // The AdClose or FailedPlaying callback, or the not-ready branch in
+                // ShowInterstitial, sets isFinishInterstitial.
                 yield return new WaitUntil(() => isFinishInterstitial);
 
                 // Puts the screen back to portrait after the ad, which may have changed the
@@ -200,6 +199,7 @@ public class ConfirmRetire : SSPopupController
                 break;
             case AdfurikunMovieInterstitialUtility.ADF_MovieStatus.FailedPlaying:
                 Debug.Log("FailedPlaying");
+                isFinishInterstitial = true;
                 break;
             case AdfurikunMovieInterstitialUtility.ADF_MovieStatus.AdClose:
                 Debug.Log("AdClose");

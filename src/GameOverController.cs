@@ -509,6 +509,9 @@ public class GameOverController : MonoBehaviour
 
 			// ゲームオーバー操作を有効化する
 			graphicRaycaster.enabled = true;
+
+			// The ads button takes taps again, so the player can retry the reward ad.
+			adsButton.interactable = true;
 			break;
 
 
@@ -636,13 +639,15 @@ public class GameOverController : MonoBehaviour
 		// 広告の再生エラー
 		case AdfurikunMovieInterstitialUtility.ADF_MovieStatus.FAILED_PLAYING:
 			Debug.Log("FailedPlaying");
+
+
+			// A failed interstitial ends the wait in WaitForFadeOut as a close does.
+			isFinishInterstitial = true;
 			break;
 
 
 		// 広告がクローズした
 		case AdfurikunMovieInterstitialUtility.ADF_MovieStatus.AD_CLOSE:
-			// AD_CLOSE is the only status that sets isFinishInterstitial, so a FAILED_PLAYING with
-			// no later close leaves WaitForFadeOut waiting.
 			Debug.Log("AdClose");
 
 

@@ -508,7 +508,7 @@ public class UserData
 				// full 600 s; e.g. 300 s left and 1,000 s away gives 700 s over, so 2 lives.
 				recoveryCount	= 1;
 				int elapsedTime = (int)timeSpan.TotalSeconds - (int)LifeRecoveryTime;
-				if(elapsedTime > 600)
+				if(elapsedTime >= 600)
 				{
 					recoveryCount	= (elapsedTime / 600) + 1;
 				}

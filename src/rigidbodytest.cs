@@ -12,8 +12,8 @@ public class rigidbodytest : MonoBehaviour {
 		if (Input.GetKeyDown (KeyCode.N))
 			iTween.ValueTo (gameObject, iTween.Hash (
 				"time", 1.0f,
-				"from", transform.localPosition.x,
-				"to", transform.localPosition.x + 300,
+				"from", transform.position.x,
+				"to", transform.position.x + 300,
 				"onupdate", "OnUpdate",
 				"oncomplete", "OnComplete")
 			);
@@ -21,7 +21,7 @@ public class rigidbodytest : MonoBehaviour {
 
 	void OnUpdate (float value) {
 		Debug.Log (value);
-		rigidbody2d.MovePosition (new Vector2 (value, transform.localPosition.y));
+		rigidbody2d.MovePosition (new Vector2 (value, transform.position.y));
 	}
 
 	void OnComplete () {

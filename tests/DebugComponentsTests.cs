@@ -128,6 +128,8 @@ public class DebugComponentsTests : IDisposable
 	{
 		BootDebugScene();
 		Transform body = GameObject.Find("rigidbodytest").transform;
+		// Away from the origin, the move is still 300 from where the body stands.
+		body.parent.localPosition = new Vector3(100f, 50f, 0f);
 		float x = body.localPosition.x;
 
 		EngineHost.PressKey(KeyCode.N);
@@ -136,6 +138,7 @@ public class DebugComponentsTests : IDisposable
 		EngineHost.Run(0.6f);
 
 		Assert.Equal(x + 300, body.localPosition.x, 3);
+		Assert.Equal(0f, body.localPosition.y, 3);
 		Assert.Contains("OnComplete", log.ToString());
 	}
 }

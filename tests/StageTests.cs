@@ -49,6 +49,13 @@ public class StageTests : IDisposable
 		return session;
 	}
 
+	/// <summary>The next movie interstitial (shown on the fourth game over or retire) fails to play.</summary>
+	static void InterstitialFailsOnTheNextEnd()
+	{
+		User.GameOverCount = 3;
+		GameObject.Find("AdfurikunMovieInterstitialUtility").GetComponent<AdfurikunMovieInterstitialUtility>().failsToPlay = true;
+	}
+
 	/// <summary>Frames until the condition holds (at most the given seconds).</summary>
 	static void RunUntil(Func<bool> condition, float seconds)
 	{
@@ -100,6 +107,7 @@ public class StageTests : IDisposable
 	public void UsingUpThePiecesTakesALifeAndOpensGameOver()
 	{
 		HostSession s = Play(1, 4, Layout(1, 20, 15, 20, new[] { 0 }, Box, Box, Floor));
+		InterstitialFailsOnTheNextEnd();
 		s.Execute("flick down");
 		s.Execute("flick down");
 		s.Execute("wait 3");
@@ -108,6 +116,7 @@ public class StageTests : IDisposable
 		Assert.Contains("button: GameOver/NoButton", s.Show());
 		s.Execute("tap GameOver/NoButton");
 		s.Execute("wait 2");
+		// The interstitial that fails to play still lets the map load.
 		Assert.Equal("AreaMap", EngineHost.ActiveSceneName);
 	}
 
@@ -217,6 +226,7 @@ public class StageTests : IDisposable
 		s.Execute("tap ConfirmRetirePopup/Window/NoButton");
 		s.Execute("wait 1");
 		Assert.Contains("button: PauseWindow/PausePopup/ResumeButton", s.Show());
+		InterstitialFailsOnTheNextEnd();
 		s.Execute("tap PauseWindow/PausePopup/RetireButton");
 		s.Execute("tap ConfirmRetirePopup/Window/YesButton");
 		s.Execute("wait 2");

@@ -31,6 +31,8 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 	}
 
 	GameObject srcObject;
+	/// <summary>Set only by a test: the movie fails to play, as a phone that loses the ad reports it.</summary>
+	public bool failsToPlay;
 
 	/// <summary>Remembers who hears MovieRewardCallback; the blank ad is ready at once, so PrepareSuccess is sent now.</summary>
 	public void setMovieRewardSrcObject(GameObject src)
@@ -41,7 +43,7 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 
 	public void playMovieReward()
 	{
-		StartCoroutine(AdfurikunMovie.Play(() => srcObject, "MovieRewardCallback"));
+		StartCoroutine(AdfurikunMovie.Play(() => srcObject, "MovieRewardCallback", failsToPlay));
 	}
 }
 
@@ -54,6 +56,8 @@ public class AdfurikunMovieInterstitialUtility : MonoBehaviour
 	}
 
 	GameObject srcObject;
+	/// <summary>Set only by a test: the movie fails to play, as a phone that loses the ad reports it.</summary>
+	public bool failsToPlay;
 
 	/// <summary>Remembers who hears MovieInterstitialCallback; the blank ad is ready at once, so PrepareSuccess is sent now.</summary>
 	public void setMovieInterstitialSrcObject(GameObject src)
@@ -64,28 +68,24 @@ public class AdfurikunMovieInterstitialUtility : MonoBehaviour
 
 	public void playMovieInterstitial()
 	{
-		StartCoroutine(AdfurikunMovie.Play(() => srcObject, "MovieInterstitialCallback"));
+		StartCoroutine(AdfurikunMovie.Play(() => srcObject, "MovieInterstitialCallback", failsToPlay));
 	}
 }
 
-/// <summary>The blank movie both movie utilities play: started, finished, closed, one status a frame.</summary>
+/// <summary>The blank movie both movie utilities play: started, finished, closed (or started, failed), one status a frame.</summary>
 static class AdfurikunMovie
 {
 	const string AppId = "blank_app";
 	const string AdnetworkKey = "blank";
 
-	internal static IEnumerator Play(System.Func<GameObject> src, string callback)
+	internal static IEnumerator Play(System.Func<GameObject> src, string callback, bool fails)
 	{
-		// Both utilities' ADF_MovieStatus have the same values.
-		int[] statuses = {
-			(int)AdfurikunMovieRewardUtility.ADF_MovieStatus.StartPlaying,
-			(int)AdfurikunMovieRewardUtility.ADF_MovieStatus.FinishedPlaying,
-			(int)AdfurikunMovieRewardUtility.ADF_MovieStatus.AdClose };
-		string[] names = { "StartPlaying", "FinishedPlaying", "AdClose" };
+		string[] names = fails ? new[] { "StartPlaying", "FailedPlaying" } : new[] { "StartPlaying", "FinishedPlaying", "AdClose" };
 		for (int i = 0; i < names.Length; ++i)
 		{
 			yield return null;
-			Send(src(), callback, statuses[i], names[i]);
+			// Both utilities' ADF_MovieStatus have the same values.
+			Send(src(), callback, (int)System.Enum.Parse(typeof(AdfurikunMovieRewardUtility.ADF_MovieStatus), names[i]), names[i]);
 		}
 	}
 

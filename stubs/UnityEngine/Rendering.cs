@@ -59,12 +59,12 @@ namespace UnityEngine
 		public Color color { get { return m_Color; } set { m_Color = value; } }
 	}
 
-	/// <summary>A 2D body without physics simulation: MovePosition moves the transform (local position) at once.</summary>
+	/// <summary>A 2D body without physics simulation: MovePosition moves the transform (world position) at once.</summary>
 	public class Rigidbody2D : Component
 	{
 		public void MovePosition(Vector2 position)
 		{
-			transform.localPosition = new Vector3(position.x, position.y, transform.localPosition.z);
+			transform.position = new Vector3(position.x, position.y, transform.position.z);
 		}
 	}
 
