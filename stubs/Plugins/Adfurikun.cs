@@ -31,8 +31,6 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 	}
 
 	GameObject srcObject;
-	/// <summary>Set only by a test: the movie fails to play, as a phone that loses the ad reports it.</summary>
-	public bool failsToPlay;
 
 	/// <summary>Remembers who hears MovieRewardCallback; the blank ad is ready at once, so PrepareSuccess is sent now.</summary>
 	public void setMovieRewardSrcObject(GameObject src)
@@ -43,7 +41,7 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 
 	public void playMovieReward()
 	{
-		StartCoroutine(AdfurikunMovie.Play(() => srcObject, "MovieRewardCallback", failsToPlay));
+		StartCoroutine(AdfurikunMovie.Play(() => srcObject, "MovieRewardCallback", false));
 	}
 }
 
