@@ -562,11 +562,11 @@ public class CharacterBaseController : MonoBehaviour
                 float timeCorrection = this.status == Status.Run ? (this.walkSpeed / 2f) : this.walkSpeed;
                 // Pixels per frame at 60 fps for one 72-unit cell in walkSpeed seconds; e.g.
                 // walkSpeed 1 gives 1.2 per frame.
-                float tmp1 = 72f / (timeCorrection) / 60f;    // 1マス動くためのフレーム数
+                float movePerFrame = ConstValues.GameConst.GridSize / timeCorrection / 60f;    // 1マス動くためのフレーム数
                 // Scaled by deltaTime*60 so the speed holds at any frame rate.
-                float tmp = tmp1 * Time.deltaTime * 60f;
-                tmp *= ConvertMoveDirectionToMovePosition();
-                ExtendTransform.ChangePositionX(this.transform, tmp);
+                float moveX = movePerFrame * Time.deltaTime * 60f;
+                moveX *= ConvertMoveDirectionToMovePosition();
+                ExtendTransform.ChangePositionX(this.transform, moveX);
 
                 // Clamps to targetX on overshoot, then aims at the next cell, keeping X on whole
                 // cells at each step.
@@ -802,8 +802,8 @@ public class CharacterBaseController : MonoBehaviour
 	{
 		// Falls one cell in fallSpeed seconds; the clamp keeps a long frame from skipping more
 		// than one cell of collision.
-		float tmp = (Time.deltaTime * 72f) / this.fallSpeed;
-        tmp = Mathf.Clamp(tmp, 0f, 72f);
+		float fallY = (Time.deltaTime * ConstValues.GameConst.GridSize) / this.fallSpeed;
+        fallY = Mathf.Clamp(fallY, 0f, ConstValues.GameConst.GridSize);
 
 		if (IsCheckPush())
 		{
@@ -817,9 +817,9 @@ public class CharacterBaseController : MonoBehaviour
 		}
 		else {
 			// 操作ブロック落下処理
-			if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, tmp, false, false))
+			if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, fallY, false, false))
 			{
-                // Uses a 24-unit probe to fetch the block, wider than the tmp probe that detected
+                // Uses a 24-unit probe to fetch the block, wider than the fallY probe that detected
                 // it, so a hit is found even after a small step.
                 this.landingBlockData = GetHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 24f);
                 BlockLanding();
@@ -829,9 +829,9 @@ public class CharacterBaseController : MonoBehaviour
                 return;
 			}
 			// 固定ブロック落下処理
-			else if (IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, tmp))
+			else if (IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, fallY))
 			{
-                BlockData hitBlockData = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Down, tmp);
+                BlockData hitBlockData = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Down, fallY);
                 ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + 72f);
 				SetState(Status.Idle);
 				return;
@@ -840,7 +840,7 @@ public class CharacterBaseController : MonoBehaviour
             // During time stop the character neither moves nor lands, but push and crush checks
             // still run.
             if (!IsCheckTimeStop()) {
-			    ExtendTransform.ChangePositionY(this.transform, -tmp);
+			    ExtendTransform.ChangePositionY(this.transform, -fallY);
                 UpdateCollision();
             }
 		}
@@ -1213,14 +1213,14 @@ public class CharacterBaseController : MonoBehaviour
                 if (IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1f)) {
 
                     float len = Mathf.Abs(this.transform.localPosition.x - upBlock.GetPosition().x);
-                    float tmp = ConstValues.GameConst.GridSize - len;
+                    float overlap = ConstValues.GameConst.GridSize - len;
 
                     // Edge crush acts only when overlap with the block above is within
                     // GridSize/4.5 (16 for 72); the character is nudged out sideways.
                     float hitLen = ConstValues.GameConst.GridSize / 4.5f;
-                    if (tmp <= hitLen) {
+                    if (overlap <= hitLen) {
                         float move = this.transform.localPosition.x - upBlock.GetPosition().x;
-                        ExtendTransform.ChangePositionX(this.transform, (move > 0) ? tmp : -tmp);
+                        ExtendTransform.ChangePositionX(this.transform, (move > 0) ? overlap : -overlap);
                         isCrush = true;
                     }
                 }
@@ -1459,12 +1459,12 @@ public class CharacterBaseController : MonoBehaviour
                     // Converts the hit block's local position to grid column and row for the stage
                     // lookup; the 576 offset here differs from the 504 used for the character's
                     // own X.
-                    float div1 = (hitFixed.GetPosition().x + 576f) / 72f;
-                    float dec1 = (hitFixed.GetPosition().y + 36f - 659f) / 72f * -1f;
+                    float hitColumn = (hitFixed.GetPosition().x + 576f) / 72f;
+                    float hitRow = (hitFixed.GetPosition().y + 36f - 659f) / 72f * -1f;
 
                     // A block directly above the wall means it cannot be stepped onto, so the
                     // character turns.
-                    BlockData blockData = SingletonMonoBehaviour<StageManager>.Instance.GetBlockData(new Vector2((int)div1, (int)dec1));
+                    BlockData blockData = SingletonMonoBehaviour<StageManager>.Instance.GetBlockData(new Vector2((int)hitColumn, (int)hitRow));
                     if (blockData != null) {
                         isTurn = true;
                     }
@@ -1518,16 +1518,16 @@ public class CharacterBaseController : MonoBehaviour
         if (isTurn) {
             // On a turn the character is snapped one cell (72) in front of the blocking block, so
             // repeated checks start from a whole-cell X.
-            float moveX1 = (this.dir == Dir.Right) ? -72f : 72f;
-            float moveX2 = 0f;
+            float moveX = (this.dir == Dir.Right) ? -72f : 72f;
+            float blockX = 0f;
             if (hitFixed != null) {
-                moveX2 = hitFixed.GetPosition().x;
+                blockX = hitFixed.GetPosition().x;
             }
             else if (hitOpe != null) {
-                moveX2 = hitOpe.GetPosition().x;
+                blockX = hitOpe.GetPosition().x;
             }
 
-            ExtendTransform.SetPositionX(this.transform, moveX2 + moveX1);
+            ExtendTransform.SetPositionX(this.transform, blockX + moveX);
             UpdateCollision();
         }
 
@@ -1549,15 +1549,15 @@ public class CharacterBaseController : MonoBehaviour
 
             float moveX = (dir == Dir.Right) ? -72f : 72f;
 
-            float moveX2 = 0f;
+            float blockX = 0f;
             if (hitFixed != null) {
-                moveX2 = hitFixed.GetPosition().x;
+                blockX = hitFixed.GetPosition().x;
             }
             else if (hitOpe != null) {
-                moveX2 = hitOpe.GetPosition().x;
+                blockX = hitOpe.GetPosition().x;
             }
 
-            ExtendTransform.SetPositionX(this.transform, moveX2 + moveX);
+            ExtendTransform.SetPositionX(this.transform, blockX + moveX);
 
             UpdateCollision();
             isClimb = true;
@@ -1587,16 +1587,16 @@ public class CharacterBaseController : MonoBehaviour
 			    SimulateUpdateCollision(ConvertDirToMoveDir(), 72f);
 
                 if (!IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1f) && !IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1f, false, false)) {
-                    float moveX1 = (dir == Dir.Right) ? 72f : -72f;
+                    float moveX = (dir == Dir.Right) ? 72f : -72f;
 
-                    float moveX2 = 0f;
+                    float blockX = 0f;
                     if (hitFixed != null) {
-                        moveX2 = hitFixed.GetPosition().x;
+                        blockX = hitFixed.GetPosition().x;
                     }
                     else if (hitOpe != null) {
-                        moveX2 = hitOpe.GetPosition().x;
+                        blockX = hitOpe.GetPosition().x;
                     }
-                    ExtendTransform.SetPositionX(this.transform, moveX2 + moveX1);
+                    ExtendTransform.SetPositionX(this.transform, blockX + moveX);
 
                     UpdateCollision();
                     isDescent = true;
@@ -1761,16 +1761,16 @@ public class CharacterBaseController : MonoBehaviour
                 status == Status.ActiveSkill) {
                 ConstValues.GameConst.MoveDir checkDir = (forciblyBlockData.Direction == BlockData.Dir.Right) ? ConstValues.GameConst.MoveDir.Right : ConstValues.GameConst.MoveDir.Left;
                 if (!IsHitFixedBlock(checkDir, 1f) && !IsHitOperationBlock(checkDir, 1f, false, false)) {
-                    // Conveyor speed is walk speed divided by 1.5: with walkSpeed 1.5, tmp1 is
+                    // Conveyor speed is walk speed divided by 1.5: with walkSpeed 1.5, movePerFrame is
                     // 72/1/60 = 1.2 units per frame, or 72 per second.
                     float timeCorrection = this.walkSpeed / 1.5f;
                     
-                    float tmp1 = 72f / (timeCorrection) / 60f;   // 1マス動くためのフレーム数
-                    float tmp = tmp1 * Time.deltaTime * 60f;
+                    float movePerFrame = ConstValues.GameConst.GridSize / timeCorrection / 60f;   // 1マス動くためのフレーム数
+                    float move = movePerFrame * Time.deltaTime * 60f;
 
-                    float tmp2 = (forciblyBlockData.Direction == BlockData.Dir.Right) ? tmp : -tmp;
+                    float moveX = (forciblyBlockData.Direction == BlockData.Dir.Right) ? move : -move;
 
-                    ExtendTransform.ChangePositionX(this.transform, tmp2);
+                    ExtendTransform.ChangePositionX(this.transform, moveX);
                     UpdateCollision();
                 }
 
@@ -1817,15 +1817,15 @@ public class CharacterBaseController : MonoBehaviour
 
                 // 強制停止判定
                 if (IsHitFixedBlock(checkDir, 1f) || IsHitOperationBlock(checkDir, 1f, false, false)) {
-                    BlockData blockData1 = GetHitFixedBlock(checkDir, 1f);
-                    BlockData blockData2 = GetHitOperationBlock(checkDir, 1f);
+                    BlockData hitFixed = GetHitFixedBlock(checkDir, 1f);
+                    BlockData hitOpe = GetHitOperationBlock(checkDir, 1f);
 
                     float offsetMove = (forciblyBlockData.Direction == BlockData.Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
-                    if (blockData1 != null) {
-                        ExtendTransform.SetPositionX(this.transform, blockData1.GetPosition().x + offsetMove);
+                    if (hitFixed != null) {
+                        ExtendTransform.SetPositionX(this.transform, hitFixed.GetPosition().x + offsetMove);
                     }
-                    else if (blockData2 != null) {
-                        ExtendTransform.SetPositionX(this.transform, blockData2.GetPosition().x + offsetMove);
+                    else if (hitOpe != null) {
+                        ExtendTransform.SetPositionX(this.transform, hitOpe.GetPosition().x + offsetMove);
                     }
                 }
 
@@ -1855,9 +1855,9 @@ public class CharacterBaseController : MonoBehaviour
         // Probes 71 units behind the facing direction (just under one 72-unit cell) to see whether
         // a conveyor lies under the trailing edge.
         SimulateUpdateCollision(backDir, 71f);
-        BlockData tmpBlockData = GetHitForciblyBlock(ConstValues.GameConst.MoveDir.Down, 1f);
+        BlockData behindForciblyBlock = GetHitForciblyBlock(ConstValues.GameConst.MoveDir.Down, 1f);
         SimulateUpdateCollision(backDir, -71f);
-        BlockData tmpBlockData2 = GetHitForciblyBlock(ConstValues.GameConst.MoveDir.Down, 1f);
+        BlockData underForciblyBlock = GetHitForciblyBlock(ConstValues.GameConst.MoveDir.Down, 1f);
 
         BlockData hitFixed1 = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1f);
         // 左向きの場合は反対側の判定も行う
@@ -1872,14 +1872,14 @@ public class CharacterBaseController : MonoBehaviour
         }
 
         // 着地対応処理
-        if (tmpBlockData != null && this.forciblyBlockData.BlockData != tmpBlockData && this.prevForciblyBlockData.BlockData != tmpBlockData) {
-            if (tmpBlockData2 == null) {
+        if (behindForciblyBlock != null && this.forciblyBlockData.BlockData != behindForciblyBlock && this.prevForciblyBlockData.BlockData != behindForciblyBlock) {
+            if (underForciblyBlock == null) {
                 // 相殺対応
                 if (this.forciblyBlockData.BlockData != null) {
                     // Walking onto a conveyor pointing the same way as the current one cancels
                     // both rides.
-                    if ((this.dir == Dir.Right && tmpBlockData.Direction == BlockData.Dir.Right) ||
-                        (this.dir == Dir.Left && tmpBlockData.Direction == BlockData.Dir.Left)) {
+                    if ((this.dir == Dir.Right && behindForciblyBlock.Direction == BlockData.Dir.Right) ||
+                        (this.dir == Dir.Left && behindForciblyBlock.Direction == BlockData.Dir.Left)) {
                         prevForciblyBlockData.BlockData = null;
                         this.forciblyBlockData.BlockData = null;
                     }
@@ -2049,8 +2049,8 @@ public class CharacterBaseController : MonoBehaviour
                 // 24-unit shift against the piece's input direction, one piece step.
                 if (isCancel) {
                     if (this.landingBlockData != null) {
-                        float tmpMove = (SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.InputDir == ConstValues.GameConst.MoveDir.Right) ? -24f : 24f;
-                        ExtendTransform.ChangePositionX(this.transform, tmpMove);
+                        float pieceStepX = (SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.InputDir == ConstValues.GameConst.MoveDir.Right) ? -24f : 24f;
+                        ExtendTransform.ChangePositionX(this.transform, pieceStepX);
                     }
 
                     this.landingBlockData = null;
@@ -2067,25 +2067,25 @@ public class CharacterBaseController : MonoBehaviour
                     this.waitForDescent = null;
                 }
 
-				// On the right this uses GridSize and on the left the literal -72; both paths
-				// assume GridSize is 72.
-				float moveX1 = (this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -72f;
-				ExtendTransform.ChangePositionX(this.transform, -moveX1);
+				// Commits the descent's cell move forward and down, or undoes it on cancel; the collider
+				// offset ends unchanged.
+				float descentMoveX = (this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
+				ExtendTransform.ChangePositionX(this.transform, -descentMoveX);
 				ExtendTransform.ChangePositionY(this.transform, 72f);
 				this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? 72f : -72f, -72f);
                 if (this.isSwitchCollision) {
-                    ExtendTransform.ChangePositionX(this.transform, moveX1);
+                    ExtendTransform.ChangePositionX(this.transform, descentMoveX);
                     ExtendTransform.ChangePositionY(this.transform, -ConstValues.GameConst.GridSize);
                     this.boundCollision.SimpleBoxCollider.Offset -= new Vector2((this.dir == Dir.Right) ? 72f : -72f, -72f);
                     isSwitchCollision = false;
                 }
                 else {
-		            ExtendTransform.ChangePositionX(this.transform, moveX1);
+		            ExtendTransform.ChangePositionX(this.transform, descentMoveX);
 		            ExtendTransform.ChangePositionY(this.transform, -ConstValues.GameConst.GridSize);
                 }
 
                 if (isCancel) {
-                    ExtendTransform.ChangePositionX(this.transform, -moveX1);
+                    ExtendTransform.ChangePositionX(this.transform, -descentMoveX);
                     ExtendTransform.ChangePositionY(this.transform, ConstValues.GameConst.GridSize);
                     isCancel = false;
                 }
@@ -2163,12 +2163,12 @@ public class CharacterBaseController : MonoBehaviour
                 if ((pieceCtrl.InputDir == ConstValues.GameConst.MoveDir.Right) || (pieceCtrl.InputDir == ConstValues.GameConst.MoveDir.Left))
                 {
                     float move = (pieceCtrl.InputDir == ConstValues.GameConst.MoveDir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
-					float tmp = hitOpe.GetPosition().x + move - this.transform.localPosition.x;
-					ExtendTransform.ChangePositionX(this.transform, tmp);
+					float shiftX = hitOpe.GetPosition().x + move - this.transform.localPosition.x;
+					ExtendTransform.ChangePositionX(this.transform, shiftX);
                 }
                 else if ((pieceCtrl.InputDir == ConstValues.GameConst.MoveDir.Down) || (pieceCtrl.InputDir == ConstValues.GameConst.MoveDir.None)) {
-                    float tmp = hitOpe.GetPosition().y - ConstValues.GameConst.GridSize - this.transform.localPosition.y;
-					ExtendTransform.ChangePositionY(this.transform, tmp);
+                    float shiftY = hitOpe.GetPosition().y - ConstValues.GameConst.GridSize - this.transform.localPosition.y;
+					ExtendTransform.ChangePositionY(this.transform, shiftY);
                 }
 
                 operationBlockInputDir = pieceCtrl.InputDir;
@@ -2181,10 +2181,10 @@ public class CharacterBaseController : MonoBehaviour
                 // the input direction, so hitFixed is non-null.
                 BlockData hitFixed = GetHitFixedBlock(SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.InputDir, 0f);
 
-                var pieceCtrl1 = SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController;
-                float move1 = (pieceCtrl1.InputDir == ConstValues.GameConst.MoveDir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
-				float tmp1 = hitFixed.GetPosition().x + move1 - this.transform.localPosition.x;
-				ExtendTransform.ChangePositionX(this.transform, tmp1);
+                var pieceController = SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController;
+                float offsetX = (pieceController.InputDir == ConstValues.GameConst.MoveDir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
+				float shiftBackX = hitFixed.GetPosition().x + offsetX - this.transform.localPosition.x;
+				ExtendTransform.ChangePositionX(this.transform, shiftBackX);
 
                 landingPushTime = 0f;
 
@@ -2261,7 +2261,7 @@ public class CharacterBaseController : MonoBehaviour
     public void SetTarget()
     {
         // Integer cast truncates toward zero, so negative X rounds toward zero rather than down.
-        int beginX = (int)(this.transform.localPosition.x / 72f);
+        int beginX = (int)(this.transform.localPosition.x / ConstValues.GameConst.GridSize);
 
         int addX = 0;
         if (this.dir == Dir.Right) {
@@ -2271,7 +2271,7 @@ public class CharacterBaseController : MonoBehaviour
             addX = -1;
         }
 
-        this.targetX = (beginX + addX) * 72f;
+        this.targetX = (beginX + addX) * ConstValues.GameConst.GridSize;
     }
 
 
@@ -2417,7 +2417,7 @@ public class CharacterBaseController : MonoBehaviour
     protected BlockData GetHitFixedBlock(ConstValues.GameConst.MoveDir checkDir, float move = 1f)
     {
         BlockData hitBlock = null;
-        bool isCloseFlag = false;
+        bool isHit = false;
 
         SimulateUpdateCollision(checkDir, move);
         for (int j = 0, i = StageManager.BlockDataCacheList.Count; j < i; j++) {
@@ -2425,11 +2425,11 @@ public class CharacterBaseController : MonoBehaviour
             if (IsCheckCollisionBlock(checkBlockData)) {
                 if (this.boundCollision.IsHitCollision(checkBlockData.BoundCollision, checkDir)) {
                     hitBlock = checkBlockData;
-                    isCloseFlag = true;
+                    isHit = true;
                     break;
                 }
 
-                if (isCloseFlag) {
+                if (isHit) {
                     break;
                 }
             }
