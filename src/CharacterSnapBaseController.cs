@@ -32,10 +32,10 @@ public class CharacterSnapBaseController : CharacterBaseController
     private Coroutine waitForCeilToWall;
 
     private bool isSwitchSnapCollision = false;
-    protected bool isSwitchSnapCollision2 = false;
+    protected bool isSkipRestoreX = false;
 
     private bool isCancelSnap = false;
-    private bool isCancelSnap2 = false;
+    private bool isCancelSnapY = false;
 
     public SubStatus SubState
     {
@@ -539,13 +539,13 @@ public class CharacterSnapBaseController : CharacterBaseController
                     {
                         // Marks that the horizontal restore in ExitSubTransition must be skipped
                         // for this exit.
-                        isSwitchSnapCollision2 = true;
+                        isSkipRestoreX = true;
                         SetState(Status.Crush);
                         return;
                     }
                     else if (IsHitFixedBlock(ConvertDirToMoveDir(), 0) || IsHitOperationBlock(ConvertDirToMoveDir(), 0))
                     {
-                        isCancelSnap2 = true;
+                        isCancelSnapY = true;
                         SetState(Status.Idle);
                         return;
                     }
@@ -555,7 +555,7 @@ public class CharacterSnapBaseController : CharacterBaseController
             {
                 if (IsCheckPush())
                 {
-                    isCancelSnap2 = true;
+                    isCancelSnapY = true;
                     SetState(Status.Pushed);
                     return;
                 }
@@ -574,13 +574,13 @@ public class CharacterSnapBaseController : CharacterBaseController
         {
             if (IsCheckPush())
             {
-                isSwitchSnapCollision2 = true;
+                isSkipRestoreX = true;
                 SetState(Status.Pushed);
                 return;
             }
             else if (IsCheckCrush())
             {
-                isSwitchSnapCollision2 = true;
+                isSkipRestoreX = true;
                 SetState(Status.Crush);
                 return;
             }
@@ -731,19 +731,19 @@ public class CharacterSnapBaseController : CharacterBaseController
                 return false;
             }
 
-            // Same row measure taken one cell lower, used to detect whether the character sits
+            // Same row measure without the rounding, used to detect whether the character sits
             // midway between blocks while riding an operation block.
-            float investigatoryscope = (transform.localPosition.y + 36.0f - 659.0f - 72.0f) / 72 * -1;
-            float decimalPointPart2 = investigatoryscope - Mathf.Floor(investigatoryscope);
+            float unroundedFloorPos = (transform.localPosition.y + 36.0f - 659.0f - 72.0f) / 72 * -1;
+            float unroundedDecimalPointPart = unroundedFloorPos - Mathf.Floor(unroundedFloorPos);
 
             // When landed on an operation block and misaligned, probe the row the character would
             // snap down to; if no fixed block is there on the walking side, the climb is allowed
             // without the later alignment work.
-            if (LandingBlockData != null && blockData != null && decimalPointPart2 > 0) // 座標がブロックとブロックの中間なら
+            if (LandingBlockData != null && blockData != null && unroundedDecimalPointPart > 0) // 座標がブロックとブロックの中間なら
             {
                 // Distance left to the next row boundary; e.g. a fraction of 0.25 gives (1 - 0.25)
                 // * 72 = 54.
-                float offset = (1.0f - decimalPointPart2) * 72;
+                float offset = (1.0f - unroundedDecimalPointPart) * 72;
                 offset = ToRoundDown(offset, 2);
                 SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, offset);
                 blockData = GetHitFixedBlock((Direction == Dir.Right) ? ConstValues.GameConst.MoveDir.Right : ConstValues.GameConst.MoveDir.Left, 1);
@@ -1230,21 +1230,21 @@ public class CharacterSnapBaseController : CharacterBaseController
             }
             // Skipped when a flag says the horizontal position is already correct, e.g. when the
             // wall-to-ceiling animation finished normally.
-            if (!isSwitchSnapCollision2)
+            if (!isSkipRestoreX)
             {
                 ExtendTransform.ChangePositionX(transform, -additionalOffsetX);
             }
-            isSwitchSnapCollision2 = false;
+            isSkipRestoreX = false;
             if (isCancelSnap)
             {
                 ExtendTransform.ChangePositionX(transform, -additionalOffsetX);
                 ExtendTransform.ChangePositionY(transform, 72.0f * 2);
                 isCancelSnap = false;
             }
-            if (isCancelSnap2)
+            if (isCancelSnapY)
             {
                 ExtendTransform.ChangePositionY(transform, 72.0f * 2);
-                isCancelSnap2 = false;
+                isCancelSnapY = false;
             }
             UpdateCollision();
             break;
@@ -1414,7 +1414,7 @@ public class CharacterSnapBaseController : CharacterBaseController
         yield return null;
         yield return new WaitForAnimation(Animator, 0);
         // Set before changing state so the WallToCeil exit skips its horizontal restore.
-        isSwitchSnapCollision2 = true;
+        isSkipRestoreX = true;
         waitForWallToCeil = null;
         SetSubState(SubStatus.WalkCeil);
     }
