@@ -391,7 +391,7 @@ public class BoringEnemyController : CharacterBaseController
             return false;
         }
 
-        bool isBording = false;
+        bool isBoring = false;
 
         //反射防止の秒数を超えているかのチェック
         if (boringCheckTime >= 5 && LandingBlockData == null)
@@ -406,12 +406,12 @@ public class BoringEnemyController : CharacterBaseController
                     blockData.ObjectType == StageManager.ObjectType.EnemyBlock)
                 {
 
-                    isBording = true;
+                    isBoring = true;
                 }
             }
         }
 
-        return isBording;
+        return isBoring;
     }
 
     /// <summary>
@@ -475,10 +475,10 @@ public class BoringEnemyController : CharacterBaseController
                 // This is the distance travelled forward from the last cell. At 36 or less (half a
                 // cell) the enemy snaps back, otherwise it snaps one full cell (72) ahead. For
                 // example, facing right with a base of 0 at X 40, it snaps to 72.
-                float positionRightDistance = (Direction == CharacterBaseController.Dir.Right) ? transform.localPosition.x - movePrevPositionX : movePrevPositionX - transform.localPosition.x;
+                float forwardDistance = (Direction == CharacterBaseController.Dir.Right) ? transform.localPosition.x - movePrevPositionX : movePrevPositionX - transform.localPosition.x;
 
                 //半マス以下なら
-                if (positionRightDistance <= 36)
+                if (forwardDistance <= 36)
                 {
 
                     transform.SetPositionX(movePrevPositionX);
