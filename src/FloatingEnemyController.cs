@@ -250,14 +250,14 @@ public class FloatingEnemyController : CharacterBaseController {
 			if (hitBlockData != null) {
 				// Blocks are 72 units wide, so the enemy is snapped one block away from the hit
 				// block, on the side it came from.
-				float position = (Direction == Dir.Right) ? -72f : 72f;
-				ExtendTransform.SetPositionX(this.transform, hitBlockData.GetPosition().x + position);
+				float offsetX = (Direction == Dir.Right) ? -72f : 72f;
+				ExtendTransform.SetPositionX(this.transform, hitBlockData.GetPosition().x + offsetX);
 			}
 			else {
 				hitBlockData = GetHitOperationBlock(ConvertDirToMoveDir());
 				if (hitBlockData != null) {
-					float position = (Direction == Dir.Right) ? -72f : 72f;
-					ExtendTransform.SetPositionX(this.transform, hitBlockData.GetPosition().x + position);
+					float offsetX = (Direction == Dir.Right) ? -72f : 72f;
+					ExtendTransform.SetPositionX(this.transform, hitBlockData.GetPosition().x + offsetX);
 				}
 			}
 			UpdateCollision();
