@@ -233,7 +233,7 @@ public class CharacterSnapBaseController : CharacterBaseController
 
             // Covers one 72-unit cell in WalkSpeed frames at 60 fps, scaled by frame time; e.g.
             // WalkSpeed 30 gives 2.4 units per 60 fps frame.
-            float speed = 72.0f * (1.0f / WalkSpeed) * (1.0f / 60.0f) * (Time.deltaTime * 60);
+            float speed = ConstValues.GameConst.GridSize * (1.0f / WalkSpeed) * (1.0f / 60.0f) * (Time.deltaTime * 60);
             speed *= ConvertMoveDirectionToMovePosition();
             ExtendTransform.ChangePositionX(transform, speed);
             if (Direction == Dir.Right)
@@ -298,7 +298,7 @@ public class CharacterSnapBaseController : CharacterBaseController
         }
         else if (!IsCheckTimeStop())
         {
-            float speed = 72.0f * (1.0f / WalkSpeed) * (1.0f / 60.0f) * (Time.deltaTime * 60);
+            float speed = ConstValues.GameConst.GridSize * (1.0f / WalkSpeed) * (1.0f / 60.0f) * (Time.deltaTime * 60);
             // Positive Y climbs, negative descends.
             speed *= (destination == Destination.Up) ? 1 : -1;
             ExtendTransform.ChangePositionY(transform, speed);
@@ -390,7 +390,7 @@ public class CharacterSnapBaseController : CharacterBaseController
         }
         else if (!IsCheckTimeStop())
         {
-            float speed = 72.0f * (1.0f / WalkSpeed) * (1.0f / 60.0f) * (Time.deltaTime * 60);
+            float speed = ConstValues.GameConst.GridSize * (1.0f / WalkSpeed) * (1.0f / 60.0f) * (Time.deltaTime * 60);
             speed *= ConvertMoveDirectionToMovePosition();
             ExtendTransform.ChangePositionX(transform, speed);
             if (Direction == Dir.Right)
@@ -442,14 +442,14 @@ public class CharacterSnapBaseController : CharacterBaseController
                 {
                     // Done once per transition; the flag lets ExitSubTransition move the transform
                     // by the same offset and restore the box.
-                    BoundCollision.SimpleBoxCollider.Offset += new Vector2((Direction == Dir.Right) ? 72.0f : -72.0f, 72.0f);
+                    BoundCollision.SimpleBoxCollider.Offset += new Vector2((Direction == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, ConstValues.GameConst.GridSize);
                     UpdateCollision();
                     isSwitchSnapCollision = true;
                     // Blocked at the new cell: undo the vertical step and abort to Idle, with
                     // isCancelSnap telling the exit step to undo the horizontal shift.
                     if (IsHitFixedBlock(ConvertDirToMoveDir(), 0) || IsHitOperationBlock(ConvertDirToMoveDir(), 0))
                     {
-                        ExtendTransform.ChangePositionY(transform, -72.0f);
+                        ExtendTransform.ChangePositionY(transform, -ConstValues.GameConst.GridSize);
                         isCancelSnap = true;
                         SetState(Status.Idle);
                     }
@@ -518,13 +518,13 @@ public class CharacterSnapBaseController : CharacterBaseController
                 {
                     // Mirror of the wall-to-floor switch, shifted one cell downward toward the
                     // ceiling side.
-                    BoundCollision.SimpleBoxCollider.Offset += new Vector2((Direction == Dir.Right) ? 72.0f : -72.0f, -72.0f);
+                    BoundCollision.SimpleBoxCollider.Offset += new Vector2((Direction == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, -ConstValues.GameConst.GridSize);
                     UpdateCollision();
                     isSwitchSnapCollision = true;
                     if (IsHitFixedBlock(ConvertDirToMoveDir(), 0) || IsHitOperationBlock(ConvertDirToMoveDir(), 0))
                     {
                         // Abort if blocked at the new cell, moving back up by the same cell.
-                        ExtendTransform.ChangePositionY(transform, 72.0f);
+                        ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize);
                         SetState(Status.Idle);
                     }
                 }
@@ -563,7 +563,7 @@ public class CharacterSnapBaseController : CharacterBaseController
                 {
                     // Crushed before the switch: move back to the original cell height first, so
                     // the exit offsets land correctly.
-                    ExtendTransform.ChangePositionY(transform, 72.0f);
+                    ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize);
                     SetState(Status.Crush);
                     return;
                 }
@@ -630,21 +630,21 @@ public class CharacterSnapBaseController : CharacterBaseController
         {
             // Looks one cell lower: if the wall behind ends there, the character walking down
             // wraps under it onto the ceiling.
-            SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, 72.0f);
+            SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, ConstValues.GameConst.GridSize);
             if (!IsHitFixedBlock(dir, 1))
             {
                 isSetUpTransitionWallToCeil = true;
             }
             // Restores the simulated offset whatever the result, so later checks use the real
             // collision box.
-            SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, -72.0f);
+            SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, -ConstValues.GameConst.GridSize);
         }
 
         if (isTransitionWallToCeil)
         {
             Direction = (Direction == Dir.Right) ? Dir.Left : Dir.Right;
             // Places the character one cell under the ceiling block it hit.
-            ExtendTransform.SetPositionY(transform, blockData.GetPosition().y - 72.0f);
+            ExtendTransform.SetPositionY(transform, blockData.GetPosition().y - ConstValues.GameConst.GridSize);
             UpdateCollision();
         }
         else if (isSetUpTransitionWallToCeil)
@@ -671,13 +671,13 @@ public class CharacterSnapBaseController : CharacterBaseController
         BlockData blockData = null;
         // Probes one cell ahead; if the ceiling ends there the character wraps around its edge and
         // walks up the outer wall.
-        SimulateUpdateCollision(ConvertDirToMoveDir(), 72.0f);
+        SimulateUpdateCollision(ConvertDirToMoveDir(), ConstValues.GameConst.GridSize);
         if (!IsHitFixedBlock(ConstValues.GameConst.MoveDir.Up, 1))
         {
             isTransitionCeilToWall = true;
         }
         // Undo the probe before the hit test against the facing wall.
-        SimulateUpdateCollision(ConvertDirToMoveDir(), -72.0f);
+        SimulateUpdateCollision(ConvertDirToMoveDir(), -ConstValues.GameConst.GridSize);
 
         // A fixed wall in the walking direction means the character turns down onto that wall
         // instead.
@@ -718,7 +718,7 @@ public class CharacterSnapBaseController : CharacterBaseController
         // with a half-cell (36) shift; e.g. y = 587 gives (587 - 695) / 72 = -1.5, rounded down to
         // two places and negated to 1.5. A nonzero fraction means the character stands between two
         // rows.
-        float floorPos = ToRoundDown((transform.localPosition.y - 659 - 36) / 72, 2) * -1;
+        float floorPos = ToRoundDown((transform.localPosition.y - 659 - 36) / ConstValues.GameConst.GridSize, 2) * -1;
         float decimalPointPart = floorPos - Mathf.Floor(floorPos);
 
         if (IsHitFixedBlock(ConvertDirToMoveDir(), 1))
@@ -733,7 +733,7 @@ public class CharacterSnapBaseController : CharacterBaseController
 
             // Same row measure without the rounding, used to detect whether the character sits
             // midway between blocks while riding an operation block.
-            float unroundedFloorPos = (transform.localPosition.y + 36.0f - 659.0f - 72.0f) / 72 * -1;
+            float unroundedFloorPos = (transform.localPosition.y + 36.0f - 659.0f - ConstValues.GameConst.GridSize) / ConstValues.GameConst.GridSize * -1;
             float unroundedDecimalPointPart = unroundedFloorPos - Mathf.Floor(unroundedFloorPos);
 
             // When landed on an operation block and misaligned, probe the row the character would
@@ -743,7 +743,7 @@ public class CharacterSnapBaseController : CharacterBaseController
             {
                 // Distance left to the next row boundary; e.g. a fraction of 0.25 gives (1 - 0.25)
                 // * 72 = 54.
-                float offset = (1.0f - unroundedDecimalPointPart) * 72;
+                float offset = (1.0f - unroundedDecimalPointPart) * ConstValues.GameConst.GridSize;
                 offset = ToRoundDown(offset, 2);
                 SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, offset);
                 blockData = GetHitFixedBlock((Direction == Dir.Right) ? ConstValues.GameConst.MoveDir.Right : ConstValues.GameConst.MoveDir.Left, 1);
@@ -761,12 +761,12 @@ public class CharacterSnapBaseController : CharacterBaseController
             // actually used for snapping lies on the row boundary.
             if (decimalPointPart > 0)
             {
-                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, 72);
+                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, ConstValues.GameConst.GridSize);
             }
             blockData = GetHitFixedBlock(ConvertDirToMoveDir(), 1);
             if (decimalPointPart > 0)
             {
-                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, -72);
+                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, -ConstValues.GameConst.GridSize);
             }
             if (blockData != null)
             {
@@ -777,7 +777,7 @@ public class CharacterSnapBaseController : CharacterBaseController
                 blockData.BoundCollision.UpdateCollision();
                 // Scans the full 17 x 27 stage grid for any colliding block stacked on top of the
                 // facing block.
-                for (int x = 0; x < 17; x++)
+                for (int x = 0; x < StageManager.GridWidth; x++)
                 {
                     for (int y = 0; y < 27; y++)
                     {
@@ -828,13 +828,13 @@ public class CharacterSnapBaseController : CharacterBaseController
             if (!IsHitFixedBlock(ConvertDirToMoveDir(), 1) && LandingBlockData == null)
             {
                 blockData = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1);
-                SimulateUpdateCollision(ConvertDirToMoveDir(), 72);
+                SimulateUpdateCollision(ConvertDirToMoveDir(), ConstValues.GameConst.GridSize);
                 // Both one and two cells below the next column must be empty, so the character
                 // never drops onto a wall that ends right away.
                 if (!IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1) &&
                     !IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1) &&
-                    !IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1 + 72.0f) &&
-                    !IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1 + 72.0f)
+                    !IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1 + ConstValues.GameConst.GridSize) &&
+                    !IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1 + ConstValues.GameConst.GridSize)
                     )
                 {
                     // Below this Y the character is on the bottom row, where there is no wall
@@ -845,7 +845,7 @@ public class CharacterSnapBaseController : CharacterBaseController
                         isSetUpTransitionFloorToWall = true;
                     }
                 }
-                SimulateUpdateCollision(ConvertDirToMoveDir(), -72);
+                SimulateUpdateCollision(ConvertDirToMoveDir(), -ConstValues.GameConst.GridSize);
             }
         }
 
@@ -853,7 +853,7 @@ public class CharacterSnapBaseController : CharacterBaseController
         {
             // Snaps the character one cell back from the facing block so the climb animation
             // starts flush with the wall.
-            float additionalOffsetX = (Direction == Dir.Right) ? -72.0f : 72.0f;
+            float additionalOffsetX = (Direction == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
             float blockPosX = 0;
             if (blockData != null)
             {
@@ -884,10 +884,10 @@ public class CharacterSnapBaseController : CharacterBaseController
         {
             // Probes one cell above; if the wall ends there, the character climbs over its top
             // onto the floor.
-            SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Up, 72);
+            SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Up, ConstValues.GameConst.GridSize);
             if (!IsHitFixedBlock(ConvertDirToMoveDir(), 1))
             {
-                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Up, -72);
+                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Up, -ConstValues.GameConst.GridSize);
                 blockData = GetHitFixedBlock(ConvertDirToMoveDir(), 1);
                 // Aligns the character's Y with the top wall block so the floor transition starts
                 // from a grid position.
@@ -899,7 +899,7 @@ public class CharacterSnapBaseController : CharacterBaseController
             {
                 // Only undone here on the non-transition path, because the transition path already
                 // undid it before the lookup.
-                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Up, -72);
+                SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Up, -ConstValues.GameConst.GridSize);
             }
         }
         else
@@ -907,7 +907,7 @@ public class CharacterSnapBaseController : CharacterBaseController
             if (IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1))
             {
                 blockData = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1);
-                ExtendTransform.SetPositionY(transform, blockData.GetPosition().y + 72);
+                ExtendTransform.SetPositionY(transform, blockData.GetPosition().y + ConstValues.GameConst.GridSize);
                 isTransitionWallToFloor = true;
             }
             else if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1))
@@ -944,7 +944,7 @@ public class CharacterSnapBaseController : CharacterBaseController
             // Steps 1 unit ahead to test whether an operation block sits within one cell below the
             // ceiling path, which blocks the way.
             SimulateUpdateCollision(ConvertDirToMoveDir(), 1.0f);
-            if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, 72.0f))
+            if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, ConstValues.GameConst.GridSize))
             {
                 isTurn = true;
             }
@@ -990,9 +990,9 @@ public class CharacterSnapBaseController : CharacterBaseController
             SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, 1);
             // Walking down, the wall side is opposite the facing direction, so the obstacle is
             // looked for on that side.
-            if (IsHitOperationBlock(dir, 72.0f))
+            if (IsHitOperationBlock(dir, ConstValues.GameConst.GridSize))
             {
-                blockData = GetHitOperationBlock(dir, 72.0f);
+                blockData = GetHitOperationBlock(dir, ConstValues.GameConst.GridSize);
                 isTurn = true;
             }
             SimulateUpdateCollision(ConstValues.GameConst.MoveDir.Down, -1);
@@ -1003,11 +1003,11 @@ public class CharacterSnapBaseController : CharacterBaseController
             if (destination == Destination.Up)
             {
                 // Parks the character one cell short of the block in its path before reversing.
-                ExtendTransform.SetPositionY(transform, blockData.GetPosition().y - 72.0f);
+                ExtendTransform.SetPositionY(transform, blockData.GetPosition().y - ConstValues.GameConst.GridSize);
             }
             else
             {
-                ExtendTransform.SetPositionY(transform, blockData.GetPosition().y + 72.0f);
+                ExtendTransform.SetPositionY(transform, blockData.GetPosition().y + ConstValues.GameConst.GridSize);
             }
             UpdateCollision();
         }
@@ -1043,7 +1043,7 @@ public class CharacterSnapBaseController : CharacterBaseController
 
         if (isTurn)
         {
-            float additionalOffsetX = (Direction == Dir.Right) ? -72.0f : 72.0f;
+            float additionalOffsetX = (Direction == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
             float blockPosX = 0;
             if (blockData != null)
             {
@@ -1078,7 +1078,7 @@ public class CharacterSnapBaseController : CharacterBaseController
                 // A fixed block ahead that is not limited still forces a turn when an operation
                 // block sits within one cell above the step, since the climb would hit it.
                 SimulateUpdateCollision((Direction == Dir.Right) ? ConstValues.GameConst.MoveDir.Right : ConstValues.GameConst.MoveDir.Left, 1);
-                if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, 72.0f))
+                if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, ConstValues.GameConst.GridSize))
                 {
                     isTurn = true;
                 }
@@ -1092,7 +1092,7 @@ public class CharacterSnapBaseController : CharacterBaseController
             // it, then restores it and its collision.
             ExtendTransform.ChangePositionY(operationBlockData.transform, 1);
             operationBlockData.BoundCollision.UpdateCollision();
-            if (SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.IsHitFixedBlockSimple(ConstValues.GameConst.MoveDir.Up, 72.0f, operationBlockData))
+            if (SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.IsHitFixedBlockSimple(ConstValues.GameConst.MoveDir.Up, ConstValues.GameConst.GridSize, operationBlockData))
             {
                 isTurn = true;
             }
@@ -1100,7 +1100,7 @@ public class CharacterSnapBaseController : CharacterBaseController
             operationBlockData.BoundCollision.UpdateCollision();
 
             SimulateUpdateCollision((Direction == Dir.Right) ? ConstValues.GameConst.MoveDir.Right : ConstValues.GameConst.MoveDir.Left, 1);
-            if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, 72.0f))
+            if (IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, ConstValues.GameConst.GridSize))
             {
                 isTurn = true;
             }
@@ -1118,7 +1118,7 @@ public class CharacterSnapBaseController : CharacterBaseController
         {
             // Puts the character one cell back from the blocking block so the turn happens on a
             // grid position; a fixed block takes priority over an operation block.
-            float additionalOffsetX = (Direction == Dir.Right) ? -72.0f : 72.0f;
+            float additionalOffsetX = (Direction == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
             float blockPosX = 0;
             if (blockData != null)
             {
@@ -1183,8 +1183,8 @@ public class CharacterSnapBaseController : CharacterBaseController
         case SubStatus.WalkCeil:
             // Walking on the ceiling is drawn one cell higher with the box shifted down; both are
             // reverted here.
-            ExtendTransform.ChangePositionY(transform, -72.0f);
-            BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, 72.0f);
+            ExtendTransform.ChangePositionY(transform, -ConstValues.GameConst.GridSize);
+            BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, ConstValues.GameConst.GridSize);
             UpdateCollision();
             break;
         case SubStatus.FloorToWall:
@@ -1192,14 +1192,14 @@ public class CharacterSnapBaseController : CharacterBaseController
             break;
         case SubStatus.WallToFloor:
             SafeStopCoroutine(ref waitForWallToFloor);
-            float additionalOffsetX = (Direction == Dir.Right) ? 72.0f : -72.0f;
+            float additionalOffsetX = (Direction == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
             if (isSwitchSnapCollision)
             {
                 ExtendTransform.ChangePositionX(transform, additionalOffsetX);
-                ExtendTransform.ChangePositionY(transform, 72.0f);
+                ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize);
                 // Moves the transform to where the collision box already was, then resets the box
                 // offset, so the character stays put on screen.
-                BoundCollision.SimpleBoxCollider.Offset -= new Vector2(additionalOffsetX, 72.0f);
+                BoundCollision.SimpleBoxCollider.Offset -= new Vector2(additionalOffsetX, ConstValues.GameConst.GridSize);
                 isSwitchSnapCollision = false;
             }
             if (isCancelSnap)
@@ -1211,21 +1211,21 @@ public class CharacterSnapBaseController : CharacterBaseController
             break;
         case SubStatus.WallToCeil:
             SafeStopCoroutine(ref waitForWallToCeil);
-            additionalOffsetX = (Direction == Dir.Right) ? 72.0f : -72.0f;
+            additionalOffsetX = (Direction == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
             if (destination == Destination.Up)
             {
-                ExtendTransform.ChangePositionY(transform, -72.0f);
-                BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, 72.0f);
+                ExtendTransform.ChangePositionY(transform, -ConstValues.GameConst.GridSize);
+                BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, ConstValues.GameConst.GridSize);
             }
             else
             {
                 ExtendTransform.ChangePositionX(transform, additionalOffsetX);
-                ExtendTransform.ChangePositionY(transform, -72.0f * 2);
-                BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, 72.0f);
+                ExtendTransform.ChangePositionY(transform, -ConstValues.GameConst.GridSize * 2);
+                BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, ConstValues.GameConst.GridSize);
             }
             if (isSwitchSnapCollision)
             {
-                BoundCollision.SimpleBoxCollider.Offset -= new Vector2((Direction == Dir.Right) ? 72.0f : -72.0f, -72.0f);
+                BoundCollision.SimpleBoxCollider.Offset -= new Vector2((Direction == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, -ConstValues.GameConst.GridSize);
                 isSwitchSnapCollision = false;
             }
             // Skipped when a flag says the horizontal position is already correct, e.g. when the
@@ -1238,12 +1238,12 @@ public class CharacterSnapBaseController : CharacterBaseController
             if (isCancelSnap)
             {
                 ExtendTransform.ChangePositionX(transform, -additionalOffsetX);
-                ExtendTransform.ChangePositionY(transform, 72.0f * 2);
+                ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize * 2);
                 isCancelSnap = false;
             }
             if (isCancelSnapY)
             {
-                ExtendTransform.ChangePositionY(transform, 72.0f * 2);
+                ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize * 2);
                 isCancelSnapY = false;
             }
             UpdateCollision();
@@ -1253,8 +1253,8 @@ public class CharacterSnapBaseController : CharacterBaseController
             // Leaving the ceiling-to-wall state flips the facing back, since walking on the
             // ceiling was drawn with the facing reversed.
             Direction = (Direction == Dir.Right) ? Dir.Left : Dir.Right;
-            ExtendTransform.ChangePositionY(transform, -72.0f);
-            BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, 72.0f);
+            ExtendTransform.ChangePositionY(transform, -ConstValues.GameConst.GridSize);
+            BoundCollision.SimpleBoxCollider.Offset += new Vector2(0, ConstValues.GameConst.GridSize);
             UpdateCollision();
             break;
         default:
@@ -1272,8 +1272,8 @@ public class CharacterSnapBaseController : CharacterBaseController
             SetTarget();
             // Raises the sprite one cell while lowering the box by the same amount, so the
             // collision stays in the cell under the ceiling.
-            ExtendTransform.ChangePositionY(transform, 72.0f);
-            BoundCollision.SimpleBoxCollider.Offset -= new Vector2(0, 72.0f);
+            ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize);
+            BoundCollision.SimpleBoxCollider.Offset -= new Vector2(0, ConstValues.GameConst.GridSize);
             UpdateCollision();
             break;
         case SubStatus.FloorToWall:
@@ -1282,9 +1282,9 @@ public class CharacterSnapBaseController : CharacterBaseController
             // Climbing down starts one cell ahead and one cell lower, over the ledge.
             if (destination == Destination.Down)
             {
-                float additionalOffsetX = (Direction == Dir.Right) ? 72.0f : -72.0f;
+                float additionalOffsetX = (Direction == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
                 ExtendTransform.ChangePositionX(transform, additionalOffsetX);
-                ExtendTransform.ChangePositionY(transform, -72.0f);
+                ExtendTransform.ChangePositionY(transform, -ConstValues.GameConst.GridSize);
                 UpdateCollision();
             }
             break;
@@ -1293,25 +1293,25 @@ public class CharacterSnapBaseController : CharacterBaseController
             break;
         case SubStatus.WallToCeil:
             waitForWallToCeil = StartCoroutine(WaitForWallToCeil());
-            ExtendTransform.ChangePositionY(transform, 72.0f);
-            BoundCollision.SimpleBoxCollider.Offset -= new Vector2(0, 72.0f);
+            ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize);
+            BoundCollision.SimpleBoxCollider.Offset -= new Vector2(0, ConstValues.GameConst.GridSize);
             UpdateCollision();
             break;
         case SubStatus.CeilToWall:
             waitForCeilToWall = StartCoroutine(WaitForCeilToWall());
             if (destination == Destination.Up)
             {
-                float additionalOffsetX = (Direction == Dir.Right) ? 72.0f : -72.0f;
+                float additionalOffsetX = (Direction == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
                 ExtendTransform.ChangePositionX(transform, additionalOffsetX);
-                ExtendTransform.ChangePositionY(transform, 72.0f * 2);
+                ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize * 2);
             }
             else
             {
-                float additionalOffsetX = (Direction == Dir.Right) ? -72.0f : 72.0f;
+                float additionalOffsetX = (Direction == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
                 ExtendTransform.ChangePositionX(transform, additionalOffsetX);
-                ExtendTransform.ChangePositionY(transform, 72.0f);
+                ExtendTransform.ChangePositionY(transform, ConstValues.GameConst.GridSize);
             }
-            BoundCollision.SimpleBoxCollider.Offset -= new Vector2(0, 72.0f);
+            BoundCollision.SimpleBoxCollider.Offset -= new Vector2(0, ConstValues.GameConst.GridSize);
             UpdateCollision();
             break;
         default:
