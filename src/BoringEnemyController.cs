@@ -293,7 +293,7 @@ public class BoringEnemyController : CharacterBaseController
                                 TotalMovePosition += new Vector2(Mathf.Abs(distance), 0);
 
                                 //最大座標を超えたら停止に戻る
-                                if (TotalMovePosition.x >= 36 * 2)
+                                if (TotalMovePosition.x >= ConstValues.GameConst.GridSize)
                                 {
 
                                     //プレイヤーの座標を整える
@@ -486,7 +486,7 @@ public class BoringEnemyController : CharacterBaseController
                 else
                 {
 
-                    float diff = (Direction == CharacterBaseController.Dir.Right) ? 36 * 2 : -36 * 2;
+                    float diff = (Direction == CharacterBaseController.Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
                     transform.SetPositionX(movePrevPositionX + diff);
                 }
 
