@@ -250,13 +250,13 @@ public class FloatingEnemyController : CharacterBaseController {
 			if (hitBlockData != null) {
 				// Blocks are 72 units wide, so the enemy is snapped one block away from the hit
 				// block, on the side it came from.
-				float offsetX = (Direction == Dir.Right) ? -72f : 72f;
+				float offsetX = (Direction == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
 				ExtendTransform.SetPositionX(this.transform, hitBlockData.GetPosition().x + offsetX);
 			}
 			else {
 				hitBlockData = GetHitOperationBlock(ConvertDirToMoveDir());
 				if (hitBlockData != null) {
-					float offsetX = (Direction == Dir.Right) ? -72f : 72f;
+					float offsetX = (Direction == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
 					ExtendTransform.SetPositionX(this.transform, hitBlockData.GetPosition().x + offsetX);
 				}
 			}
@@ -277,22 +277,22 @@ public class FloatingEnemyController : CharacterBaseController {
 		if (IsHitFixedBlock(ConstValues.GameConst.MoveDir.Up) || IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down) || IsHitOperationBlock(ConstValues.GameConst.MoveDir.Up, 1f, false, false) || IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1f, false, false)) {
 			BlockData hitBlockData = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Up);
 			if (hitBlockData != null) {
-				ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y - 72f);
+				ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y - ConstValues.GameConst.GridSize);
 			}
 			else {
 				hitBlockData = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Down);
 				if (hitBlockData != null) {
-					ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + 72f);
+					ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + ConstValues.GameConst.GridSize);
 				}
 				else {
 					hitBlockData = GetHitOperationBlock(ConstValues.GameConst.MoveDir.Up);
 					if (hitBlockData != null) {
-						ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y - 72f);
+						ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y - ConstValues.GameConst.GridSize);
 					}
 					else {
 						hitBlockData = GetHitOperationBlock(ConstValues.GameConst.MoveDir.Down);
 						if (hitBlockData != null) {
-							ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + 72f);
+							ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + ConstValues.GameConst.GridSize);
 						}
 					}
 				}
