@@ -514,7 +514,7 @@ public class UserData
 				}
 			}
 			// Seconds left over after the lives granted; this is taken off the countdown below.
-			int			subMinute			= (int)timeSpan.TotalSeconds - ((60 * 10) * recoveryCount);
+			int			leftoverSeconds		= (int)timeSpan.TotalSeconds - ((60 * 10) * recoveryCount);
 
 			if(recoveryCount > 0)
 			{
@@ -539,7 +539,7 @@ public class UserData
 			}
 			else
 			{
-				LifeRecoveryTime -= subMinute;
+				LifeRecoveryTime -= leftoverSeconds;
 				if(LifeRecoveryTime <= 0.0f)
 				{
 					LifeRecoveryTime	= 0.0f;
@@ -646,16 +646,16 @@ public class UserData
 	/// <param name="sub">引く量</param>
 	public void SubtractCoin(int sub)
 	{
-		int	freeCoin = 0;
+		int	shortfall = 0;
 
 		// Free coins are spent first and any shortfall comes out of paid coins; e.g. 30 free, 10
 		// paid, spend 35 leaves 0 free, 5 paid. There is no floor on PaidCoin.
 		FreeCoin -= sub;
 		if (FreeCoin < 0)
 		{
-			freeCoin = FreeCoin * -1;
+			shortfall = FreeCoin * -1;
 			FreeCoin = 0;
-			PaidCoin -= freeCoin;
+			PaidCoin -= shortfall;
 		}
 
 		DataManager.SaveData();
@@ -970,9 +970,9 @@ public class UserData
 		for(int i = 0; i < 20; i++)
 		{
 			string	stageID	= "Stage_" + SingletonMonoBehaviour<StageManager>.Instance.AreaID + "_" + string.Format("{0:00}", (i + 1));
-			StageData	stageData2	= StageDataList[stageID];
+			StageData	areaStageData	= StageDataList[stageID];
 
-			if(stageData2.ClearCharacterList.Count < CharacterDataList.Count)
+			if(areaStageData.ClearCharacterList.Count < CharacterDataList.Count)
 			{
 				isAllClearCharacter = false;
 				break;
