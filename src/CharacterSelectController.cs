@@ -436,7 +436,7 @@ public class CharacterSelectController : CommonPopupController
         for (int index = 0; index < CharacterTable.GetLength(); index++)
         {
             // キャラクターアイテム初期化処理
-            string iD = CharacterTable.GetID(index);
+            string characterID = CharacterTable.GetID(index);
 
             GameObject item = Instantiate(Resources.Load("Character")) as GameObject;
 
@@ -448,7 +448,7 @@ public class CharacterSelectController : CommonPopupController
 
             // 生成したプレハブにキャラクター情報を渡して
             CharacterItemController characterItemController = item.GetComponent<CharacterItemController>();
-            characterItemController.SetContent(iD);
+            characterItemController.SetContent(characterID);
 
             characterItemControllerList.Add(characterItemController);
         }
@@ -464,7 +464,7 @@ public class CharacterSelectController : CommonPopupController
         // キャラクターアイコン初期化処理
         for (int i = 0; i < length; i++)
         {
-            string iD = CharacterTable.GetID(i);
+            string characterID = CharacterTable.GetID(i);
 
             GameObject item = Instantiate(Resources.Load("CharacterIcon")) as GameObject;
 
@@ -478,7 +478,7 @@ public class CharacterSelectController : CommonPopupController
 
             CharacterIconController characterIconController = item.GetComponent<CharacterIconController>();
 
-            characterIconController.SetContent(iD);
+            characterIconController.SetContent(characterID);
 
             characterIconControllerList.Add(characterIconController);
         }
@@ -665,9 +665,9 @@ public class CharacterSelectController : CommonPopupController
             ApplicationManager.Instance.UserData.CharacterDataList[currentCharacterID].IsPlayable = true;
 
             // コスト消費
-            int releaseCost = CharacterTable.GetReleaseCost(ApplicationManager.Instance.UserData.CharacterDataList[currentCharacterID].Index);
+            int cost = CharacterTable.GetReleaseCost(ApplicationManager.Instance.UserData.CharacterDataList[currentCharacterID].Index);
 
-            ApplicationManager.Instance.UserData.SubtractCoin(releaseCost);
+            ApplicationManager.Instance.UserData.SubtractCoin(cost);
 
             PlayReleaseAnimation();
 
