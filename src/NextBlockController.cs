@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NextBlockController : MonoBehaviour {
 	private int showBlockID;
-	private bool isFirst;
+	private bool hasShownFirst;
 	[SerializeField]
 	private GameObject[] nextBlocks = new GameObject[9];
 	void Update () {
@@ -10,12 +10,12 @@ public class NextBlockController : MonoBehaviour {
 		// is then used directly as an index into nextBlocks.
 		if (SingletonMonoBehaviour<OperationBlockManager>.Instance.NextBlockID != -1) {
 			// First pass hides slot 0, the default showBlockID, before showing the first preview.
-			if (!isFirst) {
+			if (!hasShownFirst) {
 				int firstBlockID = SingletonMonoBehaviour<OperationBlockManager>.Instance.NextBlockID;
 				nextBlocks [this.showBlockID].SetActive(false);
 				nextBlocks [firstBlockID].SetActive (true);
 				this.showBlockID = firstBlockID;
-				isFirst = true;
+				hasShownFirst = true;
 			}
 			if (SingletonMonoBehaviour<OperationBlockManager>.Instance.NextBlockID != showBlockID) {
 				int nextBlockID = SingletonMonoBehaviour<OperationBlockManager>.Instance.NextBlockID;
