@@ -39,10 +39,10 @@ public class AreaTable : SingletonMonoBehaviour<AreaTable>
     }
 
     /// <summary>
-    /// length is a position within this area's Items, not a count. It must be below Items.Length.
+    /// itemIndex is a position within this area's Items. It must be below Items.Length.
     /// </summary>
-    public static string GetItem(int index, int length)
+    public static string GetItem(int index, int itemIndex)
     {
-        return EntityAreaTable.param[index].Items[length];
+        return EntityAreaTable.param[index].Items[itemIndex];
     }
 }
