@@ -24,8 +24,7 @@ public class LifeEmptyController : SSPopupController
 
     void SetContent()
     {
-        var code = PopupWordTable.GetWord("LifeEmpty");
-        Content.text = code;
+        Content.text = PopupWordTable.GetWord("LifeEmpty");
     }
 
     protected override void YesButtonAnimationFinished()
