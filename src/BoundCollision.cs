@@ -155,15 +155,15 @@ public class BoundCollision : MonoBehaviour
             pivot = Vector2.zero;
         }
 
-        Vector2 offset1 = simpleBoxCollider.Offset;
+        Vector2 colliderOffset = simpleBoxCollider.Offset;
 
         // The bounds use y-up coordinates: leftTop has the larger Y and rightBottom the smaller.
         // Both include the collider offset and this component's offset.
-        float _leftTopX = position.x - colliderSize.x / 2 + offset1.x + offset.x;
-        float _leftTopY = position.y + colliderSize.y / 2 + offset1.y + offset.y;
+        float _leftTopX = position.x - colliderSize.x / 2 + colliderOffset.x + offset.x;
+        float _leftTopY = position.y + colliderSize.y / 2 + colliderOffset.y + offset.y;
 
-        float _rightBottomX = position.x + colliderSize.x / 2 + offset1.x + offset.x;
-        float _rightBottomY = position.y - colliderSize.y / 2 + offset1.y + offset.y;
+        float _rightBottomX = position.x + colliderSize.x / 2 + colliderOffset.x + offset.x;
+        float _rightBottomY = position.y - colliderSize.y / 2 + colliderOffset.y + offset.y;
 
 
         if (leftTop.x != _leftTopX ||
