@@ -164,15 +164,15 @@ public class ActiveSkillController : MonoBehaviour
                 shurikenObj.transform.SetParent(SingletonMonoBehaviour<StageManager>.Instance.BlockCanvas, false);
 
                 float playerPositionX = SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController.transform.localPosition.x;
-                // The shuriken spawns one cell (72) ahead of the player on the facing side and 38
+                // The shuriken spawns one cell ahead of the player on the facing side and 38
                 // units above.
-                float diff = (int)SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController.Direction == (int)CharacterBaseController.Dir.Right ? 36 * 2 : -36 * 2;
+                float diff = SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController.Direction == CharacterBaseController.Dir.Right ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
                 float playerPositionY = SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController.transform.localPosition.y;
                 float diffY = 38.0f;
                 shurikenObj.transform.localPosition = new Vector3(playerPositionX + diff, playerPositionY + diffY);
 
                 ShurikenController shuriken = shurikenObj.GetComponent<ShurikenController>();
-                shuriken.Direction = (int)SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController.Direction == (int)CharacterBaseController.Dir.Right ? ShurikenController.Dir.Right : ShurikenController.Dir.Left;
+                shuriken.Direction = SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController.Direction == CharacterBaseController.Dir.Right ? ShurikenController.Dir.Right : ShurikenController.Dir.Left;
                 shuriken.GridPosition = SingletonMonoBehaviour<PlayerManager>.Instance.PlayerController.GridPosition;
                 break;
 
