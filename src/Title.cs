@@ -213,10 +213,10 @@ public class Title : MonoBehaviour
 		if (isShowInterstitial) {
 
 			//Adfurikunのゲームオブジェクトを検索
-			GameObject ofg = GameObject.Find ("AdfurikunUtility");
+			GameObject adfurikunObject = GameObject.Find ("AdfurikunUtility");
 
 			//Adfurikunアタッチされてるスクリプトを憑依させる
-			adfurikunUtility = ofg.GetComponent<AdfurikunUtility> ();
+			adfurikunUtility = adfurikunObject.GetComponent<AdfurikunUtility> ();
 			Debug.Log (" === インターステイシャル表示 ===");
 			// Input stays blocked until the ad reports back through AdfurikunIntersAdClose or
 			// AdfurikunIntersAdNotDisplayed.
