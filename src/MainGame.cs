@@ -103,7 +103,7 @@ public class MainGame : MonoBehaviour {
 		Vector2 characterPosition = new Vector2(SingletonMonoBehaviour<StageManager>.Instance.JsonData.playerPositionX + 1, SingletonMonoBehaviour<StageManager>.Instance.JsonData.playerPositionY);
 		// Grid to screen: 72 units per cell, x = col*72 - 576, y = -row*72 + 695; cell (1, 0) maps
 		// to (-504, 695).
-		SingletonMonoBehaviour<PlayerManager>.Instance.Create(SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.CurrentCharacter.CharacterID, new Vector2(characterPosition.x * 72f - 576f, characterPosition.y * -72f + 695f));
+		SingletonMonoBehaviour<PlayerManager>.Instance.Create(SingletonMonoBehaviour<ApplicationManager>.Instance.UserData.CurrentCharacter.CharacterID, new Vector2(characterPosition.x * ConstValues.GameConst.GridSize - 576f, characterPosition.y * -ConstValues.GameConst.GridSize + 695f));
 
 		// Robots, enemies and generators are set up only after the stage has loaded, since they
 		// are placed on it.
@@ -281,7 +281,7 @@ public class MainGame : MonoBehaviour {
 		// チュートリアルがあって、クリアしていない場合は表示する
 		if (data.TutorialID != -1 && !data.IsClear) {
 			// チュートリアル画面生成
-			GameObject tutorial = GameObject.Instantiate(tutorialWindow) as GameObject;
+			GameObject tutorial = GameObject.Instantiate(tutorialWindow);
 			tutorial.name = "Tutorial";
 
 			// チュートリアルコントローラーを設定
@@ -329,13 +329,13 @@ public class MainGame : MonoBehaviour {
 		GameObject backGroundPrefab = Resources.Load(bgPath) as GameObject;
 
 		if (backGroundPrefab != null) {
-			GameObject backGround = GameObject.Instantiate(backGroundPrefab) as GameObject;
+			GameObject backGround = GameObject.Instantiate(backGroundPrefab);
 			backGround.transform.SetParent(this.operationBlockCanvas, false);
 			backGround.name = "BackGround";
 		}
 		else {
 			// A missing background falls back to bg_1_1; this one keeps the prefab's default name.
-			GameObject background = GameObject.Instantiate(Resources.Load("bg_1_1") as GameObject) as GameObject;
+			GameObject background = GameObject.Instantiate(Resources.Load("bg_1_1") as GameObject);
 			background.transform.SetParent(this.operationBlockCanvas, false);
 		}
 		backGroundPrefab = null;
