@@ -47,11 +47,11 @@ public class AdfurikunMovieRewardTest : MonoBehaviour
     /// </summary>
     void MovieRewardCallback(ArrayList vars)
     {
-        int message = (int)vars[0];
+        int status = (int)vars[0];
         string appid = (string)vars[1];
         string adnetwork_key = (string)vars[2];
 
-        switch ((AdfurikunMovieRewardUtility.ADF_MovieStatus)message)
+        switch ((AdfurikunMovieRewardUtility.ADF_MovieStatus)status)
         {
             case AdfurikunMovieRewardUtility.ADF_MovieStatus.PrepareSuccess:
                 Debug.Log("PrepareSuccess");
