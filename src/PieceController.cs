@@ -93,7 +93,7 @@ public class PieceController : MonoBehaviour {
 		for (int i = 0; i < cells.Length; i += 2) {
 			BlockData block = (Instantiate(blockPrefab, transform) as GameObject).GetComponent<BlockData>();
 			block.name = "OperationBlock";
-			block.transform.localPosition = new Vector2(cells[i] * 72f, cells[i + 1] * -72f);
+			block.transform.localPosition = new Vector2(cells[i] * ConstValues.GameConst.GridSize, cells[i + 1] * -ConstValues.GameConst.GridSize);
 			block.ObjectType = StageManager.ObjectType.None;
 			block.LocalGridPosition = new Vector2(cells[i], cells[i + 1] + 1);
 			block.IsExist = true;
@@ -262,7 +262,7 @@ public class PieceController : MonoBehaviour {
 	/// </summary>
 	private bool IsBlockedDown() {
 		for (int i = 0; i < blockList.Count; i++) {
-			if (blockList[i].GetPosition().y - 72f < StageManager.GetCellPosition(0, StageManager.GridHeight - 1).y) {
+			if (blockList[i].GetPosition().y - ConstValues.GameConst.GridSize < StageManager.GetCellPosition(0, StageManager.GridHeight - 1).y) {
 				return true;
 			}
 		}
@@ -273,7 +273,7 @@ public class PieceController : MonoBehaviour {
 	/// Whether it can move one cell sideways: inside the grid, no fixed block, and no character that would be pushed into a wall
 	/// </summary>
 	private bool IsCanMoveSide(ConstValues.GameConst.MoveDir dir) {
-		float move = (dir == ConstValues.GameConst.MoveDir.Right) ? 72f : -72f;
+		float move = (dir == ConstValues.GameConst.MoveDir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
 		for (int i = 0; i < blockList.Count; i++) {
 			float x = blockList[i].GetPosition().x + move;
 			if (x < StageManager.GetCellPosition(0, 0).x || x > StageManager.GetCellPosition(StageManager.GridWidth - 1, 0).x) {
@@ -285,7 +285,7 @@ public class PieceController : MonoBehaviour {
 			return false;
 		}
 
-		CharacterBaseController character = GetHitCharacter(dir, 72f);
+		CharacterBaseController character = GetHitCharacter(dir, ConstValues.GameConst.GridSize);
 		return character == null || !character.IsHitFixedBlock(dir, 1f);
 	}
 

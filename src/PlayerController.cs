@@ -109,7 +109,7 @@ public class PlayerController : CharacterBaseController {
 		}
 		StateUpdate();
 
-		this.GridPosition = new Vector2(Mathf.Round((transform.localPosition.x + 576f) / 72f), Mathf.Round((695f - transform.localPosition.y) / 72f));
+		this.GridPosition = new Vector2(Mathf.Round((transform.localPosition.x + 576f) / ConstValues.GameConst.GridSize), Mathf.Round((695f - transform.localPosition.y) / ConstValues.GameConst.GridSize));
 
 		if (State == Status.Crush || State == Status.WarpIn || State == Status.WarpOut) {
 			return;

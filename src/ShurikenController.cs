@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ShurikenController : MonoBehaviour {
 	/// <summary>Flying speed (per second)</summary>
-	private const float Speed = 72f * 8f;
+	private const float Speed = ConstValues.GameConst.GridSize * 8f;
 
 	/// <summary>Collision</summary>
 	[SerializeField]
@@ -71,7 +71,7 @@ public class ShurikenController : MonoBehaviour {
 	/// Whether it hit a fixed block (its current cell in the row) or the operation block
 	/// </summary>
 	private bool IsHitBlock() {
-		BlockData fixedBlock = SingletonMonoBehaviour<StageManager>.Instance.GetBlockData(new Vector2(Mathf.Round((transform.localPosition.x + 576f) / 72f), gridPosition.y));
+		BlockData fixedBlock = SingletonMonoBehaviour<StageManager>.Instance.GetBlockData(new Vector2(Mathf.Round((transform.localPosition.x + 576f) / ConstValues.GameConst.GridSize), gridPosition.y));
 		if (fixedBlock != null && CharacterBaseController.IsCheckCollisionBlock(fixedBlock)) {
 			return true;
 		}

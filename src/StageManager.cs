@@ -261,7 +261,7 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	/// Position of a grid cell (where a character standing in the cell has its feet)
 	/// </summary>
 	public static Vector2 GetCellPosition(int x, int y) {
-		return new Vector2(x * 72f - 576f, y * -72f + 695f);
+		return new Vector2(x * ConstValues.GameConst.GridSize - 576f, y * -ConstValues.GameConst.GridSize + 695f);
 	}
 
 	/// <summary>
@@ -286,8 +286,8 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
 	/// </summary>
 	public void AddFixedBlock(BlockData block) {
 		Vector2 position = block.GetPosition();
-		int x = Mathf.RoundToInt((position.x + 576f) / 72f);
-		int y = Mathf.RoundToInt((695f - position.y) / 72f);
+		int x = Mathf.RoundToInt((position.x + 576f) / ConstValues.GameConst.GridSize);
+		int y = Mathf.RoundToInt((695f - position.y) / ConstValues.GameConst.GridSize);
 
 		block.transform.SetParent(blockCanvas, false);
 		block.transform.localPosition = GetCellPosition(x, y) + new Vector2(0f, 36f);
