@@ -443,20 +443,20 @@ public class CharacterBaseController : MonoBehaviour
                         // Converts local Y to a fractional grid row (72 units per cell); a
                         // non-zero fractional part means the character sits between rows, e.g.
                         // while riding a falling operation block.
-                        float div = (this.transform.localPosition.y + 36f - 659f - 72f) / 72f * -1f;
+                        float div = (this.transform.localPosition.y + 36f - 659f - ConstValues.GameConst.GridSize) / ConstValues.GameConst.GridSize * -1f;
                         float dec = div - Mathf.Floor(div);
                         if (dec > 0) {
 
                             Vector2 pos = new Vector2();
-                            pos.x = (504f + this.transform.localPosition.x) / 72f;
-                            pos.y = (this.transform.localPosition.y - 659f - 36f) / 72f * -1f;
+                            pos.x = (504f + this.transform.localPosition.x) / ConstValues.GameConst.GridSize;
+                            pos.y = (this.transform.localPosition.y - 659f - 36f) / ConstValues.GameConst.GridSize * -1f;
                             pos.y = Mathf.Floor(pos.y);
 
                             float curPosY = this.transform.localPosition.y;
                             // Temporarily snaps Y onto the row above the fractional position so
                             // the side probe tests a whole cell; the original Y is restored below
                             // on every path.
-                            ExtendTransform.SetPositionY(this.transform, pos.y * -72f + 695f);
+                            ExtendTransform.SetPositionY(this.transform, pos.y * -ConstValues.GameConst.GridSize + 695f);
                             UpdateCollision();
 
                             // Probes behind the character: if nothing fixed is there, it turns and
@@ -611,7 +611,7 @@ public class CharacterBaseController : MonoBehaviour
         // 登る前に落ちないブロックを掴む
         if (this.animator.GetCurrentAnimatorStateInfo( 0 ).normalizedTime > 0.5f) {
             if (!this.isSwitchCollision) {
-                this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? 72f : -72f, 72f);
+                this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, ConstValues.GameConst.GridSize);
                 UpdateCollision();
                 this.isSwitchCollision = true;
             } else {
@@ -641,7 +641,7 @@ public class CharacterBaseController : MonoBehaviour
         {
             // Before halfway the collider is moved to the destination only for this test and moved
             // straight back.
-            this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? 72f : -72f, 72f);
+            this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, ConstValues.GameConst.GridSize);
             UpdateCollision();
 
             // 横に固定ブロックがある場合キャンセル
@@ -651,7 +651,7 @@ public class CharacterBaseController : MonoBehaviour
                 SetState(Status.Idle);
             }
 
-            this.boundCollision.SimpleBoxCollider.Offset -= new Vector2((this.dir == Dir.Right) ? 72f : -72f, 72f);
+            this.boundCollision.SimpleBoxCollider.Offset -= new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, ConstValues.GameConst.GridSize);
             UpdateCollision();
         }
 	}
@@ -665,7 +665,7 @@ public class CharacterBaseController : MonoBehaviour
                 if (!this.isSwitchCollision) {
                     // Halfway through the descent animation the collider moves one cell forward
                     // and down; ExitTransition reverses it depending on isSwitchCollision.
-                    this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? 72f : -72f, -72f);
+                    this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, -ConstValues.GameConst.GridSize);
                     UpdateCollision();
                     this.isSwitchCollision = true;
 
@@ -688,7 +688,7 @@ public class CharacterBaseController : MonoBehaviour
                     {
                         this.landingBlockData = null;
                         BlockData hitBlockData = GetHitFixedBlock(ConvertDirToMoveDir(), 0f);
-                        ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + 72f);
+                        ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + ConstValues.GameConst.GridSize);
                         SetState(Status.Idle);
                     }
                 }
@@ -705,7 +705,7 @@ public class CharacterBaseController : MonoBehaviour
             }
             else
             {
-                this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? 72f : -72f, -72f);
+                this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, -ConstValues.GameConst.GridSize);
                 UpdateCollision();
 
                 // 横に固定ブロックがある場合キャンセル
@@ -717,7 +717,7 @@ public class CharacterBaseController : MonoBehaviour
 
                 // Reverses the offset from a few lines above (forward and down) so the collider
                 // ends unchanged.
-                this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? -72f : 72f, 72f);
+                this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize, ConstValues.GameConst.GridSize);
                 UpdateCollision();
             }
 		}
@@ -732,7 +732,7 @@ public class CharacterBaseController : MonoBehaviour
         else {
             targetPos = this.fixedBlockData.GetPosition();
         }
-        targetPos.y += 72f;
+        targetPos.y += ConstValues.GameConst.GridSize;
 
         // Nine units per frame, so a 72-unit cell takes eight frames regardless of deltaTime.
         float addY = 9f; // addY * 8 = 72f
@@ -763,7 +763,7 @@ public class CharacterBaseController : MonoBehaviour
         else {
             targetPos = this.landingBlockData.GetPosition();
         }
-        targetPos.y += 72f;
+        targetPos.y += ConstValues.GameConst.GridSize;
 
         bool isArrived = false;
         float addY = 9f; // addY * 8 = 72f
@@ -832,7 +832,7 @@ public class CharacterBaseController : MonoBehaviour
 			else if (IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, fallY))
 			{
                 BlockData hitBlockData = GetHitFixedBlock(ConstValues.GameConst.MoveDir.Down, fallY);
-                ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + 72f);
+                ExtendTransform.SetPositionY(this.transform, hitBlockData.GetPosition().y + ConstValues.GameConst.GridSize);
 				SetState(Status.Idle);
 				return;
 			}
@@ -945,10 +945,10 @@ public class CharacterBaseController : MonoBehaviour
 	{
 		// The transform jumps a cell forward and down at once while the collider is offset back,
 		// so the body stays put on screen until the animation ends.
-		float addMoveX = (dir == Dir.Right) ? 72f : -72f;
+		float addMoveX = (dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
 		ExtendTransform.ChangePositionX(this.transform, addMoveX);
-		ExtendTransform.ChangePositionY(this.transform, -72f);
-		this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? -72f : 72f, 72f);
+		ExtendTransform.ChangePositionY(this.transform, -ConstValues.GameConst.GridSize);
+		this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize, ConstValues.GameConst.GridSize);
 		UpdateCollision();
 
 		yield return null;
@@ -1014,7 +1014,7 @@ public class CharacterBaseController : MonoBehaviour
         // Grid offset from the entry to the exit, with Y flipped since grid rows grow downward;
         // the collider is moved there during the warp so checks run at the exit.
         Vector2 offset = new Vector2(this.WarpOutCtrl.GridPosition.x - this.WarpInCtrl.GridPosition.x, this.WarpInCtrl.GridPosition.y - this.WarpOutCtrl.GridPosition.y);
-        this.boundCollision.SimpleBoxCollider.Offset += new Vector2(offset.x * 72f, offset.y * 72f);
+        this.boundCollision.SimpleBoxCollider.Offset += new Vector2(offset.x * ConstValues.GameConst.GridSize, offset.y * ConstValues.GameConst.GridSize);
         UpdateCollision();
 
         animator.Play((this.dir == Dir.Right) ? animationHash.Warp_Right : animationHash.Warp_Left);
@@ -1049,7 +1049,7 @@ public class CharacterBaseController : MonoBehaviour
 
         // Moves the collider back before placing the transform at the exit so body and collider
         // meet.
-        this.boundCollision.SimpleBoxCollider.Offset -= new Vector2(offset.x * 72f, offset.y * 72f);
+        this.boundCollision.SimpleBoxCollider.Offset -= new Vector2(offset.x * ConstValues.GameConst.GridSize, offset.y * ConstValues.GameConst.GridSize);
         this.transform.localPosition = this.WarpOutCtrl.Position;
         UpdateCollision();
 
@@ -1120,7 +1120,7 @@ public class CharacterBaseController : MonoBehaviour
             // Puts the feet on top of the landed block by its row in the piece plus the piece's Y;
             // while climbing or descending the coroutine has already moved the transform one cell,
             // so one GridSize is taken off.
-            float localY = 72f - this.landingBlockData.LocalGridPosition.y * ConstValues.GameConst.GridSize + 
+            float localY = ConstValues.GameConst.GridSize - this.landingBlockData.LocalGridPosition.y * ConstValues.GameConst.GridSize + 
             SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.transform.localPosition.y + 36f;
 
             if (this.waitForClimb != null || this.waitForDescent != null) {
@@ -1390,7 +1390,7 @@ public class CharacterBaseController : MonoBehaviour
 
         // Same fractional-row test as in Idle: dec > 0 only when Y is not a whole multiple of 72
         // from the stage origin.
-        float div = (this.transform.localPosition.y + 36f - 659f - 72f) / 72f * -1f;
+        float div = (this.transform.localPosition.y + 36f - 659f - ConstValues.GameConst.GridSize) / ConstValues.GameConst.GridSize * -1f;
         float dec = div - Mathf.Floor(div);
 
         BlockData hitFixed = GetHitFixedBlock(ConvertDirToMoveDir(), 1f);
@@ -1405,15 +1405,15 @@ public class CharacterBaseController : MonoBehaviour
                     if (hitFixed != null && dec > 0) {
 
                         Vector2 pos = new Vector2();
-                        pos.x = (504f + this.transform.localPosition.x) / 72f;
-                        pos.y = (this.transform.localPosition.y - 659f - 36f) / 72f * -1f;
+                        pos.x = (504f + this.transform.localPosition.x) / ConstValues.GameConst.GridSize;
+                        pos.y = (this.transform.localPosition.y - 659f - 36f) / ConstValues.GameConst.GridSize * -1f;
                         pos.y = Mathf.Floor(pos.y);
 
                         float curPosY = this.transform.localPosition.y;
                         // Snaps Y to a whole row for the wall probe; every return path below
                         // restores curPosY and refreshes the collision first, so callers see the
                         // original position.
-                        ExtendTransform.SetPositionY(this.transform, pos.y * -72f + 695f);
+                        ExtendTransform.SetPositionY(this.transform, pos.y * -ConstValues.GameConst.GridSize + 695f);
                         UpdateCollision();
 
                         hitFixed = GetHitFixedBlock(ConvertDirToMoveDir(), 1f);
@@ -1434,12 +1434,12 @@ public class CharacterBaseController : MonoBehaviour
                 // 着地操作ブロック上かつ壁があるかを判定する
                 if (this.landingBlockData != null && hitFixed != null && dec > 0) {
                     Vector2 pos = new Vector2();
-                    pos.x = (504f + this.transform.localPosition.x) / 72f;
-                    pos.y = (this.transform.localPosition.y - 659f - 36f) / 72f * -1f;
+                    pos.x = (504f + this.transform.localPosition.x) / ConstValues.GameConst.GridSize;
+                    pos.y = (this.transform.localPosition.y - 659f - 36f) / ConstValues.GameConst.GridSize * -1f;
                     pos.y = Mathf.Floor(pos.y);
 
                     float curPosY = this.transform.localPosition.y;
-                    ExtendTransform.SetPositionY(this.transform, pos.y * -72f + 695f);
+                    ExtendTransform.SetPositionY(this.transform, pos.y * -ConstValues.GameConst.GridSize + 695f);
                     UpdateCollision();
 
                     hitFixed = GetHitFixedBlock(ConvertDirToMoveDir(), 1f);
@@ -1459,8 +1459,8 @@ public class CharacterBaseController : MonoBehaviour
                     // Converts the hit block's local position to grid column and row for the stage
                     // lookup; the 576 offset here differs from the 504 used for the character's
                     // own X.
-                    float hitColumn = (hitFixed.GetPosition().x + 576f) / 72f;
-                    float hitRow = (hitFixed.GetPosition().y + 36f - 659f) / 72f * -1f;
+                    float hitColumn = (hitFixed.GetPosition().x + 576f) / ConstValues.GameConst.GridSize;
+                    float hitRow = (hitFixed.GetPosition().y + 36f - 659f) / ConstValues.GameConst.GridSize * -1f;
 
                     // A block directly above the wall means it cannot be stepped onto, so the
                     // character turns.
@@ -1472,7 +1472,7 @@ public class CharacterBaseController : MonoBehaviour
                         // Lifts the wall block one cell temporarily to test whether an operation
                         // block occupies the cell above it; the lift is undone right after the
                         // loop.
-                        ExtendTransform.ChangePositionY(hitFixed.transform, 72f);
+                        ExtendTransform.ChangePositionY(hitFixed.transform, ConstValues.GameConst.GridSize);
                         hitFixed.BoundCollision.UpdateCollision();
 
                         for (int j = 0; j < SingletonMonoBehaviour<OperationBlockManager>.Instance.PieceController.BlockList.Count; j++) {
@@ -1482,7 +1482,7 @@ public class CharacterBaseController : MonoBehaviour
                             }
                         }
 
-                        ExtendTransform.ChangePositionY(hitFixed.transform, -72f);
+                        ExtendTransform.ChangePositionY(hitFixed.transform, -ConstValues.GameConst.GridSize);
                         hitFixed.BoundCollision.UpdateCollision();
                     }
                 }
@@ -1518,7 +1518,7 @@ public class CharacterBaseController : MonoBehaviour
         if (isTurn) {
             // On a turn the character is snapped one cell (72) in front of the blocking block, so
             // repeated checks start from a whole-cell X.
-            float moveX = (this.dir == Dir.Right) ? -72f : 72f;
+            float moveX = (this.dir == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
             float blockX = 0f;
             if (hitFixed != null) {
                 blockX = hitFixed.GetPosition().x;
@@ -1547,7 +1547,7 @@ public class CharacterBaseController : MonoBehaviour
 			BlockData hitFixed = GetHitFixedBlock(ConvertDirToMoveDir(), 1f);
             BlockData hitOpe = GetHitOperationBlock(ConvertDirToMoveDir(), 1f);
 
-            float moveX = (dir == Dir.Right) ? -72f : 72f;
+            float moveX = (dir == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
 
             float blockX = 0f;
             if (hitFixed != null) {
@@ -1584,10 +1584,10 @@ public class CharacterBaseController : MonoBehaviour
                 BlockData hitOpe = GetHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1f);
 			    // Probes the floor one cell ahead; no floor there means a step down. The shift is
 			    // undone below.
-			    SimulateUpdateCollision(ConvertDirToMoveDir(), 72f);
+			    SimulateUpdateCollision(ConvertDirToMoveDir(), ConstValues.GameConst.GridSize);
 
                 if (!IsHitFixedBlock(ConstValues.GameConst.MoveDir.Down, 1f) && !IsHitOperationBlock(ConstValues.GameConst.MoveDir.Down, 1f, false, false)) {
-                    float moveX = (dir == Dir.Right) ? 72f : -72f;
+                    float moveX = (dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
 
                     float blockX = 0f;
                     if (hitFixed != null) {
@@ -1601,7 +1601,7 @@ public class CharacterBaseController : MonoBehaviour
                     UpdateCollision();
                     isDescent = true;
                 }
-                SimulateUpdateCollision(ConvertDirToMoveDir(), -72f);
+                SimulateUpdateCollision(ConvertDirToMoveDir(), -ConstValues.GameConst.GridSize);
             }
         }
 
@@ -1644,7 +1644,7 @@ public class CharacterBaseController : MonoBehaviour
                 }
 
                 if (isClose) {
-                    float move = (dir == Dir.Right) ? -72f : 72f;
+                    float move = (dir == Dir.Right) ? -ConstValues.GameConst.GridSize : ConstValues.GameConst.GridSize;
 
                     BlockData hitFixed = GetHitFixedBlock(ConvertDirToMoveDir(), 2f);
                     if (hitFixed != null) {
@@ -2033,11 +2033,11 @@ public class CharacterBaseController : MonoBehaviour
                 // Undoes or commits the climb's cell move: with the collider switched, the
                 // transform takes the cell and the offset goes back; otherwise the cell move is
                 // cancelled.
-                float moveX = (this.dir == Dir.Right) ? 72f : -72f;
+                float moveX = (this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
                 ExtendTransform.ChangePositionX(this.transform, moveX);
 	            ExtendTransform.ChangePositionY(this.transform, ConstValues.GameConst.GridSize);
                 if (this.isSwitchCollision) {
-                    this.boundCollision.SimpleBoxCollider.Offset -= new Vector2((this.dir == Dir.Right) ? 72f : -72f, 72f);
+                    this.boundCollision.SimpleBoxCollider.Offset -= new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, ConstValues.GameConst.GridSize);
                     isSwitchCollision = false;
                 }
                 else {
@@ -2067,16 +2067,14 @@ public class CharacterBaseController : MonoBehaviour
                     this.waitForDescent = null;
                 }
 
-				// Commits the descent's cell move forward and down, or undoes it on cancel; the collider
-				// offset ends unchanged.
 				float descentMoveX = (this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize;
 				ExtendTransform.ChangePositionX(this.transform, -descentMoveX);
-				ExtendTransform.ChangePositionY(this.transform, 72f);
-				this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? 72f : -72f, -72f);
+				ExtendTransform.ChangePositionY(this.transform, ConstValues.GameConst.GridSize);
+				this.boundCollision.SimpleBoxCollider.Offset += new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, -ConstValues.GameConst.GridSize);
                 if (this.isSwitchCollision) {
                     ExtendTransform.ChangePositionX(this.transform, descentMoveX);
                     ExtendTransform.ChangePositionY(this.transform, -ConstValues.GameConst.GridSize);
-                    this.boundCollision.SimpleBoxCollider.Offset -= new Vector2((this.dir == Dir.Right) ? 72f : -72f, -72f);
+                    this.boundCollision.SimpleBoxCollider.Offset -= new Vector2((this.dir == Dir.Right) ? ConstValues.GameConst.GridSize : -ConstValues.GameConst.GridSize, -ConstValues.GameConst.GridSize);
                     isSwitchCollision = false;
                 }
                 else {
